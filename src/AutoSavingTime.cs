@@ -1,0 +1,43 @@
+using UnityEngine;
+using System;
+
+public class AutoSavingTime
+{
+    public string SaveKey;
+    private DateTime _startTime;
+
+    public AutoSavingTime(string saveKey)
+    {
+        Debug.Log("[AutoSavingTime] Create Event " + saveKey);
+        SaveKey = saveKey;
+    }
+
+    public DateTime StartTime
+    {
+        set
+        {
+            _startTime = value;
+            PlayerPrefs.SetString(SaveKey, value.ToString());
+        }
+        get
+        {
+            if (_startTime == default(DateTime) && PlayerPrefs.HasKey(SaveKey))
+            {
+                _startTime = DateTime.Parse(PlayerPrefs.GetString(SaveKey));
+            }
+
+            return _startTime;
+        }
+    }
+
+    public bool IsLoaded => StartTime != default(DateTime);
+
+    public void Delete()
+    {
+        Debug.LogError("[TimeEvent] Timer Delete " + SaveKey);
+        PlayerPrefs.DeleteKey(SaveKey);
+    }
+
+    public bool IsStarted =>
+        TimeManager.IsInited && DateTime.Compare(TimeManager.CurrentDateTime, StartTime) >= 0;
+}

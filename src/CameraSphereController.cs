@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CameraSphereController : MonoBehaviour
+{
+    public Transform _target;
+    public float Radius = 3f;
+
+    void Update()
+    {
+        transform.position = _target.InverseTransformPoint(transform.position).normalized * Radius;
+    }
+
+}

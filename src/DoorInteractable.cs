@@ -1,0 +1,19 @@
+using UnityEngine;
+using GALMEZA.Game.SaveLoadModule;
+using GALMEZA.Game.Building.Parts;
+using GALMEZA.Game.Person;
+
+public class DoorInteractable : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+
+    }
+    
+   
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace GALMEZA.Game.Craft
+{
+    public class CraftWorkbenchManager : MonoBehaviour
+    {
+  
+    }
+
+}

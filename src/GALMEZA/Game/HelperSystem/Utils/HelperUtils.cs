@@ -1,0 +1,40 @@
+using GALMEZA.Game.Craft.Data;
+using GALMEZA.Game.DataBase;
+using GALMEZA.Game.DataBase.Data;
+using GALMEZA.Game.DataBase.Provider;
+using GALMEZA.Game.Person.Level;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace GALMEZA.Game.HelperSystem.Utils
+{
+    public static class HelperUtils
+    {
+        private static readonly int HALF_SCREEN_WIDTH = Screen.width / 2;
+
+
+        private static List<int> _itemsCanEquip = new List<int>() { 3, 2 };
+
+
+        public static int GetSide(Vector3 viewPosition)
+        {
+            return (viewPosition.x > HALF_SCREEN_WIDTH) ? -1 : 1;
+        }
+
+        public static List<int> GetCanEquipItemsID()
+        {
+            var items = DataBaseManager.BalanceDataBase.GetRecords<UltimateData, UltimateData>(
+                x => _itemsCanEquip.Contains(DataBaseManager.ToType(x.Id)));
+
+            if(items == null)
+            {
+                return new List<int>();
+            }
+            else
+            {
+                return items.Select(x => x.Id).ToList();
+            }
+        }
+    }
+}

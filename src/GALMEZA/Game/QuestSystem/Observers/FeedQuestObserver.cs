@@ -1,0 +1,55 @@
+using GALMEZA.Game.QuestSystem.Configuration;
+using UnityEngine;
+using Zenject;
+
+namespace GALMEZA.Game.QuestSystem.Observers
+{
+	public class FeedQuestObserver : QuestAbstractObserver
+	{
+		private PlayerSignal _playerSignal;
+
+		[Inject]
+		void Construct(PlayerSignal signal)
+		{
+			_playerSignal = signal;
+			_playerSignal.Listen(OnPlayerActionHandler);
+		}
+		
+		private void OnDisable()
+		{
+			_playerSignal.Unlisten(OnPlayerActionHandler);
+		}
+	
+		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
+		{
+			base.SetObservableQuest(quest, condition);
+			SetInitialProgress();
+		}
+
+		private void OnPlayerActionHandler(string action, string value)
+		{
+			if (action != EventConstants.Player.FEED) return;
+			UpdateQuestState();
+		}
+
+		protected override void SetInitialProgress()
+		{
+			base.SetInitialProgress();
+			WriteProgress(string.Format("{0}/{1}", 1, 1));
+			WriteProgressPercent(1f);
+		}
+
+		protected override void UpdateQuestState()
+		{
+			if (IsQuestCompleted() || IsConditionCompleted())
+				return;
+
+			WritePair("c_complete", "1");
+			
+			QuestHelper.Log("Update quest observer for quest{0} my observer type:{1}",
+				_observableQuest.ID,
+				_observableCondition.QuestAction);
+			_observableQuest.UpdateProgress();
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using GALMEZA.Game.QuestSystem.Configuration;
+using Zenject;
+
+namespace GALMEZA.Game.QuestSystem.Observers
+{
+	public class SleepQuestObserver : QuestAbstractObserver
+	{
+		PlayerSignal _playerSignal;
+
+		[Inject]
+		void Construct(PlayerSignal signal)
+		{
+			_playerSignal = signal;
+			_playerSignal.Listen(OnPlayerActionHandler);
+		}
+
+		void OnDisable()
+		{
+			_playerSignal.Unlisten(OnPlayerActionHandler);
+		}
+
+		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
+		{
+			base.SetObservableQuest(quest, condition);
+			SetInitialProgress();
+		}
+
+		protected override void UpdateQuestState()
+		{
+			if (IsQuestCompleted() || IsConditionCompleted()) return;
+
+			WriteProgress(string.Format("{0}/{1}", 1, 1));
+			WriteProgressPercent(1.0f);
+
+			WritePair("c_complete", "1");
+
+			QuestHelper.Log("Update quest observer for quest{0} my observer type:{1}", _observableQuest.ID, _observableCondition.QuestAction);
+
+			_observableQuest.UpdateProgress();
+		}
+
+		void OnPlayerActionHandler(string action, string value)
+		{
+			if (action != ActionType.Sleep.ToString()) return;
+
+			UpdateQuestState();
+		}
+	}
+}

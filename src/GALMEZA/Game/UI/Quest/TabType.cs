@@ -1,0 +1,8 @@
+namespace GALMEZA.Game.UI.Quest
+{
+    public enum TabType
+    {
+        Active,
+        Completed
+    }
+}

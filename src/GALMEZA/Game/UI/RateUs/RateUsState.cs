@@ -1,0 +1,10 @@
+namespace GALMEZA.Game.UI.RateUs
+{
+    public enum RateUsState
+    {
+        None,
+        No,
+        Later,
+        Yes
+    }
+}

@@ -1,0 +1,9 @@
+using GALMEZA.Reusable;
+
+namespace GALMEZA.Interfaces.Survival
+{
+	public interface IEat
+	{
+		RangedFloatValue Hunger { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+using GALMEZA.Reusable;
+
+namespace GALMEZA.Interfaces.Survival
+{
+	public interface ISpeed
+	{
+		RangedFloatValue Speed { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+namespace GALMEZA.Patterns
+{
+	public interface IPortable
+	{
+		string sceneName
+		{
+			get;
+		}
+
+		void Initialize ( );
+
+		void Dispose ( );
+	}
+}

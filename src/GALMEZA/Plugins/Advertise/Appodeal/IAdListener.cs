@@ -1,0 +1,7 @@
+namespace GALMEZA.Plugins.Advertise.Appodeal
+{
+    public interface IAdListener
+    {
+        void Init(bool state);
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * OptOut serializes members unless they are excluded; OptIn serializes only explicitly marked
+ * members.
+ */
+namespace Newtonsoft.Json
+{
+    public enum MemberSerialization
+    {
+        OptOut,
+        OptIn
+    }
+}

@@ -1,0 +1,12 @@
+using GALMEZA.Game.UI;
+using GALMEZA.Portable.UI;
+using GALMEZA.UI;
+using UnityEngine;
+
+public class ShopCanvasUIController : UIControllerParent
+{
+    public void CloseShop()
+    {
+        GameUIManager.Instance.SetActiveController<GameCanvasUIController>();
+    }
+}

@@ -1,0 +1,7 @@
+using GALMEZA.Portable.UI;
+using UnityEngine;
+
+public class SimpleUIController : UIController
+{
+	
+}
