@@ -1,0 +1,215 @@
+// Engine stand-in: what Object.Instantiate does. The clone of a GameObject gets new components
+// whose serialized fields (public or [SerializeField], not [NonSerialized]) are copied from the
+// original: lists, arrays and [Serializable] classes deeply, references to objects inside the
+// cloned hierarchy pointing at their clones, other references kept.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
+
+        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        {
+            if (!original)
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject go = original as GameObject ?? (original as Component)?.gameObject;
+            if (go == null)
+                return CloneAsset(original);
+
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
+            GameObject clone;
+            Engine.BeginBuild();
+            try
+            {
+                clone = CreateTree(go, map, go.m_IsAsset);
+                clone.name = go.name + "(Clone)";
+                foreach (KeyValuePair<Object, Object> pair in map.ToArray())
+                {
+                    if (pair.Key is Component src && !(src is Transform))
+                        CopyFields(src, pair.Value, map, 0);
+                }
+                Transform t = clone.transform;
+                Transform srcT = go.transform;
+                if (parent != null)
+                {
+                    t.SetParent(parent, false);
+                    if (worldSpace && !position.HasValue)
+                    {
+                        t.position = srcT.position;
+                        t.rotation = srcT.rotation;
+                    }
+                }
+                if (position.HasValue)
+                    t.position = position.Value;
+                if (rotation.HasValue)
+                    t.rotation = rotation.Value;
+            }
+            finally
+            {
+                Engine.EndBuild(new GameObject[0]);
+            }
+            Engine.RefreshActivation(clone);
+            return map[original];
+        }
+
+        static GameObject CreateTree(GameObject src, Dictionary<Object, Object> map, bool fromAsset)
+        {
+            GameObject copy = new GameObject(src.name);
+            copy.m_ActiveSelf = src.m_ActiveSelf;
+            copy.layer = src.layer;
+            copy.tag = src.tag;
+            copy.isStatic = src.isStatic;
+            map[src] = copy;
+            if (src.m_Transform is RectTransform && !(copy.m_Transform is RectTransform))
+                copy.AddComponent(typeof(RectTransform));
+            copy.m_Transform.CopyStateFrom(src.m_Transform);
+            map[src.m_Transform] = copy.m_Transform;
+            foreach (Component c in src.m_Components)
+            {
+                if (c is Transform || !c.IsAlive)
+                    continue;
+                Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                cc.m_GameObject = copy;
+                copy.m_Components.Add(cc);
+                Engine.OnComponentAdded(cc);
+                map[c] = cc;
+            }
+            foreach (Transform child in src.m_Transform.m_Children)
+            {
+                GameObject cc = CreateTree(child.m_GameObject, map, fromAsset);
+                cc.m_Transform.m_Parent = copy.m_Transform;
+                copy.m_Transform.m_Children.Add(cc.m_Transform);
+                cc.MoveToScene(null);
+            }
+            return copy;
+        }
+
+        static Object CloneAsset(Object original)
+        {
+            Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance) { { original, copy } };
+            CopyFields(original, copy, map, 0);
+            copy.name = original.name + "(Clone)";
+            (copy as ScriptableObject)?.OnCreated();
+            return copy;
+        }
+
+        static FieldInfo[] SerializedFields(Type type)
+        {
+            FieldInfo[] fields;
+            if (s_Fields.TryGetValue(type, out fields))
+                return fields;
+            List<FieldInfo> list = new List<FieldInfo>();
+            for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized)
+                        continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
+                        continue;
+                    if (IsSerializable(f.FieldType))
+                        list.Add(f);
+                }
+            }
+            fields = list.ToArray();
+            s_Fields[type] = fields;
+            return fields;
+        }
+
+        // the field types Unity's serializer keeps
+        static bool IsSerializable(Type t)
+        {
+            if (t.IsArray)
+                return IsSerializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                return IsSerializable(t.GetGenericArguments()[0]);
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+                return true;
+            if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t))
+                return false;
+            if (t.Namespace != null && t.Namespace.StartsWith("System"))
+                return false;
+            return t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
+        }
+
+        static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(src.GetType()))
+                f.SetValue(dst, CopyValue(f.GetValue(src), map, depth + 1));
+        }
+
+        static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        {
+            if (value == null)
+                return null;
+            if (value is Object o)
+            {
+                Object mapped;
+                return map.TryGetValue(o, out mapped) ? mapped : o;
+            }
+            Type type = value.GetType();
+            if (type.IsPrimitive || type.IsEnum || value is string || depth > 10)
+                return value;
+            if (value is Array array)
+            {
+                Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
+                    copy.SetValue(CopyValue(array.GetValue(i), map, depth + 1), i);
+                return copy;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(type);
+                foreach (object item in (IList)value)
+                    list.Add(CopyValue(item, map, depth + 1));
+                return list;
+            }
+            if (!type.IsSerializable || type.Namespace == "UnityEngine" && type.IsValueType)
+                return value;
+            object clone = type.IsValueType ? value : CreateLike(type, value);
+            if (type.IsValueType)
+            {
+                object boxed = value;
+                foreach (FieldInfo f in SerializedFields(type))
+                    f.SetValue(boxed, CopyValue(f.GetValue(value), map, depth + 1));
+                return boxed;
+            }
+            CopyFields(value, clone, map, depth);
+            return clone;
+        }
+
+        static object CreateLike(Type type, object value)
+        {
+            try
+            {
+                return Activator.CreateInstance(type, true);
+            }
+            catch (MissingMethodException)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            }
+        }
+
+        sealed class ReferenceComparer : IEqualityComparer<Object>
+        {
+            internal static readonly ReferenceComparer Instance = new ReferenceComparer();
+
+            public bool Equals(Object x, Object y)
+            {
+                return ReferenceEquals(x, y);
+            }
+
+            public int GetHashCode(Object obj)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
+            }
+        }
+    }
+}

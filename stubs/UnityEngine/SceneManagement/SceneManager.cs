@@ -1,0 +1,404 @@
+// Engine stand-in: UnityEngine.SceneManagement. Scenes are built in code by the host and
+// registered by name; loading runs the builder, then Awake/OnEnable of the new objects, then
+// sceneLoaded. A scene that is neither in the build nor in a loaded bundle cannot be loaded.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single,
+        Additive
+    }
+
+    public enum UnloadSceneOptions
+    {
+        None,
+        UnloadAllEmbeddedSceneObjects
+    }
+
+    internal sealed class SceneData
+    {
+        internal static int s_NextHandle;
+        internal readonly int handle = ++s_NextHandle;
+        internal string name;
+        internal int buildIndex = -1;
+        internal bool isLoaded;
+        internal readonly List<GameObject> roots = new List<GameObject>();
+    }
+
+    public struct Scene
+    {
+        readonly SceneData m_Data;
+
+        internal Scene(SceneData data)
+        {
+            m_Data = data;
+        }
+
+        internal SceneData Data
+        {
+            get { return m_Data; }
+        }
+
+        public int handle
+        {
+            get { return m_Data != null ? m_Data.handle : 0; }
+        }
+
+        public string name
+        {
+            get { return m_Data?.name; }
+        }
+
+        public string path
+        {
+            get { return m_Data != null ? "Assets/Scenes/" + m_Data.name + ".unity" : null; }
+        }
+
+        public int buildIndex
+        {
+            get { return m_Data != null ? m_Data.buildIndex : -1; }
+        }
+
+        public bool isLoaded
+        {
+            get { return m_Data != null && m_Data.isLoaded; }
+        }
+
+        public int rootCount
+        {
+            get { return m_Data != null ? m_Data.roots.Count(g => g) : 0; }
+        }
+
+        public bool IsValid()
+        {
+            return m_Data != null;
+        }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            return m_Data != null ? m_Data.roots.Where(g => g).ToArray() : new GameObject[0];
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Scene s && s.m_Data == m_Data;
+        }
+
+        public override int GetHashCode()
+        {
+            return handle;
+        }
+
+        public static bool operator ==(Scene a, Scene b)
+        {
+            return a.m_Data == b.m_Data;
+        }
+
+        public static bool operator !=(Scene a, Scene b)
+        {
+            return a.m_Data != b.m_Data;
+        }
+    }
+
+    public static class SceneManager
+    {
+        sealed class Registered
+        {
+            public string name;
+            public Action build;
+            public bool inBuild;
+            public int buildIndex;
+        }
+
+        sealed class Pending
+        {
+            public string name;
+            public LoadSceneMode mode;
+            public AsyncOperation op;
+            public SceneData unload;
+        }
+
+        static readonly List<Registered> s_Registered = new List<Registered>();
+        static readonly HashSet<string> s_BundleScenes = new HashSet<string>();
+        static readonly List<SceneData> s_Loaded = new List<SceneData>();
+        static readonly List<Pending> s_Pending = new List<Pending>();
+        static SceneData s_Active;
+        static SceneData s_DontDestroy;
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        internal static SceneData LoadingScene { get; private set; }
+
+        internal static SceneData ActiveSceneData
+        {
+            get
+            {
+                if (s_Active == null)
+                {
+                    s_Active = new SceneData { name = "Untitled", isLoaded = true };
+                    s_Loaded.Add(s_Active);
+                }
+                return s_Active;
+            }
+        }
+
+        internal static SceneData DontDestroyScene
+        {
+            get { return s_DontDestroy ?? (s_DontDestroy = new SceneData { name = "DontDestroyOnLoad", isLoaded = true }); }
+        }
+
+        internal static void Register(string name, Action build, bool inBuild)
+        {
+            s_Registered.RemoveAll(r => r.name == name);
+            s_Registered.Add(new Registered
+            {
+                name = name,
+                build = build,
+                inBuild = inBuild,
+                buildIndex = inBuild ? s_Registered.Count(r => r.inBuild) : -1
+            });
+        }
+
+        // scenes of a loaded AssetBundle become loadable by name
+        internal static void AddBundleScenes(IEnumerable<string> names)
+        {
+            foreach (string n in names)
+                s_BundleScenes.Add(n);
+        }
+
+        internal static void Reset()
+        {
+            s_Registered.Clear();
+            s_BundleScenes.Clear();
+            s_Loaded.Clear();
+            s_Pending.Clear();
+            s_Active = null;
+            s_DontDestroy = null;
+            LoadingScene = null;
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
+        }
+
+        static Registered Find(string name)
+        {
+            Registered r = s_Registered.FirstOrDefault(x => x.name == name)
+                ?? s_Registered.FirstOrDefault(x => x.name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            if (r == null || (!r.inBuild && !s_BundleScenes.Contains(r.name)))
+                return null;
+            return r;
+        }
+
+        static Registered FindByIndex(int index)
+        {
+            return s_Registered.FirstOrDefault(x => x.inBuild && x.buildIndex == index);
+        }
+
+        public static int sceneCount
+        {
+            get { return s_Loaded.Count; }
+        }
+
+        public static int sceneCountInBuildSettings
+        {
+            get { return s_Registered.Count(r => r.inBuild); }
+        }
+
+        public static Scene GetActiveScene()
+        {
+            return new Scene(ActiveSceneData);
+        }
+
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (scene.Data == null || !scene.Data.isLoaded)
+                return false;
+            Scene old = GetActiveScene();
+            s_Active = scene.Data;
+            activeSceneChanged?.Invoke(old, scene);
+            return true;
+        }
+
+        public static Scene GetSceneAt(int index)
+        {
+            return new Scene(s_Loaded[index]);
+        }
+
+        public static Scene GetSceneByName(string name)
+        {
+            return new Scene(s_Loaded.FirstOrDefault(s => s.name == name));
+        }
+
+        public static Scene GetSceneByBuildIndex(int buildIndex)
+        {
+            return new Scene(s_Loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
+        }
+
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            if (go == null || scene.Data == null || go.transform.parent != null)
+                return;
+            go.MoveToScene(scene.Data);
+        }
+
+        public static Scene CreateScene(string sceneName)
+        {
+            SceneData data = new SceneData { name = sceneName, isLoaded = true };
+            s_Loaded.Add(data);
+            return new Scene(data);
+        }
+
+        public static void LoadScene(string sceneName)
+        {
+            LoadScene(sceneName, LoadSceneMode.Single);
+        }
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            Registered r = Find(sceneName);
+            if (r == null)
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                return;
+            }
+            s_Pending.Add(new Pending { name = r.name, mode = mode });
+        }
+
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            LoadScene(sceneBuildIndex, LoadSceneMode.Single);
+        }
+
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+        {
+            Registered r = FindByIndex(sceneBuildIndex);
+            if (r == null)
+            {
+                Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded.");
+                return;
+            }
+            s_Pending.Add(new Pending { name = r.name, mode = mode });
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            Registered r = Find(sceneName);
+            if (r == null)
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                return null;
+            }
+            AsyncOperation op = new AsyncOperation();
+            s_Pending.Add(new Pending { name = r.name, mode = mode, op = op });
+            return op;
+        }
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            Registered r = FindByIndex(sceneBuildIndex);
+            return r == null ? null : LoadSceneAsync(r.name, mode);
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            return UnloadSceneAsync(GetSceneByName(sceneName));
+        }
+
+        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
+        {
+            return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
+        }
+
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        {
+            if (scene.Data == null || !scene.Data.isLoaded)
+                return null;
+            AsyncOperation op = new AsyncOperation();
+            s_Pending.Add(new Pending { unload = scene.Data, op = op });
+            return op;
+        }
+
+        // Runs the loads and unloads asked for since the last frame.
+        internal static void ProcessPending()
+        {
+            Pending[] batch = s_Pending.ToArray();
+            s_Pending.Clear();
+            foreach (Pending p in batch)
+            {
+                if (p.op != null && !p.op.allowSceneActivation)
+                {
+                    p.op.SetProgress(0.9f);
+                    s_Pending.Add(p);
+                    continue;
+                }
+                if (p.unload != null)
+                    Unload(p.unload);
+                else
+                    LoadNow(p.name, p.mode, p.op);
+                p.op?.SetDone();
+            }
+        }
+
+        internal static void LoadNow(string name, LoadSceneMode mode, AsyncOperation op)
+        {
+            Registered r = s_Registered.First(x => x.name == name);
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (SceneData s in s_Loaded.ToArray())
+                    Unload(s);
+            }
+            SceneData data = new SceneData { name = r.name, buildIndex = r.buildIndex };
+            s_Loaded.Add(data);
+            SceneData previousLoading = LoadingScene;
+            LoadingScene = data;
+            Engine.BeginBuild();
+            try
+            {
+                r.build?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+            finally
+            {
+                LoadingScene = previousLoading;
+            }
+            data.isLoaded = true;
+            if (mode == LoadSceneMode.Single || s_Active == null || !s_Loaded.Contains(s_Active))
+            {
+                Scene old = new Scene(s_Active);
+                s_Active = data;
+                Time.levelLoadTime = Time.time;
+                activeSceneChanged?.Invoke(old, new Scene(data));
+            }
+            Engine.EndBuild(data.roots);
+            sceneLoaded?.Invoke(new Scene(data), mode);
+        }
+
+        static void Unload(SceneData s)
+        {
+            if (!s_Loaded.Contains(s))
+                return;
+            foreach (GameObject go in s.roots.ToArray())
+                Engine.DestroyNow(go);
+            s.isLoaded = false;
+            s_Loaded.Remove(s);
+            if (s_Active == s)
+                s_Active = s_Loaded.FirstOrDefault();
+            sceneUnloaded?.Invoke(new Scene(s));
+        }
+    }
+}
