@@ -95,6 +95,7 @@ namespace UnityEngine
             CallAll("Update");
             Invokes.Run();
             Coroutines.Run(false);
+            FrameHooks?.Invoke();
             RunStarts();
             CallAll("LateUpdate");
             Coroutines.Run(true);
@@ -139,6 +140,9 @@ namespace UnityEngine
             QuitRequested = false;
             ResetHooks?.Invoke();
         }
+
+        /// <summary>Engine components that work each frame (navigation, animation, physics) hook here; runs after Update and the coroutines.</summary>
+        internal static event Action FrameHooks;
 
         /// <summary>Other parts of the stand-in clear their state here on Reset.</summary>
         public static event Action ResetHooks;
