@@ -1,5 +1,5 @@
 // Engine stand-in: UnityEngine.Texture and Texture2D. No pixels are drawn: a texture knows its
-// size, reads the size of a PNG it loads and encodes itself as a PNG of blank pixels.
+// size, reads the size of a PNG or JPEG it loads and encodes itself as a PNG of blank pixels.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -24,6 +24,11 @@ namespace UnityEngine
     {
         byte[] m_Png;
 
+        // a blank texture (Resources placeholders)
+        Texture2D() : this(4, 4)
+        {
+        }
+
         public Texture2D(int width, int height)
         {
             this.width = width;
@@ -34,15 +39,42 @@ namespace UnityEngine
         {
         }
 
-        // reads the size from a PNG's header; other data leaves the texture as it is
+        // reads the size from a PNG's or JPEG's header; other data leaves the texture as it is
         public bool LoadImage(byte[] data)
         {
+            if (data != null && data.Length >= 4 && data[0] == 0xFF && data[1] == 0xD8)
+                return LoadJpeg(data);
             if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G')
                 return false;
             width = ReadInt(data, 16);
             height = ReadInt(data, 20);
             m_Png = data;
             return true;
+        }
+
+        // the size is in the first start-of-frame segment
+        bool LoadJpeg(byte[] d)
+        {
+            int at = 2;
+            while (at + 9 < d.Length)
+            {
+                if (d[at] != 0xFF)
+                    return false;
+                int marker = d[at + 1];
+                if (marker == 0xFF)
+                {
+                    at++;
+                    continue;
+                }
+                if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                {
+                    height = (d[at + 5] << 8) | d[at + 6];
+                    width = (d[at + 7] << 8) | d[at + 8];
+                    return true;
+                }
+                at += 2 + ((d[at + 2] << 8) | d[at + 3]);
+            }
+            return false;
         }
 
         static int ReadInt(byte[] d, int at)
