@@ -1,5 +1,4 @@
 using GALMEZA.Game.DataBase;
-using GALMEZA.Game.DataBase.Provider;
 using GALMEZA.Game.Interact;
 using System;
 using System.Linq;

@@ -4,7 +4,6 @@ using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Craft;
 using GALMEZA.Game.UI;
 using GALMEZA.Patterns;
-using GALMEZA.Portable.TomatoSave;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using UnityEngine;

@@ -1,7 +1,6 @@
 /*
  * Singleton that holds three camera references for other code to read; Start is empty.
  */
-using GALMEZA.Game.Camera;
 using GALMEZA.Patterns;
 using UnityEngine;
 

@@ -3,7 +3,7 @@
  * once per second. It draws that box as a translucent gizmo, green when clear and red when
  * blocked.
  */
-using Layers;
+using static Layers;
 using UnityEngine;
 
 [ExecuteInEditMode]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GALMEZA.Game.SaveLoadModule;
-using GALMEZA.Game.Building.Parts;
 using GALMEZA.Game.Person;
 
 public class DoorInteractable : MonoBehaviour

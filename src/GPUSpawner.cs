@@ -4,7 +4,6 @@ using GALMEZA.Portable.Singletons;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using GALMEZA.Services.Data;
 
 public class GPUSpawner : Singleton<GPUSpawner>
 {

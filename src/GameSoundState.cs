@@ -1,4 +1,3 @@
-using GALMEZA.Reusable.Device;
 using GALMEZA.Reusable.Scriptable;
 using UnityEngine;
 

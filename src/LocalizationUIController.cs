@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GALMEZA.Localization;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 using SmartLocalization;
 
 public class LocalizationUIController : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Setting;
 using UnityEngine;
 
 internal static class SaveLoadSetting

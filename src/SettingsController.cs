@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using GALMEZA.Localization;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Portable.Tutorial;
 using GALMEZA.Shading;
 using SA.Common.Pattern;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using GALMEZA.Game.UI;
 using GALMEZA.Portable.UI;
-using GALMEZA.UI;
 using UnityEngine;
 
 public class ShopCanvasUIController : UIControllerParent

@@ -1,7 +1,6 @@
 using GALMEZA.Game.Interact;
 using GALMEZA.Patterns;
 using CnControls;
-using GALMEZA.Portable.Controllers;
 using GALMEZA.Portable;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;

@@ -45,7 +45,7 @@ public class TimeManager :  AutoSingletonMonoBehaviour<TimeManager>
 
     public static void RegisterFirstLaunch()
     {
-        if (!SaveLoadModule.SaveController.IsAnySaveExist() && !PlayerPrefs.HasKey(FIRST_LAUNCH_KEY))
+        if (!GALMEZA.Game.SaveLoadModule.SaveController.IsAnySaveExist() && !PlayerPrefs.HasKey(FIRST_LAUNCH_KEY))
         {
             PlayerPrefs.SetString(FIRST_LAUNCH_KEY, CurrentDateTime.ToString());
         }

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using GALMEZA.Game.QuestSystem.Observers;
 using GALMEZA.Game.QuestSystem.Data;
 using GALMEZA.Game.QuestSystem;
-using GALMEZA.Game.QuestSystem.QuestEvents;
 using GALMEZA.Game.QuestSystem.Rewards;
 using SaveSystem.Observers;
 

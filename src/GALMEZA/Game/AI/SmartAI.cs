@@ -7,7 +7,6 @@ using GALMEZA.Game.Environment;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Patterns;
 using GALMEZA.Reusable.Scriptable;
-using GALMEZA.Game.DefenseBehaviourSystem;
 using UnityEngine.AI;
 
 namespace GALMEZA.Game.AI

@@ -1,8 +1,6 @@
 using GALMEZA.Game.AI;
 using GALMEZA.Game.AI.Person;
 using GALMEZA.Reusable;
-using GALMEZA.World;
-using GALMEZA.World.PhisicsController;
 using UnityEngine;
 
 namespace GALMEZA.Game.AI

@@ -8,7 +8,6 @@ using GALMEZA.Portable.Pool;
 using GALMEZA.Reusable;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Game.DefenseBehaviourSystem;
 using System;
 
 namespace GALMEZA.Game.AI

@@ -6,7 +6,6 @@ using GALMEZA.Game.Environment;
 using GALMEZA.Game.Person;
 using GALMEZA.Patterns;
 using GALMEZA.Portable;
-using GALMEZA.Portable.LookingModule;
 using UnityEngine;
 
 namespace GALMEZA.Game.AI

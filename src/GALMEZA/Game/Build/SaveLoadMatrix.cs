@@ -13,7 +13,7 @@ namespace GALMEZA.Game.Build
     using System.Collections.Generic;
     using System.IO;
     using System.Xml.Serialization;
-    using DataBase.DataBaseManager;
+    using static DataBase.DataBaseManager;
     using GALMEZA.Patterns;
     using UnityEngine;
     using Debug = UnityEngine.Debug;

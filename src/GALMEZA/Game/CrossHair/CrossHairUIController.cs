@@ -5,7 +5,7 @@ using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Enums;
 using GALMEZA.Game.Person.Attack;
 using GALMEZA.Game.Person.Equip;
-using GALMEZA.Portable.Extensions;
+using static GALMEZA.Portable.Extensions;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;
 using UnityEngine.UI;

@@ -9,8 +9,6 @@ using GALMEZA.Game.SeamlessWorld;
 using GALMEZA.Game.UI;
 using GALMEZA.Portable.UI;
 using GALMEZA.Services.Analytics;
-using GALMEZA.Services.Data;
-using GALMEZA.Services.Resource;
 using SA.Common.Pattern;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,6 +1,5 @@
 using GALMEZA.Game.Enums;
 using UnityEngine;
-using static GALMEZA.Game.Chars.CharsManager;
 
 
 namespace GALMEZA.Game.DataBase {

@@ -4,7 +4,7 @@ using GALMEZA.Game.HelperSystem.Containers;
 using GALMEZA.Game.HelperSystem.Data;
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.UI.Helper;
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Reusable.SceneLoader;
 using System;

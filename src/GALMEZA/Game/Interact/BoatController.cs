@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GALMEZA.Game.Boating.GlobalMap;
-using GALMEZA.Game.Boating.Navigation;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.Tips;
 using GALMEZA.Game.UI;

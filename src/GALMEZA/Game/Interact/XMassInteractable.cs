@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Systems.Timers;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.UI;

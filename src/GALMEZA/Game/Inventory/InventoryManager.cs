@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using devtodev.analytics;
 using devtodev.analytics.structs;
-using GALMEZA.Constants;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Person.Equip;
 using GALMEZA.Game.UI;
@@ -10,8 +9,6 @@ using GALMEZA.Patterns;
 using UnityEngine;
 using System.Linq;
 using System.Xml.Serialization;
-using GALMEZA.Game.Tutorial;
-using GALMEZA.UI;
 
 namespace GALMEZA.Game.Inventory
 {

@@ -7,10 +7,9 @@
  */
 using System;
 using System.Linq;
-using GALMEZA.Common.Collections;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.UI;
-using GALMEZA.Portable.Extensions;
+using static GALMEZA.Portable.Extensions;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using GALMEZA.Game.Inventory;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Reusable;
-using GALMEZA.Reusable.Scriptable.Popups;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Patterns;

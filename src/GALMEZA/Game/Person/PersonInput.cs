@@ -1,6 +1,5 @@
 using CnControls;
 using GALMEZA.Game.Fishing;
-using GALMEZA.Game.LightSystem;
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.SeamlessWorld;
 using GALMEZA.Game.UI;

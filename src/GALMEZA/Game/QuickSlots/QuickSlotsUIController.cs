@@ -1,7 +1,6 @@
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Inventory;
 using GALMEZA.Game.Person.Equip;
-using GALMEZA.UI;
 using System;
 using System.Collections.Generic;
 using GALMEZA.Patterns;

@@ -4,7 +4,6 @@ using System.Linq;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.SaveLoadModule;
-using GALMEZA.Interfaces.Emission;
 using GALMEZA.Patterns;
 using GALMEZA.Reusable.SceneLoader;
 using UnityEngine;

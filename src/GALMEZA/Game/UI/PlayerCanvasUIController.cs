@@ -2,9 +2,6 @@ using UnityEngine;
 
 using GALMEZA.Portable.UI;
 
-using GALMEZA.Game.UI.Manual;
-using GALMEZA.Game.UI.Crafting;
-using GALMEZA.Game.UI.Inventory;
 using GALMEZA.Game.Craft;
 using GALMEZA.Game.Packs;
 

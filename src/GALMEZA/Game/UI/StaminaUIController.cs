@@ -1,7 +1,6 @@
 using System.Collections;
 using GALMEZA.Patterns;
 using GALMEZA.Game.Person;
-using GALMEZA.Portable.Controllers;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;
 using UnityEngine.UI;

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 
 namespace GALMEZA.Localization.Helpers
 {

@@ -8,19 +8,20 @@ using DevToDev;
 using GALMEZA.Billing.Verification;
 using GALMEZA.Game.AI.Tame;
 using GALMEZA.Game.Boating.GlobalMap;
-using GALMEZA.Game.Boating.GlobalMap.IslandInfo;
+using static GALMEZA.Game.Boating.GlobalMap.IslandInfo;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Person.Equip;
 using GALMEZA.Game.Person.Level;
 using GALMEZA.Localization;
 using GALMEZA.Services.Billings;
-using GALMEZA.Utilities;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 namespace GALMEZA.Services.Analytics
 {
+    using Analytics = DevToDev.Analytics;
+
     public class AnalyticsListener : MonoBehaviour
     {
         string[] _screensList = new string[] { "GameScene", "MenuScene", "SceneLoader" };

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GALMEZA.Portable.Singletons;
 using DevToDev;
-using GALMEZA.Portable.Entities;
 
 namespace GALMEZA.Services.Analytics
 {

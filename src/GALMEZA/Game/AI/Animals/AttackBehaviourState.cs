@@ -1,5 +1,3 @@
-using GALMEZA.Game.Player.Character;
-using GALMEZA.Game.Player.Fleet;
 using GALMEZA.Reusable;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,5 +1,4 @@
 using GALMEZA.Reusable;
-using GALMEZA.World.PhisicsController;
 using UnityEngine;
 
 namespace GALMEZA.Game.AI.Person

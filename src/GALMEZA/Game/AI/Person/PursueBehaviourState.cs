@@ -1,7 +1,5 @@
 using System;
 using GALMEZA.Game.Person;
-using GALMEZA.World.PhisicsController;
-using GALMEZA.World.Time;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Serialization;

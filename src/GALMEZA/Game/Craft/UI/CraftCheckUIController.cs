@@ -4,8 +4,6 @@ using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.UI;
-using GALMEZA.Portable.UI.Extensions;
-using GALMEZA.Portable.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,6 @@ using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.UI;
-using GALMEZA.Portable.UI.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

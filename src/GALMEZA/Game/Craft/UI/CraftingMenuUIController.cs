@@ -1,7 +1,6 @@
 using System;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.UI;
-using GALMEZA.Portable.UI.Extensions;
 using UnityEngine;
 
 namespace GALMEZA.Game.Craft.UI

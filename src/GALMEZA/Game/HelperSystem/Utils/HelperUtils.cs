@@ -1,7 +1,4 @@
-using GALMEZA.Game.Craft.Data;
 using GALMEZA.Game.DataBase;
-using GALMEZA.Game.DataBase.Data;
-using GALMEZA.Game.DataBase.Provider;
 using GALMEZA.Game.Person.Level;
 using System.Collections.Generic;
 using System.Linq;

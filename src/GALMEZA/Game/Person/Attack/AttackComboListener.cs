@@ -1,5 +1,4 @@
 using GALMEZA.Game.DataBase;
-using GALMEZA.Game.Debugger;
 using GALMEZA.Game.Person.Equip;
 using GALMEZA.Game.Tips;
 using GALMEZA.Patterns;

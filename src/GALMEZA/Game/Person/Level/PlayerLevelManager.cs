@@ -1,7 +1,6 @@
 using GALMEZA.Game.Craft;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Inventory;
-using GALMEZA.Game.Person.AccountData;
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;

@@ -1,4 +1,3 @@
-using GALMEZA.Game.InfoBox;
 using GALMEZA.Game.QuestSystem.Configuration;
 using GALMEZA.Game.SaveLoadModule;
 using System.Collections.Generic;

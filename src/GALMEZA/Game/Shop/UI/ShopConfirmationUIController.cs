@@ -1,12 +1,10 @@
 using System.Linq;
-using GALMEZA.Ads.Unity;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.UI;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.Scriptable.Powerups;
-using GALMEZA.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using GALMEZA.Game.DataBase;
-using GALMEZA.Game.MainMenu;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;

@@ -4,9 +4,6 @@
  * coroutine that eases the content there, then invokes OnCompleteMoving with the target. A new
  * CenterAt call or a user drag stops the running move.
  */
-using GALMEZA.Reusable.Animations.SimpleAnimations;
-using GALMEZA.Reusable.Animations.SimpleAnimations.Enums;
-using GALMEZA.Reusable.Animations.SimpleAnimations.ParametrisedTargets;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,5 +98,5 @@ namespace GALMEZA.Game.UI.Misc {
     }
 
     [Serializable]
-    public class ScrollRectExtendedEvent : Events.UnityEvent<Vector2, RectTransform> { }
+    public class ScrollRectExtendedEvent : UnityEngine.Events.UnityEvent<Vector2, RectTransform> { }
 }

@@ -1,6 +1,5 @@
 using GALMEZA.Game.Person;
 using GALMEZA.Game.Person.Level;
-using GALMEZA.Interfaces.Powerups;
 using UnityEngine;
 using System.Collections;using GALMEZA.Game.Person.Level;
 using GALMEZA.Game.SaveLoadModule;

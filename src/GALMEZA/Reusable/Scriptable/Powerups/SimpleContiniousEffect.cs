@@ -1,6 +1,5 @@
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Reusable.Interfaces;
 using UnityEngine;
 
 namespace GALMEZA.Reusable.Scriptable.Powerups

@@ -2,7 +2,7 @@ using System;
 
 namespace GALMEZA.Services.Push.Behaviors
 {
-   public sealed class LocalDummy : GALMEZA.Services.Push.Behaviors.ILocalPushService, System.IDisposable
+   public sealed class LocalDummy : GALMEZA.Services.Push.ILocalPushService, System.IDisposable
    {
       public LocalDummy()
       {

@@ -1,8 +1,6 @@
-using GALMEZA.Application.Settings;
 using GALMEZA.Services.Analytics;
 using GALMEZA.Services.DailyBonus;
 using GALMEZA.Services.Push.Additional;
-using GALMEZA.Services.Push.Additional.Json.Data;
 
 namespace GALMEZA.Services.Push.Additional.NotificationHandlers
 {
