@@ -154,7 +154,7 @@ public class BalanceLoader : MonoBehaviour
                         _uiController.SetErrorMessage(error);
                         Debug.LogError("[BalanceLoader] -> LoadingBundleError: " + key + " Error: " + error);
                     },
-                    (data) =>
+                    (byte[] data) =>
                     {
                         Debug.Log("[BalanceLoader] -> Loaded: " + key);
                         Base.SaveFile(data, savePath, Base.SaveMode.Rewrite);

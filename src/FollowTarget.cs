@@ -2,13 +2,6 @@ using GALMEZA.Game.Person;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;
 
-public enum OffsetType
-{
-    Global,
-    Local,
-    TargetLocal
-}
-
 public class FollowTarget : MonoBehaviour
 {
     [SerializeField]

@@ -47,7 +47,9 @@ public enum TOD_FogType
 {
     None = 0,
     Color = 1,
-    Directional = 2
+    Directional = 2,
+    Distance = 3,
+    Both = 4
 }
 
 public enum TOD_MeshQualityType

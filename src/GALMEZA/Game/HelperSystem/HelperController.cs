@@ -355,7 +355,7 @@ namespace GALMEZA.Game.HelperSystem
                 new ConditionBasic(HelperMessageType.StoreOpened, GAME_SCENE_NAME, HelperEventType.OpenStore),
                 new ConditionBasic(HelperMessageType.GoalOpenMap, GAME_SCENE_NAME, HelperEventType.LevelUp5),
                 new ConditionBasic(HelperMessageType.RunButton, GAME_SCENE_NAME, HelperEventType.Run),
-                new ConditionBasic(HelperMessageType.CrouchButton, GAME_SCENE_NAME, HelperEventType.Crawl),
+                new ConditionBasic(HelperMessageType.CrouchButton, GAME_SCENE_NAME, HelperEventType.Crouch),
 
                 new ConditionBasic(HelperMessageType.BedPicked, GAME_SCENE_NAME, HelperEventType.BedPicked),
 

@@ -4,7 +4,7 @@ namespace GALMEZA.Game.HelperSystem.Conditions
 {
     public class ConditionNoInterface : ConditionBasic
     {
-        public ConditionNoInterface(HelperMessageType message, string sceneName, HelperEventType eventType, bool checkTutorialForComplete = true) : base(message, sceneName, eventType)
+        public ConditionNoInterface(HelperMessageType message, string sceneName, HelperEventType eventType, bool ignoreDuplicates = true) : base(message, sceneName, eventType)
         {
         }
 
