@@ -5,7 +5,6 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Reusable.SceneLoader;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
 
 public class ProjectManager : SingletonMonoBehaviour<ProjectManager>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Pool;
-using SimpleJSON;
 using UnityEngine;
 
 public class QuestionsInterface : Singleton<QuestionsInterface>

@@ -9,7 +9,6 @@ using SA.Common.Pattern;
 using UnityEngine;
 
 using GALMEZA.Game;
-using SA.Common.Debugging;
 
 [Serializable]
 [XmlRoot("Settings")]

@@ -5,7 +5,6 @@
 using Newtonsoft.Json;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Enums;
-using SPG.CraftSystem;
 using UnityEngine;
 
 namespace GALMEZA.Game.DataBase {

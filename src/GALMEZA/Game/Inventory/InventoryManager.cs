@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using devtodev.analytics;
-using devtodev.analytics.structs;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Person.Equip;
 using GALMEZA.Game.UI;

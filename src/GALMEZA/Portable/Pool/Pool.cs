@@ -11,7 +11,6 @@ namespace GALMEZA.Portable.Pool
 {
     using GALMEZA.Portable.Singletons;
     using System.Linq;
-    using UnityEngine.Assertions;
 
     public class Pool
     {

@@ -9,7 +9,6 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace GALMEZA.Game.Craft.UI
 {
