@@ -1,0 +1,9 @@
+// Engine stand-in: UnityEngine.UIVertex, one vertex of a UI mesh.
+namespace UnityEngine
+{
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Color32 color;
+    }
+}
