@@ -355,7 +355,7 @@ namespace GALMEZA.Patterns
 		/// than three parts or an unparsable number throws. float.Parse follows the current
 		/// culture.
 		/// </summary>
-		public static Vector3 ToVector(string sVector, Vector3 defaultValue = new Vector3())
+		public static Vector3 ToVector(this string sVector, Vector3 defaultValue = new Vector3())
 		{
 			if (string.IsNullOrEmpty(sVector))
 			{

@@ -1,6 +1,7 @@
 using System.Linq;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.UI;
+using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
