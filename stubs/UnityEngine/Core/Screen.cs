@@ -1,16 +1,20 @@
-// Engine stand-in: UnityEngine.Screen, a fixed landscape phone screen of 1920 by 1080.
+// Engine stand-in: UnityEngine.Screen, a landscape phone screen of 1920 by 1080 until a resolution
+// is set.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width
-        {
-            get { return 1920; }
-        }
+        public static int width { get; private set; } = 1920;
 
-        public static int height
+        public static int height { get; private set; } = 1080;
+
+        public static bool fullScreen { get; set; } = true;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
         {
-            get { return 1080; }
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
         }
     }
 }
