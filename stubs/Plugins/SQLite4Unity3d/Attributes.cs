@@ -3,7 +3,7 @@ using System;
 
 namespace SQLite4Unity3d
 {
-    [AttributeUsage(AttributeTargets.Class)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
     public class TableAttribute : Attribute
     {
         public string Name { get; set; }
