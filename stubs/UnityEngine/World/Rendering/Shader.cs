@@ -9,6 +9,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, float[]> s_FloatArrays = new Dictionary<string, float[]>();
         static readonly Dictionary<string, Vector4[]> s_VectorArrays = new Dictionary<string, Vector4[]>();
+        static readonly HashSet<string> s_Keywords = new HashSet<string>();
         static int s_GlobalMaximumLOD = int.MaxValue;
 
         static Shader()
@@ -17,6 +18,7 @@ namespace UnityEngine
             {
                 s_FloatArrays.Clear();
                 s_VectorArrays.Clear();
+                s_Keywords.Clear();
                 s_GlobalMaximumLOD = int.MaxValue;
             };
         }
@@ -52,6 +54,21 @@ namespace UnityEngine
         public static void SetGlobalVectorArray(string name, Vector4[] values)
         {
             s_VectorArrays[name] = (Vector4[])values.Clone();
+        }
+
+        public static void EnableKeyword(string keyword)
+        {
+            s_Keywords.Add(keyword);
+        }
+
+        public static void DisableKeyword(string keyword)
+        {
+            s_Keywords.Remove(keyword);
+        }
+
+        public static bool IsKeywordEnabled(string keyword)
+        {
+            return s_Keywords.Contains(keyword);
         }
 
         public static float[] GetGlobalFloatArray(string name)
