@@ -115,7 +115,7 @@ namespace GALMEZA.Game.Build
             int z = (int) rootIndex.z + zDelta;
             int y = (int) rootIndex.y + yDelta;
 
-            if (Extensions.CheckOutOfRange(Elements, x, y, z))
+            if (GALMEZA.Portable.Extensions.CheckOutOfRange(Elements, x, y, z))
             {
                 int xLen = Elements.Length + Mathf.Abs(xDelta);
                 int zLen = Elements[0].Length + Mathf.Abs(zDelta);
@@ -212,7 +212,7 @@ namespace GALMEZA.Game.Build
             Debug.Log("[Matrix] SetElement " + matrixPosition);
             for (int i = 0; i < build.Size.y; i++)
             {
-                if (!Extensions.CheckOutOfRange(Elements, (int) matrixPosition.x, (int) matrixPosition.y + i,
+                if (!GALMEZA.Portable.Extensions.CheckOutOfRange(Elements, (int) matrixPosition.x, (int) matrixPosition.y + i,
                     (int) matrixPosition.z))
                 {
                     Elements[(int) matrixPosition.x][(int) matrixPosition.z][(int) matrixPosition.y + i] =
