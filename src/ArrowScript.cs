@@ -90,7 +90,7 @@ public class ArrowScript : MonoBehaviour
 		transform.parent = targetTrans;
 	}
 
-    public void Initialize(float speed, float gravity)
+    public void Initialize(float speed, float gravity = 0.15f)
     {
         launchForce = speed;
         _Mass = gravity;

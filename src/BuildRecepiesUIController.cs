@@ -50,7 +50,7 @@ public class BuildRecepiesUIController : UIController
     {
         var allCraftRecords = DataBaseManager.BalanceDataBase.GetRecords((CraftRecord rec) => rec.RecepieId == pivot.RecepieId);
         Debug.Log("BuildResources");
-        if (CraftManager.HasEnoughResources(allCraftRecords))
+        if (CraftManager.HasEnoughResources(allCraftRecords, 1))
         {
             GameUIManager.Instance.GetControllerRecursive<BuildMenuUIController>().SetActive(false);
             BuildController.Instance.BuildResources(pivot);

@@ -261,21 +261,21 @@ public class MatrixManager : Singleton<MatrixManager>
             case BuildType.Null:
                 break;
             case BuildType.Foundation:
-                var foundationDependencies = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one);
+                var foundationDependencies = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one);
                 Debug.Log(buildObject.BuildType + " " + foundationDependencies);
                 return foundationDependencies;
             case BuildType.Floor:
-                var floorDependencies = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one);
+                var floorDependencies = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one);
                 Debug.Log(buildObject.BuildType + " " + floorDependencies);
                 return floorDependencies;
             case BuildType.Wall:
-                var wallDependencies = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
+                var wallDependencies = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
                 Debug.Log(buildObject.BuildType + " " + wallDependencies);
                 return wallDependencies;
             case BuildType.Stairs:
                 return null;
             case BuildType.Pole:
-                var poleDependencies = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
+                var poleDependencies = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
                 Debug.Log(buildObject.BuildType + " " + poleDependencies.Count + " " + (matrixPosition + buildObject.Size + Vector3.up));
                 return poleDependencies;
             case BuildType.Roof:
@@ -337,7 +337,7 @@ public class MatrixManager : Singleton<MatrixManager>
 
     public static Vector3[] DeactivateCombines(Matrix<BuildObject> matrix, BuildObject buildObject, Vector3 matrixPosition)
     {
-        var notNullWalls = matrix.NotNullElementsPositions(matrixPosition, (Vector3.right + Vector3.forward) * 2).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
+        var notNullWalls = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, (Vector3.right + Vector3.forward) * 2).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
 
         Vector3[] notNullWallsPositions = new Vector3[notNullWalls.Count()];
         for (int i = 0; i < notNullWalls.Count(); i++)
@@ -355,7 +355,7 @@ public class MatrixManager : Singleton<MatrixManager>
 
     public static void DeactivateCombinesNearby(Matrix<BuildObject> matrix, BuildObject buildObject, Vector3 matrixPosition)
     {
-        var notNullWalls = matrix.NotNullElementsPositions(matrixPosition, (Vector3.right + Vector3.forward) * 2).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
+        var notNullWalls = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, (Vector3.right + Vector3.forward) * 2).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
         for (int i = 0; i < notNullWalls.Count(); i++)
         {
             buildObject.SetActiveCombines(matrix.MatrixRotation * (matrixPosition - notNullWalls[i].value), false);

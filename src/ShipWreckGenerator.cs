@@ -168,14 +168,14 @@ public class ShipWreckGenerator : MonoBehaviour
 	{
 		var str = JsonUtility.ToJson(new SerialArray(spawned.Where(x => x.activeSelf).Select(x => new SerialObject(x, x.name.Split('(')[0])).ToArray()));
 		
-		SaveController.WriteKey(saveModule.HandlerId + WRECK_KEY, str);
+		SaveController.WriteKey(saveModule.HandlerId + WRECK_KEY, str, SaveController.GlobalSaveId);
 	}
 
 	public bool Load()
 	{
-		if (SaveController.HasKey(saveModule.HandlerId + WRECK_KEY))
+		if (SaveController.HasKey(saveModule.HandlerId + WRECK_KEY, SaveController.GlobalSaveId))
 		{
-			string json = SaveController.GetKey<string>(saveModule.HandlerId + WRECK_KEY);
+			string json = SaveController.GetKey<string>(saveModule.HandlerId + WRECK_KEY, SaveController.GlobalSaveId);
 			var serialArray = JsonUtility.FromJson<SerialArray>(json);
 			Spawn(serialArray);
 			_isActive = true;
@@ -187,6 +187,6 @@ public class ShipWreckGenerator : MonoBehaviour
 	
 	public void Delete()
 	{
-		SaveController.DeleteKey(saveModule.HandlerId + WRECK_KEY);
+		SaveController.DeleteKey(saveModule.HandlerId + WRECK_KEY, SaveController.GlobalSaveId);
 	}
 }

@@ -291,6 +291,11 @@ public class UltimateDataService
         return null;
     }
 
+    public T[] GetRecords<T> ( Expression<Func<T, bool>> predicateExpression ) where T : new ()
+    {
+        return GetRecords<T, T> ( predicateExpression );
+    }
+
     public T[] GetRecords<T, TName> ( Expression<Func<T, bool>> predicateExpression ) where T : new ()
     {
         var cachedTable = GetCachedTableOrCreate<T>();

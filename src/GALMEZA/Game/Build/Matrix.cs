@@ -59,6 +59,39 @@ namespace GALMEZA.Game.Build
             }
         }
 
+        /// <summary>
+        /// Rebuilds a saved grid: each saved part is spawned where it stood, placed under its saved
+        /// instance id and set at its grid position; parts then get back their saved parent.
+        /// </summary>
+        public Matrix(SaveLoadMatrix.MatrixPivot pivot, SaveLoadMatrix.MatrixData[] data, int id)
+        {
+            Id = id;
+            MatrixRotation = Quaternion.Euler(pivot.EulerRotation);
+            Vector3 size = pivot.MatrixSize;
+            Elements = this.CreateMatrix((int) size.x, (int) size.z, (int) size.y);
+            Dictionary<int, BuildObject> placed = new Dictionary<int, BuildObject>();
+            foreach (var item in data)
+            {
+                GameObject spawn = SmartPool.Instance.Spawn("BuildPrimitives/" + DataBaseManager.GetResourcesPath(item.ObjectId));
+                spawn.transform.position = item.ParsedPosition;
+                spawn.transform.rotation = Quaternion.Euler(item.EulerRotation);
+                BuildObject build = spawn.GetComponent<BuildObject>();
+                build.MatrixId = id;
+                build.InstanceSave.HandlerId = item.InstanceId;
+                build.Place(build.InstanceSave, true);
+                SetElement(item.ParsedMatrixPosition, build);
+                placed[item.InstanceId] = build;
+            }
+            foreach (var item in data)
+            {
+                BuildObject parent;
+                if (placed.TryGetValue(item.RootInstanceId, out parent))
+                {
+                    placed[item.InstanceId].Parent = parent as BuildData;
+                }
+            }
+        }
+
         public Vector3 Size
         {
             get

@@ -37,7 +37,7 @@ namespace GALMEZA.Game.UI
         }
         
         
-        public override T SetActiveController<T>(bool value)
+        public override T SetActiveController<T>(bool value = true)
         {
             T activeController = null;
             
@@ -87,7 +87,7 @@ namespace GALMEZA.Game.UI
             SaveController.OnLoadFinished -= Initialize;
 		}
 
-        public override T SetActiveController<T>(bool value)
+        public override T SetActiveController<T>(bool value = true)
         {
             if (OnChangeActive != null)
                 OnChangeActive(typeof(T));

@@ -27,7 +27,7 @@ namespace GALMEZA.Game.UI
             }
         }
 
-        public override T SetActiveController<T>(bool value) 
+        public override T SetActiveController<T>(bool value = true)
         {
             activeController = base.SetActiveController<T>(value);
             return (T)(object)activeController;

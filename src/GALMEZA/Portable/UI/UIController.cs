@@ -66,7 +66,7 @@ namespace GALMEZA.Portable.UI
             return output;
         }
 
-        public virtual T SetActiveController<T>(bool value) where T : UIController
+        public virtual T SetActiveController<T>(bool value = true) where T : UIController
         {
             T controller = null;
             for (int i = 0; i < UIControllers.Length; i++)

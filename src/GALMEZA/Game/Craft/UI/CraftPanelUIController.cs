@@ -181,7 +181,7 @@ namespace GALMEZA.Game.Craft.UI
             switch (craftState)
             {
                 case CraftStates.None:
-                    SetActiveController(null);
+                    SetActiveController();
                     TakePanel.SetActive(false);
                     break;
                 case CraftStates.Recipie:
@@ -193,7 +193,7 @@ namespace GALMEZA.Game.Craft.UI
                     TakePanel.SetActive(false);
                     break;
                 case CraftStates.Take:
-                    SetActiveController(null);
+                    SetActiveController();
                     TakePanel.SetActive(true);
                     break;
                 case CraftStates.CantCraft:

@@ -47,7 +47,7 @@ namespace GALMEZA.Game.Person.Attack
                 .Value;
 
             var obj = AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn(
-                  Resources.Load($"Items/{arrow.Name}") as GameObject,ArrowDot.position, ArrowDot.rotation, ArrowDot);
+                  Resources.Load($"Items/{arrow.Name}") as GameObject,ArrowDot.position, ArrowDot.rotation, ArrowDot, Vector3.one);
             
             activeArrow = obj.GetComponent<ArrowScript>();
 

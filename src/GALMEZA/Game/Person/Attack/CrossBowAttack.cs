@@ -46,7 +46,7 @@ namespace GALMEZA.Game.Person.Attack
                 .Value;
 
             var obj = AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn(
-               $"Items/{arrow.Name}",ArrowDot.position, ArrowDot.rotation, ArrowDot);
+               $"Items/{arrow.Name}",ArrowDot.position, ArrowDot.rotation, ArrowDot, Vector3.one);
             
             activeArrow = obj.GetComponent<ArrowScript>();
 

@@ -91,7 +91,7 @@ namespace GALMEZA.Game.Person.Equip
             }
         }
 
-        public void DiscardSupply(Supply supply, int count) {
+        public void DiscardSupply(Supply supply, int count = 1) {
             if (supply == null) {
                 Debug.LogError("[PlayerEquip] Try To Discard All Supply");
                 return;
