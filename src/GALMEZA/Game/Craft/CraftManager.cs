@@ -205,6 +205,26 @@ namespace GALMEZA.Game.Craft {
             }
         }
 
+        public void StartCraft (CraftPivot[] pivots) {
+            var records = DataBaseManager.BalanceDataBase.GetRecords<CraftRecord, CraftRecord> (rec => rec.RecepieId == pivots[0].RecepieId);
+            var canCraft = CanCraft (pivots, records);
+
+            if (canCraft != CanCraftResult.Yes) {
+                AutoSingletonMonoBehaviour<TipsManager>.Instance.AddTip (
+                    canCraft == CanCraftResult.Resources ? "Not enought resources!" :
+                    canCraft == CanCraftResult.Workbench ? "I need a " + (Enums.Workbench)pivots[0].WorkbenchType :
+                    "Level " + pivots[0].PlayerLevel);
+                return;
+            }
+
+            DiscardResources (records, CurrentMultiplier);
+
+            _craftingData = new CraftingData (CurrentInstanceId, pivots[0].RecepieId, pivots[0].Time, CurrentMultiplier, TimeManager.CurrentDateTime);
+            SaveData (_craftingData);
+
+            StartCraftCoroutine (_craftingData);
+        }
+
         public void StartCraftCoroutine (CraftingData data) {
             Debug.Log ($"[CraftManager] -> StartCraftCoroutine {data}");
 
