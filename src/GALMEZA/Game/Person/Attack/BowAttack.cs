@@ -1,5 +1,4 @@
 using CnControls;
-using GALMEZA.Game.Crafting;
 using GALMEZA.Game.CrossHair;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Enums;

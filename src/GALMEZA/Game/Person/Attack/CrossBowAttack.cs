@@ -1,6 +1,5 @@
 using System.Linq;
 using CnControls;
-using GALMEZA.Game.Crafting;
 using GALMEZA.Game.CrossHair;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Enums;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using GALMEZA.Game.Crafting;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Enums;
 using GALMEZA.Game.Environment;
