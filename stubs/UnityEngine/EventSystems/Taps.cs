@@ -57,6 +57,26 @@ namespace UnityEngine.EventSystems
                 return false;
             GameObject over = dropOn == null ? target : Reachable(dropOn) ? dropOn : null;
             PointerEventData data = NewPointer(target);
+            int ran = DragTo(data, target, from, to);
+            ran += Up(data, over);
+            return ran > 0;
+        }
+
+        /// <summary>Touches target at from and drags to to, the finger staying down there until Release.</summary>
+        public static bool Hold(GameObject target, Vector2 from, Vector2 to)
+        {
+            if (!Reachable(target))
+                return false;
+            PointerEventData data = NewPointer(target);
+            int ran = DragTo(data, target, from, to);
+            data.eligibleForClick = false;
+            s_Held[target] = data;
+            return ran > 0;
+        }
+
+        // pointer down at from, begin-drag, drag to to
+        static int DragTo(PointerEventData data, GameObject target, Vector2 from, Vector2 to)
+        {
             data.position = from;
             int ran = Down(data, target);
             if (data.pointerDrag != null)
@@ -74,8 +94,7 @@ namespace UnityEngine.EventSystems
                 ran += Send(data.pointerDrag, data, ExecuteEvents.dragHandler);
             }
             data.position = to;
-            ran += Up(data, over);
-            return ran > 0;
+            return ran;
         }
 
         /// <summary>Types text into the input field of target: its text becomes text, then editing ends.</summary>
