@@ -120,14 +120,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object and forgets every scene (between tests).</summary>
+        /// <summary>Destroys every object (OnDisable, OnDestroy, as when the player quits) and forgets every scene (between tests).</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_GameObjects.ToArray())
             {
-                foreach (Component c in go.m_Components)
-                    c.m_Destroyed = true;
-                go.OnDestroyedByEngine();
+                if (go.IsAlive && go.m_Transform.m_Parent == null)
+                    DestroyNow(go);
             }
             s_GameObjects.Clear();
             s_Behaviours.Clear();
