@@ -11,6 +11,9 @@ public static class TestWorld
         Engine.Reset();
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Engine.SetPaths(dir, dir);
+        // the game's own caches of its save and data files, as a new process starts without them
+        GALMEZA.Game.SaveLoadModule.SaveController.DropCache();
+        GALMEZA.Game.DataBase.DataBaseManager.DropDataServiceCache();
         return dir;
     }
 
