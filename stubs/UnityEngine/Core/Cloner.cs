@@ -12,8 +12,6 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
-
         internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
             if (!original)
@@ -100,48 +98,9 @@ namespace UnityEngine
             return copy;
         }
 
-        static FieldInfo[] SerializedFields(Type type)
-        {
-            FieldInfo[] fields;
-            if (s_Fields.TryGetValue(type, out fields))
-                return fields;
-            List<FieldInfo> list = new List<FieldInfo>();
-            for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized)
-                        continue;
-                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
-                        continue;
-                    if (IsSerializable(f.FieldType))
-                        list.Add(f);
-                }
-            }
-            fields = list.ToArray();
-            s_Fields[type] = fields;
-            return fields;
-        }
-
-        // the field types Unity's serializer keeps
-        static bool IsSerializable(Type t)
-        {
-            if (t.IsArray)
-                return IsSerializable(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-                return IsSerializable(t.GetGenericArguments()[0]);
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
-                return true;
-            if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t))
-                return false;
-            if (t.Namespace != null && t.Namespace.StartsWith("System"))
-                return false;
-            return t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
-        }
-
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
         {
-            foreach (FieldInfo f in SerializedFields(src.GetType()))
+            foreach (FieldInfo f in SerializedFields.Of(src.GetType()))
                 f.SetValue(dst, CopyValue(f.GetValue(src), map, depth + 1));
         }
 
@@ -177,7 +136,7 @@ namespace UnityEngine
             if (type.IsValueType)
             {
                 object boxed = value;
-                foreach (FieldInfo f in SerializedFields(type))
+                foreach (FieldInfo f in SerializedFields.Of(type))
                     f.SetValue(boxed, CopyValue(f.GetValue(value), map, depth + 1));
                 return boxed;
             }

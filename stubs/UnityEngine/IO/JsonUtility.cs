@@ -36,7 +36,7 @@ namespace UnityEngine
                 w.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
                 w.Indentation = 4;
                 Type type = obj.GetType();
-                if (type.IsPrimitive || type.IsEnum || obj is string || IsCollection(type))
+                if (type.IsPrimitive || type.IsEnum || obj is string || SerializedFields.IsCollection(type))
                 {
                     w.WriteStartObject();
                     w.WriteEndObject();
@@ -62,7 +62,7 @@ namespace UnityEngine
                 throw new ArgumentNullException("type");
             if (typeof(Object).IsAssignableFrom(type))
                 throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || IsCollection(type) || type.IsAbstract || type.IsInterface)
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || SerializedFields.IsCollection(type) || type.IsAbstract || type.IsInterface)
                 throw new ArgumentException("JSON must represent an object type.");
             JObject root = Parse(json);
             object result = Create(type);
@@ -93,61 +93,16 @@ namespace UnityEngine
 
         // ---- which fields ----
 
+        // the fields of the script: the engine's own object classes hold none of them
         static FieldInfo[] Fields(Type type)
         {
             FieldInfo[] fields;
-            if (s_Fields.TryGetValue(type, out fields))
-                return fields;
-            List<Type> chain = new List<Type>();
-            for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+            if (!s_Fields.TryGetValue(type, out fields))
             {
-                // the engine's own object classes hold no fields of the script
-                if (typeof(Object).IsAssignableFrom(t) && t.Assembly == typeof(Object).Assembly)
-                    break;
-                chain.Insert(0, t);
+                fields = Array.FindAll(SerializedFields.Of(type), f => !(typeof(Object).IsAssignableFrom(f.DeclaringType) && f.DeclaringType.Assembly == typeof(Object).Assembly));
+                s_Fields[type] = fields;
             }
-            List<FieldInfo> list = new List<FieldInfo>();
-            foreach (Type t in chain)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized)
-                        continue;
-                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
-                        continue;
-                    if (IsSerializable(f.FieldType))
-                        list.Add(f);
-                }
-            }
-            fields = list.ToArray();
-            s_Fields[type] = fields;
             return fields;
-        }
-
-        static bool IsCollection(Type t)
-        {
-            return t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
-        }
-
-        static Type ElementType(Type t)
-        {
-            return t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-        }
-
-        static bool IsSerializable(Type t)
-        {
-            if (IsCollection(t))
-            {
-                Type e = ElementType(t);
-                return !IsCollection(e) && (t.IsArray ? t.GetArrayRank() == 1 : true) && IsSerializable(e);
-            }
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
-                return true;
-            if (t.IsAbstract || t.IsInterface || t.IsPointer || typeof(Delegate).IsAssignableFrom(t))
-                return false;
-            if (t.Namespace != null && t.Namespace.StartsWith("System"))
-                return false;
-            return t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
         }
 
         static object Create(Type type)
@@ -200,9 +155,9 @@ namespace UnityEngine
                 w.WriteValue(o ? o.GetInstanceID() : 0);
                 w.WriteEndObject();
             }
-            else if (IsCollection(type))
+            else if (SerializedFields.IsCollection(type))
             {
-                Type element = ElementType(type);
+                Type element = SerializedFields.ElementType(type);
                 w.WriteStartArray();
                 if (value != null)
                 {
@@ -238,12 +193,12 @@ namespace UnityEngine
         {
             if (typeof(Object).IsAssignableFrom(type))
                 return current;
-            if (IsCollection(type))
+            if (SerializedFields.IsCollection(type))
             {
                 JArray array = token as JArray;
                 if (array == null)
                     return current;
-                Type element = ElementType(type);
+                Type element = SerializedFields.ElementType(type);
                 IList items = type.IsArray ? Array.CreateInstance(element, array.Count) : (IList)Activator.CreateInstance(type);
                 for (int i = 0; i < array.Count; i++)
                 {
@@ -267,7 +222,7 @@ namespace UnityEngine
         {
             if (type == typeof(string))
                 return "";
-            if (type.IsValueType || typeof(Object).IsAssignableFrom(type) || IsCollection(type))
+            if (type.IsValueType || typeof(Object).IsAssignableFrom(type) || SerializedFields.IsCollection(type))
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
             return Create(type);
         }
