@@ -5,18 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public enum ApplicationInstallMode
     {
         Unknown,
@@ -32,20 +20,6 @@ namespace UnityEngine
         NotReachable,
         ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
-    }
-
-    public enum SystemLanguage
-    {
-        English = 10,
-        French = 14,
-        German = 15,
-        Italian = 21,
-        Portuguese = 28,
-        Russian = 30,
-        Spanish = 34,
-        Turkish = 37,
-        Ukrainian = 38,
-        Unknown = 42
     }
 
     public static class Application
@@ -108,44 +82,14 @@ namespace UnityEngine
             get { return ApplicationInstallMode.Unknown; }
         }
 
-        public static string version { get; internal set; } = "1.0";
-
-        public static string productName { get; internal set; } = "Game";
-
-        public static string companyName { get; internal set; } = "";
-
-        public static string unityVersion
-        {
-            get { return "2019.4.0f1"; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
-
-        public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
-
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         public static void Quit()
         {
@@ -153,11 +97,6 @@ namespace UnityEngine
                 return;
             Engine.QuitRequested = true;
             Engine.SendApplicationMessage("OnApplicationQuit");
-        }
-
-        public static void Quit(int exitCode)
-        {
-            Quit();
         }
 
         public static void OpenURL(string url)

@@ -62,7 +62,6 @@ namespace UnityEngine
             copy.m_ActiveSelf = src.m_ActiveSelf;
             copy.layer = src.layer;
             copy.tag = src.tag;
-            copy.isStatic = src.isStatic;
             map[src] = copy;
             if (src.m_Transform is RectTransform && !(copy.m_Transform is RectTransform))
                 copy.AddComponent(typeof(RectTransform));

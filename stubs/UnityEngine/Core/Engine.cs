@@ -339,30 +339,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool SendMessageTo(MonoBehaviour mb, string message, object value)
-        {
-            MethodInfo m = FindMethod(mb.GetType(), message, 1);
-            object[] args = new[] { value };
-            if (m == null)
-            {
-                m = FindMethod(mb.GetType(), message, 0);
-                args = null;
-            }
-            if (m == null)
-                return false;
-            try
-            {
-                object r = m.Invoke(mb, args);
-                if (r is System.Collections.IEnumerator routine && mb.isActiveAndEnabled)
-                    Coroutines.Start(mb, routine, message);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
-            return true;
-        }
-
         // ---- destroying ----
 
         internal static void QueueDestroy(Object obj, float delay)

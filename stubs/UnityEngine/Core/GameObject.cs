@@ -16,7 +16,6 @@ namespace UnityEngine
         internal SceneData m_Scene;
 
         public int layer;
-        public bool isStatic;
         string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object")
@@ -180,25 +179,9 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return m_Components.FirstOrDefault(c => c.GetType().Name == type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             return m_Components.OfType<T>().ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_Components.Where(type.IsInstanceOfType).ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -268,33 +251,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        // ---- messages ----
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (MonoBehaviour mb in m_Components.OfType<MonoBehaviour>().ToArray())
-                received |= Engine.SendMessageTo(mb, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
-                Engine.SendMessageTo(mb, methodName, parameter);
-        }
-
         // ---- finding ----
 
         public static GameObject Find(string name)
@@ -317,32 +273,11 @@ namespace UnityEngine
             return Engine.LiveGameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Engine.LiveGameObjects.FirstOrDefault(g => g.m_Tag == tag && g.activeInHierarchy);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.LiveGameObjects.Where(g => g.m_Tag == tag && g.activeInHierarchy).ToArray();
-        }
-
         internal override void OnDestroyedByEngine()
         {
             base.OnDestroyedByEngine();
             if (m_Scene != null)
                 m_Scene.roots.Remove(this);
         }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
     }
 }

@@ -14,13 +14,6 @@ namespace UnityEngine
         internal bool m_Started;
         internal bool m_StartQueued;
 
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -99,15 +92,6 @@ namespace UnityEngine
             Invokes.Cancel(this, methodName);
         }
 
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
-        }
     }
 
     // Invoke / InvokeRepeating timers, on scaled time, run after Update.
@@ -133,11 +117,6 @@ namespace UnityEngine
             s_Entries.RemoveAll(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Entries.Exists(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
-        }
-
         internal static void Run()
         {
             foreach (Entry e in s_Entries.ToArray())
@@ -156,7 +135,7 @@ namespace UnityEngine
                 else
                     s_Entries.Remove(e);
                 if (e.target.isActiveAndEnabled || e.repeat <= 0f)
-                    Engine.SendMessageTo(e.target, e.method, null);
+                    Engine.Call(e.target, e.method, null);
             }
         }
 

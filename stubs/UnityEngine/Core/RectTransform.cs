@@ -61,34 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { anchoredPosition = new Vector2(value.x, value.y); localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-        }
-
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                m_SizeDelta -= offset;
-                anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                m_SizeDelta += offset;
-                anchoredPosition += Vector2.Scale(offset, m_Pivot);
-            }
-        }
-
         Rect ParentRect()
         {
             RectTransform p = parent as RectTransform;
@@ -112,34 +84,6 @@ namespace UnityEngine
                 Vector2 size = Vector2.Scale(m_AnchorMax - m_AnchorMin, pr.size) + m_SizeDelta;
                 return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect pr = ParentRect();
-            int i = (int)axis;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - (m_AnchorMax[i] - m_AnchorMin[i]) * (i == 0 ? pr.width : pr.height);
-            m_SizeDelta = sd;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 min = m_AnchorMin;
-            Vector2 max = m_AnchorMax;
-            min[axis] = anchor;
-            max[axis] = anchor;
-            m_AnchorMin = min;
-            m_AnchorMax = max;
-            Vector2 sd = m_SizeDelta;
-            sd[axis] = size;
-            m_SizeDelta = sd;
-            Vector2 pos = anchoredPosition;
-            pos[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            anchoredPosition = pos;
         }
 
         public void GetLocalCorners(Vector3[] fourCornersArray)

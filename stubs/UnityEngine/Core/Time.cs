@@ -10,17 +10,11 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float fixedUnscaledTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static double timeAsDouble { get { return time; } }
         public static int frameCount { get; internal set; }
         public static bool inFixedTimeStep { get; internal set; }
-        internal static float levelLoadTime;
-
         public static float timeScale
         {
             get { return s_TimeScale; }
@@ -29,7 +23,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = fixedUnscaledTime = levelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
             frameCount = 0;
             s_TimeScale = 1f;
             fixedDeltaTime = 0.02f;

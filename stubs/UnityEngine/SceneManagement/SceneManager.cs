@@ -131,9 +131,6 @@ namespace UnityEngine.SceneManagement
         static SceneData s_DontDestroy;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
         internal static SceneData LoadingScene { get; private set; }
 
         internal static SceneData ActiveSceneData
@@ -183,8 +180,6 @@ namespace UnityEngine.SceneManagement
             s_DontDestroy = null;
             LoadingScene = null;
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
         }
 
         static Registered Find(string name)
@@ -201,11 +196,6 @@ namespace UnityEngine.SceneManagement
             return s_Registered.FirstOrDefault(x => x.inBuild && x.buildIndex == index);
         }
 
-        public static int sceneCount
-        {
-            get { return s_Loaded.Count; }
-        }
-
         public static int sceneCountInBuildSettings
         {
             get { return s_Registered.Count(r => r.inBuild); }
@@ -214,21 +204,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene()
         {
             return new Scene(ActiveSceneData);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.Data == null || !scene.Data.isLoaded)
-                return false;
-            Scene old = GetActiveScene();
-            s_Active = scene.Data;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(s_Loaded[index]);
         }
 
         public static Scene GetSceneByName(string name)
@@ -246,13 +221,6 @@ namespace UnityEngine.SceneManagement
             if (go == null || scene.Data == null || go.transform.parent != null)
                 return;
             go.MoveToScene(scene.Data);
-        }
-
-        public static Scene CreateScene(string sceneName)
-        {
-            SceneData data = new SceneData { name = sceneName, isLoaded = true };
-            s_Loaded.Add(data);
-            return new Scene(data);
         }
 
         public static void LoadScene(string sceneName)
@@ -378,12 +346,7 @@ namespace UnityEngine.SceneManagement
             }
             data.isLoaded = true;
             if (mode == LoadSceneMode.Single || s_Active == null || !s_Loaded.Contains(s_Active))
-            {
-                Scene old = new Scene(s_Active);
                 s_Active = data;
-                Time.levelLoadTime = Time.time;
-                activeSceneChanged?.Invoke(old, new Scene(data));
-            }
             Engine.EndBuild(data.roots);
             sceneLoaded?.Invoke(new Scene(data), mode);
         }
@@ -398,7 +361,6 @@ namespace UnityEngine.SceneManagement
             s_Loaded.Remove(s);
             if (s_Active == s)
                 s_Active = s_Loaded.FirstOrDefault();
-            sceneUnloaded?.Invoke(new Scene(s));
         }
     }
 }
