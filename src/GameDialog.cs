@@ -25,6 +25,8 @@ public class GameDialog : SingletonMonoBehaviour<GameDialog>
     [SerializeField]
     private GameDialogWindow _smallWindow;
 
+    private static AsyncOperation _loading;
+
     public static void CreateInstance(MonoBehaviour caller, Action onCreated)
     {
         caller.StartCoroutine(Create(onCreated));
@@ -32,9 +34,10 @@ public class GameDialog : SingletonMonoBehaviour<GameDialog>
 
     private static IEnumerator Create(Action onCreated)
     {
-        if (!SceneManager.GetSceneByName(Scenes.ERROR_DIALOG).isLoaded)
+        // Callers that ask while the scene is loading wait for the same load.
+        if (!SceneManager.GetSceneByName(Scenes.ERROR_DIALOG).isLoaded && (_loading == null || _loading.isDone))
         {
-            SceneManager.LoadSceneAsync(Scenes.ERROR_DIALOG, LoadSceneMode.Additive);
+            _loading = SceneManager.LoadSceneAsync(Scenes.ERROR_DIALOG, LoadSceneMode.Additive);
         }
 
         while (!HasInstance)
