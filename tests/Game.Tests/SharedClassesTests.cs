@@ -1,7 +1,11 @@
+using System.Linq;
 using GALMEZA.Portable.Pool;
+using GALMEZA.Services.Billings;
 using GALMEZA.Reusable.Scriptable;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The shared own classes (singletons, the state machine) through the game code that uses them.
@@ -76,5 +80,39 @@ public class SharedClassesTests
 
         machine.SetState(AmbientSoundState.Beach);
         Assert.True(second.volume > 0.85f);
+    }
+
+    [Fact]
+    public void DialogSceneLoadsOnFirstUseAndItsWindowCloses()
+    {
+        TestWorld.Start();
+        Engine.RegisterScene(Scenes.ERROR_DIALOG, () =>
+        {
+            var window = new GameObject("Small", typeof(RectTransform)).AddComponent<GameDialogWindow>();
+            TestWorld.Set(window, "_titleText", new GameObject("Title").AddComponent<Text>());
+            TestWorld.Set(window, "_messageText", new GameObject("Message").AddComponent<Text>());
+            TestWorld.Set(window, "_confirmButton", new GameObject("Confirm").AddComponent<Button>());
+            var cancel = new GameObject("Cancel").AddComponent<Button>();
+            TestWorld.Set(window, "_cancelButton", cancel);
+            TestWorld.Set(window, "_cancelText", cancel.gameObject.AddComponent<Text>());
+            foreach (Transform t in new[] { "Title", "Message", "Confirm", "Cancel" }.Select(n => GameObject.Find(n).transform))
+                t.SetParent(window.transform);
+            window.gameObject.SetActive(false);
+            TestWorld.Set(new GameObject("Dialog").AddComponent<GameDialog>(), "_smallWindow", window);
+        });
+        TestWorld.Scene("Menu", () => new GameObject("Billing").AddComponent<BillingManager>());
+        Assert.False(GameDialog.HasInstance);
+
+        BillingManager.Instance.ShowVerificationDialog();
+        BillingManager.Instance.ShowVerificationDialog();
+        TestWorld.Frames(3);
+        Assert.Single(Object.FindObjectsOfType<GameDialog>());
+        var shown = GameDialog.Instance.GetDialog(GameDialog.Size.Small);
+        Assert.True(shown.gameObject.activeSelf);
+        Assert.Equal("Payment Verification", GameObject.Find("Title").GetComponent<Text>().text);
+        Assert.Equal("Close", GameObject.Find("Cancel").GetComponent<Text>().text);
+
+        Assert.True(Taps.Tap(GameObject.Find("Cancel")));
+        Assert.False(shown.gameObject.activeSelf);
     }
 }
