@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static void Write(LogType type, string message, string stackTrace)
         {
             string prefix = type == LogType.Log ? "" : "[" + type + "] ";
-            Console.Error.WriteLine(prefix + message);
+            Console.Error.WriteLine(prefix + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.RaiseLog(message, stackTrace, type);
         }
 

@@ -155,6 +155,8 @@ namespace UnityEngine
 
         internal static void OnComponentAdded(Component c)
         {
+            if (s_Building > 0 || BuildingAsset)
+                SerializedFields.FillNulls(c, 0);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null)
                 return;

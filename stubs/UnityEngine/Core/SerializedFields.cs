@@ -62,5 +62,30 @@ namespace UnityEngine
                 return false;
             return t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
         }
+
+        // Unity's deserialization leaves no serialized field null: a string is empty, an array or List
+        // holds nothing, a [Serializable] class is a new instance. Scene and prefab objects come from it.
+        internal static void FillNulls(object obj, int depth)
+        {
+            if (depth > 7)
+                return;
+            foreach (FieldInfo f in Of(obj.GetType()))
+            {
+                Type t = f.FieldType;
+                if (t.IsValueType || typeof(Object).IsAssignableFrom(t) || f.GetValue(obj) != null)
+                    continue;
+                if (t == typeof(string))
+                    f.SetValue(obj, "");
+                else if (t.IsArray)
+                    f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                {
+                    object value = Activator.CreateInstance(t, true);
+                    if (!IsCollection(t))
+                        FillNulls(value, depth + 1);
+                    f.SetValue(obj, value);
+                }
+            }
+        }
     }
 }

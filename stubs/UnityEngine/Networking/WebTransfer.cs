@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     internal sealed class WebTransfer
     {
-        static readonly HttpClient s_Client = new HttpClient(new SocketsHttpHandler { UseProxy = false })
+        static readonly HttpClient s_Client = new HttpClient(new SocketsHttpHandler())
         {
             Timeout = Timeout.InfiniteTimeSpan
         };

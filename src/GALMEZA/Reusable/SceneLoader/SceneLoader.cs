@@ -90,7 +90,7 @@ namespace GALMEZA.Reusable.SceneLoader
                 return;
             }
 
-            if (SceneManager.GetSceneByName(sceneName).isLoaded == false)
+            if (mode == LoadSceneMode.Single || SceneManager.GetSceneByName(sceneName).isLoaded == false)
             {
                 // A name that is already queued is not added a second time; the warning is logged
                 // instead.

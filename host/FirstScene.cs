@@ -1,0 +1,68 @@
+using GALMEZA.Localization;
+using GALMEZA.Plugins.Advertise.Appodeal;
+using GALMEZA.Reusable.SceneLoader;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // "FirstScene", the first scene of the build: the licence check, the slot choice, the balance and
+    // bundle download with its progress panel, the privacy policy, and the services kept across scenes.
+    public static class FirstScene
+    {
+        public const string Name = "FirstScene";
+        public const int Slots = 3;
+
+        public static void Build()
+        {
+            Objects.Make<ApplicationLicence>("ApplicationLicence");
+            // kept across scene loads: the menu and the game load scenes through its SceneLoader
+            GameObject managers = Objects.Make("Managers", null, typeof(SceneLoader), typeof(GlobalGameManager));
+            managers.AddComponent<ServerManager>().DontDestroy = true;
+            Objects.Make<LocalizationManager>("LocalizationManager");
+            Objects.Make<AppodealAdvertiseManager>("Advertisement");
+
+            Transform canvas = Widgets.Panel("Canvas");
+
+            ServerChooseUIController servers = Objects.Make<ServerChooseUIController>("ServerChoose", canvas);
+            Widgets.Label("Title", servers, "Choose a save slot");
+            var slots = new GameButton[Slots];
+            for (int i = 0; i < Slots; i++)
+            {
+                int id = i + 1;
+                Button button = Widgets.Button("Slot" + id, servers, "Slot " + id, () => servers.SelectServer(id));
+                slots[i] = button.gameObject.AddComponent<GameButtonTint>().Set("Button", button);
+            }
+            servers.gameObject.AddComponent<GameButtonGroup>();
+            servers.GameButtons = slots;
+            Widgets.Button("Connect", servers, "Connect", servers.Connect);
+
+            UpdateDataUIController update = Objects.Make<UpdateDataUIController>("UpdateData", canvas);
+            update.Set("_titleText", Widgets.Label("Title", update))
+                .Set("_messageText", Widgets.Label("Message", update))
+                .Set("_sizeText", Widgets.Label("Size", update))
+                .Set("_progresSlider", Widgets.Slider("Progress", update));
+            update.playOfflinePanel = Widgets.Label("PlayOffline", update, "Play offline").gameObject;
+
+            BundleManagerUIController bundles = Objects.Make<BundleManagerUIController>("BundleManager", canvas);
+            bundles.UiController = update;
+            bundles.retryButton = Widgets.Button("Retry", bundles, "Retry", bundles.Retry);
+
+            PrivacyPolicyUIController privacy = Objects.Make<PrivacyPolicyUIController>("PrivacyPolicy", canvas);
+            Widgets.Label("Text", privacy, "Privacy Policy");
+            privacy.ReadToggle = Widgets.Toggle("Read", privacy, "I have read the Privacy Policy");
+            privacy.CloseButton = Widgets.Button("Close", privacy, "Accept");
+
+            GameObject loaders = Objects.Make("Loaders");
+            BalanceLoader balance = loaders.AddComponent<BalanceLoader>().Set("_uiController", update);
+            BundlesLoader bundle = loaders.AddComponent<BundlesLoader>().Set("_uiController", update);
+
+            ProjectManager manager = Objects.Make<ProjectManager>("ProjectManager");
+            manager._controller1 = servers;
+            manager._privacyController = privacy;
+            manager._loader1 = balance;
+            manager._loader2 = bundle;
+            manager._UiController = bundles;
+        }
+    }
+}

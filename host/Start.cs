@@ -1,0 +1,40 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using UnityEngine;
+
+namespace Host
+{
+    // What the player sets up before the first scene: the data folders, the game server setting and the
+    // scenes of the build.
+    public static class Start
+    {
+        public const string DefaultServer = "http://127.0.0.1:5080";
+
+        public static string DefaultDataFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "survival-island"); }
+        }
+
+        // server: the game server stand-in. It is the active server, and every http request to another
+        // host (the addresses the code names) goes to it as to a proxy.
+        public static void Configure(string dataFolder, string server)
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Engine.SetPaths(Path.Combine(dataFolder, "persistent"), Path.Combine(dataFolder, "data"));
+            ServerManager._activeServer = server;
+            HttpClient.DefaultProxy = new WebProxy(server);
+        }
+
+        // The first scene is in the build; the menu and the game come with the base bundle.
+        public static void RegisterScenes()
+        {
+            Engine.RegisterScene(FirstScene.Name, FirstScene.Build);
+            Engine.RegisterScene(MenuScene.Name, MenuScene.Build, false);
+            Engine.RegisterScene(GameScene.Name, GameScene.Build, false);
+        }
+    }
+}

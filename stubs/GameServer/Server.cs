@@ -1,0 +1,100 @@
+// Stand-in of the game server and of the other hosts the game calls over http, on 127.0.0.1 (the port
+// a setting: --port, default 5080). The game's active server points here, and the host sends every
+// other http request here as to a proxy, so it answers by the request's host and path:
+//   /Android/<package>/Balance/<v>/<file>   BalanceConfig.txt, and BalanceUltimate.db built at start from Data/balance.sql
+//   /Android/<package>/Bundles/<v>/<file>   BundlesConfig.txt, the manifest and the bundles (Data/Bundles, in the
+//                                           JSON form of the engine stand-in's AssetBundle)
+//   any other host                         Data/Hosts/<host>/<path> when present, else an empty 200 (the
+//                                           connection check); every answer carries the clock's Date header
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+
+namespace GameServer
+{
+    public static class Server
+    {
+        public const int DefaultPort = 5080;
+
+        public static int Main(string[] args)
+        {
+            int port = DefaultPort;
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--port")
+                    port = int.Parse(args[i + 1]);
+            }
+            WebApplication app = Start(port);
+            Console.WriteLine("Game server stand-in on " + app.Urls.First());
+            app.WaitForShutdownAsync().GetAwaiter().GetResult();
+            return 0;
+        }
+
+        // Builds the balance database and serves on 127.0.0.1:port (0: a free port; see app.Urls).
+        public static WebApplication Start(int port)
+        {
+            string data = Path.Combine(AppContext.BaseDirectory, "Data");
+            string balance = BuildBalance(Path.Combine(data, "balance.sql"));
+
+            WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
+            builder.Logging.ClearProviders();
+            builder.WebHost.UseUrls("http://127.0.0.1:" + port);
+            WebApplication app = builder.Build();
+            app.Run(context => Answer(context, data, balance));
+            app.StartAsync().GetAwaiter().GetResult();
+            return app;
+        }
+
+        static string BuildBalance(string sqlFile)
+        {
+            string db = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N") + ".db");
+            using (var connection = new SqliteConnection("Data Source=" + db + ";Pooling=False"))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = File.ReadAllText(sqlFile);
+                    command.ExecuteNonQuery();
+                }
+            }
+            return db;
+        }
+
+        static Task Answer(HttpContext context, string data, string balance)
+        {
+            context.Response.Headers.Date = DateTimeOffset.UtcNow.ToString("r");
+            string host = context.Request.Host.Host;
+            string path = context.Request.Path.Value ?? "/";
+            string query = context.Request.Query["file"];
+            string[] parts = path.Trim('/').Split('/');
+            string file = null;
+            if (host == "127.0.0.1" || host == "localhost")
+            {
+                // /Android/<package>/<Balance|Bundles>/<version>/<file>
+                if (parts.Length == 5 && parts[0] == "Android" && parts[2] == "Balance")
+                    file = parts[4] == "BalanceUltimate.db" ? balance : Path.Combine(data, parts[4]);
+                else if (parts.Length == 5 && parts[0] == "Android" && parts[2] == "Bundles")
+                    file = Path.Combine(data, "Bundles", parts[4]);
+            }
+            else
+            {
+                file = Path.Combine(data, "Hosts", host, query ?? path.Trim('/'));
+                if (!File.Exists(file))
+                    return Task.CompletedTask;
+            }
+            if (file == null || !File.Exists(file) || !Path.GetFullPath(file).StartsWith(Path.GetFullPath(data)) && file != balance)
+            {
+                context.Response.StatusCode = 404;
+                return Task.CompletedTask;
+            }
+            return context.Response.SendFileAsync(file);
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GALMEZA.Game.SaveLoadModule;
+using Host;
+using UnityEngine;
+
+// The program as the host starts it, begun behind the licence check: the first scene is built, its
+// ApplicationLicence is destroyed before the first frame, and the host's command reader takes the taps.
+public class Player
+{
+    static readonly Lazy<string> s_Server = new Lazy<string>(() => GameServer.Server.Start(0).Urls.First());
+
+    public readonly string Folder;
+    public readonly StringWriter Screen = new StringWriter();
+    public readonly Commands Commands;
+
+    // A new run of the program on folder (a new folder when null).
+    public Player(string folder = null)
+    {
+        Folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Engine.Reset();
+        // the statics a new process starts without
+        typeof(SaveController).GetField("_globalSaveId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 99);
+        SaveController.DropCache();
+        GALMEZA.Game.DataBase.DataBaseManager.DropDataServiceCache();
+        Start.Configure(Folder, s_Server.Value);
+        Start.RegisterScenes();
+        Engine.LoadFirstScene(FirstScene.Name);
+        UnityEngine.Object.DestroyImmediate(GameObject.Find("ApplicationLicence"));
+        Commands = new Commands(Screen);
+        Engine.Step(Commands.FrameTime);
+    }
+
+    public static string Server
+    {
+        get { return s_Server.Value; }
+    }
+
+    public Player Do(params string[] lines)
+    {
+        foreach (string line in lines)
+            Commands.Execute(line);
+        return this;
+    }
+
+    // Waits up to seconds of game time for the condition, a second at a time.
+    public bool WaitFor(Func<bool> condition, int seconds = 30)
+    {
+        for (int i = 0; i < seconds && !condition(); i++)
+        {
+            Do("wait 1");
+            System.Threading.Thread.Sleep(20);
+        }
+        return condition();
+    }
+
+    public string Print()
+    {
+        Screen.GetStringBuilder().Clear();
+        Do("print");
+        return Screen.ToString();
+    }
+
+    public static bool Loaded(string scene)
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetSceneByName(scene).isLoaded;
+    }
+}
