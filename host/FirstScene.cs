@@ -1,4 +1,5 @@
 using GALMEZA.Localization;
+using GALMEZA.Localization.Helpers;
 using GALMEZA.Plugins.Advertise.Appodeal;
 using GALMEZA.Reusable.SceneLoader;
 using UnityEngine;
@@ -19,7 +20,7 @@ namespace Host
             // kept across scene loads: the menu and the game load scenes through its SceneLoader
             GameObject managers = Objects.Make("Managers", null, typeof(SceneLoader), typeof(GlobalGameManager));
             managers.AddComponent<ServerManager>().DontDestroy = true;
-            Objects.Make<LocalizationManager>("LocalizationManager");
+            Objects.Make("LocalizationManager", null, typeof(LocalizationManager), typeof(LocalizationLogger));
             Objects.Make<AppodealAdvertiseManager>("Advertisement");
 
             Transform canvas = Widgets.Panel("Canvas");

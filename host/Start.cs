@@ -26,7 +26,7 @@ namespace Host
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.SetPaths(Path.Combine(dataFolder, "persistent"), Path.Combine(dataFolder, "data"));
             ServerManager._activeServer = server;
-            HttpClient.DefaultProxy = new WebProxy(server);
+            HttpClient.DefaultProxy = new WebProxy(server) { BypassProxyOnLocal = true };
         }
 
         // The first scene is in the build; the menu and the game come with the base bundle.

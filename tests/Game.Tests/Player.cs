@@ -17,7 +17,7 @@ public class Player
     public readonly Commands Commands;
 
     // A new run of the program on folder (a new folder when null).
-    public Player(string folder = null)
+    public Player(string folder = null, bool licence = false)
     {
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Engine.Reset();
@@ -28,7 +28,8 @@ public class Player
         Start.Configure(Folder, s_Server.Value);
         Start.RegisterScenes();
         Engine.LoadFirstScene(FirstScene.Name);
-        UnityEngine.Object.DestroyImmediate(GameObject.Find("ApplicationLicence"));
+        if (!licence)
+            UnityEngine.Object.DestroyImmediate(GameObject.Find("ApplicationLicence"));
         Commands = new Commands(Screen);
         Engine.Step(Commands.FrameTime);
     }
@@ -36,6 +37,23 @@ public class Player
     public static string Server
     {
         get { return s_Server.Value; }
+    }
+
+    // From the slot choice to the menu, as a player goes on a first run.
+    public Player ToMenu(int slot = 2)
+    {
+        Do("tap Slot" + slot, "tap Connect");
+        WaitFor(() => GameObject.Find("Read") != null);
+        Do("tap Read", "tap Close");
+        WaitFor(() => Loaded("MenuScene"));
+        return this;
+    }
+
+    public Player ToGame()
+    {
+        Do("tap Play");
+        WaitFor(() => Loaded("GameScene"));
+        return this;
     }
 
     public Player Do(params string[] lines)

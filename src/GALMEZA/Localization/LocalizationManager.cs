@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using GALMEZA.Portable.Singletons;
 using SmartLocalization;
 
@@ -140,9 +141,12 @@ namespace GALMEZA.Localization
                 // Find repeats the same match as Exists, so it returns the full key string that
                 // was just confirmed.
                 string returnTxt = LanguageManager.Instance.GetTextValue(categoryKeys.Find(x => x == category + key));
+                if (string.IsNullOrEmpty(returnTxt))
+                    OnGetKeyEmpty?.Invoke(GetCultureCode(), category + key, SceneManager.GetActiveScene().name);
                 returnTxt = string.IsNullOrEmpty(returnTxt) ? key : returnTxt;
                 return returnTxt;
             }
+            OnGetKeyFailed?.Invoke(GetCultureCode(), category + key, SceneManager.GetActiveScene().name);
             return key;
         }
         #endregion

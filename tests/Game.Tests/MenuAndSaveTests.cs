@@ -1,0 +1,85 @@
+using System.IO;
+using GALMEZA.Game.SaveLoadModule;
+using GALMEZA.Localization;
+using SmartLocalization;
+using UnityEngine;
+using Xunit;
+
+// The menu's profile and language, the game's settings, its saves and the tamper-checked prefs, each
+// from the start as the host runs it.
+public class MenuAndSaveTests
+{
+    [Fact]
+    public void GenderAndNameAreKeptAndAWrongNameIsRefused()
+    {
+        var run = new Player().ToMenu();
+        Assert.NotNull(GameObject.Find("Female"));
+        run.Do("tap Female", "type Name Robinson");
+        Assert.Equal(1, PlayerPrefs.GetInt(GenderChooseUIContoller.GENDER_KEY));
+        Assert.Null(GameObject.Find("Female"));
+        Assert.Equal("Robinson", PlayerPrefs.GetString(PlayerNameManager.NAME_KEY));
+
+        run.Do("type Name Robinson Crusoe");
+        Assert.Contains("WRONG INPUT", run.Print());
+        Assert.Equal("Robinson", PlayerPrefs.GetString(PlayerNameManager.NAME_KEY));
+
+        new Player(run.Folder).Do("tap Connect");
+        Assert.Null(GameObject.Find("Female"));
+    }
+
+    [Fact]
+    public void TheLanguageSwitchLoadsTheChosenCultureAndKeepsIt()
+    {
+        var run = new Player().ToMenu();
+        run.Do("pick Dropdown ja-JP");
+        Assert.Equal("ja-JP", PlayerPrefs.GetString("Language"));
+        Assert.Equal("ja-JP", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
+        Assert.Equal("データを受信しました！", LocalizationManager.GetGameLane("Data Recived!"));
+        Assert.Equal("No such text", LocalizationManager.GetGameLane("No such text"));
+        Assert.Contains("Game.No such text", File.ReadAllText(Application.persistentDataPath + "/missedLocalizationKeys.txt"));
+
+        new Player(run.Folder).Do("wait 1");
+        Assert.Equal("ja-JP", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
+    }
+
+    [Fact]
+    public void SettingsChangedInThePauseMenuAreSavedOnBack()
+    {
+        var run = new Player().ToMenu().ToGame();
+        run.Do("tap Pause", "tap Settings", "tap Sound", "tap Back");
+        Assert.NotNull(GameObject.Find("Hud"));
+        Assert.Contains("<Sound>false</Sound>", File.ReadAllText(Application.persistentDataPath + "/settings.xml"));
+    }
+
+    [Fact]
+    public void TheGameSavesItselfEveryTwoMinutesAndDeletedKeysStartTheSlotAnew()
+    {
+        var run = new Player().ToMenu().ToGame();
+        run.Do("wait 115");
+        Assert.False(SaveController.IsSaveExist(2));
+        run.Do("wait 10");
+        Assert.True(SaveController.IsSaveExist(2));
+        Assert.True(SaveController.Instance.IsSessionSaved);
+
+        // the admin panel's Clear, then the player quits
+        new GameObject("Admin").AddComponent<SaveAdminUIController>().Clear();
+        Assert.False(SaveController.IsSaveExist(2));
+        run.Do("quit");
+        new Player(run.Folder).Do("tap Connect");
+        Assert.True(GlobalGameManager.IsNewGame);
+    }
+
+    [Fact]
+    public void CurrencyPrefsSurviveARestartButNotATamperedValue()
+    {
+        var run = new Player().ToMenu();
+        Wallet.AddCurrency(Wallet.GOLD_PREFS_NAME, 50);
+        Wallet.AddCurrency(Wallet.SOFT_PREFS_NAME, 5);
+        PlayerPrefs.Save();
+
+        new Player(run.Folder);
+        Assert.Equal(50, Wallet.GetCurrency(Wallet.GOLD_PREFS_NAME));
+        PlayerPrefs.SetInt(Wallet.SOFT_PREFS_NAME, 500);
+        Assert.Equal(0, Wallet.GetCurrency(Wallet.SOFT_PREFS_NAME));
+    }
+}
