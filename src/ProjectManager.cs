@@ -5,6 +5,7 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Reusable.SceneLoader;
 using UnityEngine;
+using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
 
 public class ProjectManager : SingletonMonoBehaviour<ProjectManager>

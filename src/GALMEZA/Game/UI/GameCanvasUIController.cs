@@ -37,7 +37,7 @@ namespace GALMEZA.Game.UI
         }
         
         
-        public override T SetActiveController<T>(bool value = true)
+        public override T SetActiveController<T>(bool value)
         {
             T activeController = null;
             

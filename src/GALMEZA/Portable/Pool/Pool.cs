@@ -11,6 +11,7 @@ namespace GALMEZA.Portable.Pool
 {
     using GALMEZA.Portable.Singletons;
     using System.Linq;
+    using UnityEngine.Assertions;
 
     public class Pool
     {

@@ -1,3 +1,4 @@
+using GALMEZA.Game.InfoBox;
 using GALMEZA.Game.QuestSystem.Configuration;
 using GALMEZA.Game.SaveLoadModule;
 using System.Collections.Generic;
