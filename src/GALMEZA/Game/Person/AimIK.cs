@@ -1,7 +1,6 @@
 /*
  * The aim IK of a character's arms (the hands reaching where the character looks, e.g. onto the
  * chest in the new-game cutscene): Weight blends it in, UseWeight says the Weight given holds.
- * There is no skeleton here to bend, so it is the state its callers set.
  */
 using System;
 

@@ -1,4 +1,4 @@
-// The game's own IslandInfo, missing from the first commit: an island (or wreck) on the global map with the data
+// An island (or wreck) on the global map with the data
 // the info panel shows, its pointer icon and its extent.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The game's own PathManager, missing from the first commit: the travel started from the global map's info panel,
+// The travel started from the global map's info panel,
 // carrying the player's boat over frames to the chosen island and announcing the arrival.
 using System;
 using GALMEZA.Game.Interact;
