@@ -1,5 +1,13 @@
+using GALMEZA.Billing.Verification;
+using GALMEZA.CrossPromo;
 using GALMEZA.Localization;
+using GALMEZA.Plugins.AndroidNative.Push;
 using GALMEZA.Plugins.Advertise.Appodeal;
+using GALMEZA.Services.Analytics;
+using GALMEZA.Services.Billings;
+using GALMEZA.Services.Cloud;
+using GALMEZA.Services.PlayServices;
+using GALMEZA.StoreSale;
 using GALMEZA.Reusable.SceneLoader;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,6 +71,30 @@ namespace Host
             manager._loader1 = balance;
             manager._loader2 = bundle;
             manager._UiController = bundles;
+
+            BuildServices();
+        }
+
+        // The services kept across scenes: time, analytics, sign-in, cloud saves, billing, ads, store sale, push,
+        // cross-promo banners.
+        static void BuildServices()
+        {
+            GameObject services = Objects.Make("Services");
+            services.AddComponent<TimeManager>().DontDestroy = true;
+            services.AddComponent<AnalyticsService>();
+            services.AddComponent<AnalyticsListener>();
+            services.AddComponent<GoogleServicesManager>();
+            services.AddComponent<CloudServicesManager>();
+            services.AddComponent<CloudGameSavesLoader>();
+            services.AddComponent<BillingManager>().Set("_verificator", services.AddComponent<BillingVerificator>());
+            services.AddComponent<InAppListener>();
+            services.AddComponent<StoreSaleController>();
+            services.AddComponent<FirebasePushUpdater>();
+            services.AddComponent<BannerController>();
+            services.AddComponent<AdvertisePauseListener>();
+            // the store's products, as the billing plugin's settings list them
+            foreach (string product in new[] { "coins100", "no_ads", "InventorySlot", "PremiumAccount" })
+                UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct(product));
         }
     }
 }

@@ -1,4 +1,10 @@
+using System.Collections.Generic;
 using GALMEZA.Game.DataBase;
+using GALMEZA.Game.Person.Level;
+using GALMEZA.Game.Shop.UI;
+using GALMEZA.Game.UI.RateUs;
+using GALMEZA.Portable.UI.Modules;
+using GALMEZA.Reusable.Scriptable.Powerups;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.QuestSystem;
 using GALMEZA.Game.SaveLoadModule;
@@ -55,6 +61,77 @@ namespace Host
             Widgets.Button("Back", settings, "Back", settings.Play);
 
             ui.UIControllers = new UIController[] { hud, pause, settings };
+
+            BuildServices(canvas, hud);
+        }
+
+        // The premium account and the daily experience bonus, the rate-us manager, the admin panel and
+        // its tools, and the shop's coin tab as far as the store.
+        static void BuildServices(Transform canvas, GameCanvasUIController hud)
+        {
+            GameObject.Find("Player").AddComponent<PlayerLevelManager>();
+            PremiumAccountEffect premium = ScriptableObject.CreateInstance<PremiumAccountEffect>();
+            premium.ExperiencePercents = 0.5f;
+            Objects.Make<PremiumAccountEffectController>("PremiumAccount").Set("_effect", premium);
+            ExperienceBonusEffect bonus = ScriptableObject.CreateInstance<ExperienceBonusEffect>();
+            bonus.TotalExperience = 100f;
+            bonus.ExperiencePercents = 0.5f;
+            Objects.Make<DailyExperienceController>("DailyExperience").Set("_effect", bonus);
+            Objects.Make<RateUsManager>("RateUs");
+
+            AdminPanelUIContoller admin = Objects.Make<AdminPanelUIContoller>("Admin", canvas);
+            Objects.Make<GameAdminManager>("AdminManager").Set("_uiController", admin);
+            Widgets.Button("OpenAdmin", hud, "Admin", admin.Enable);
+            Widgets.Button("SignIn", admin, "Google Play", admin.Connect);
+            Widgets.Button("Accounts", admin, "Accounts", admin.LoadAvalible);
+            Widgets.Button("Friends", admin, "Friends", admin.OpenGoogleSocial);
+            Widgets.Button("ConnectShop", admin, "Billing", admin.ConnectShop);
+            GameAdminUIController game = Objects.Make<GameAdminUIController>("GameAdmin", admin);
+            admin.UIControllers = new UIController[] { game };
+            Toggle fog = Widgets.Toggle("Fog", game, "Fog");
+            fog.onValueChanged.AddListener(_ => game.SetFog(fog));
+            Toggle immortal = Widgets.Toggle("Immortal", game, "Immortal");
+            immortal.onValueChanged.AddListener(_ => game.SetImmortal(immortal));
+            Slider frameRate = Widgets.Slider("FrameRate", game, 5f, 60f);
+            frameRate.onValueChanged.AddListener(_ => game.SetTargetFrameRate(frameRate));
+            InventoryAdminUIController items = Objects.Make<InventoryAdminUIController>("ItemAdmin", admin);
+            items.Name = Widgets.Input("ItemName", items);
+            items.Count = Widgets.Input("ItemCount", items);
+            Widgets.Button("Give", items, "Give", items.Add);
+            TimeAdminUIController time = Objects.Make<TimeAdminUIController>("TimeAdmin", admin);
+            time.Count = Widgets.Input("Minutes", time);
+            Widgets.Button("AddTime", time, "Add minutes", time.Add);
+            CraftAdminUIController craft = Objects.Make<CraftAdminUIController>("CraftAdmin", admin);
+            craft.togle = Widgets.Toggle("CraftTest", craft, "Craft test mode");
+            craft.togle.onValueChanged.AddListener(_ => craft.Press(craft.togle));
+            GPUSpawnerUIContoller spawning = Objects.Make<GPUSpawnerUIContoller>("SpawnerAdmin", admin);
+            spawning._spawndedCount = Widgets.Label("Spawned", spawning);
+            spawning._dropDown = Widgets.Dropdown("Primitive", spawning);
+            spawning._dropDown.onValueChanged.AddListener(_ => spawning.SetPrimitive(spawning._dropDown));
+            Slider count = Widgets.Slider("SpawnCount", spawning, 0f, 100f);
+            count.wholeNumbers = true;
+            count.onValueChanged.AddListener(_ => spawning.SetCount(count));
+            Widgets.Button("Spawn", spawning, "Spawn", spawning.ApplyButton);
+            GPUSpawner spawner = Objects.Make<GPUSpawner>("Spawner");
+            spawner._UiContoller = spawning;
+            spawner._spawnZone = Objects.Make<GameZone>("SpawnZone");
+            spawner._possiblePrefabs = new[] { Engine.BuildAsset(() => new GameObject("Crate")), Engine.BuildAsset(() => new GameObject("Barrel")) };
+
+            // the shop's coin tab (the shop menu itself is the shop's part)
+            ShopMenuUIController shop = Objects.Make<ShopMenuUIController>("ShopMenu", canvas);
+            shop.Set("_rootTransform", Widgets.Panel("Slots", shop));
+            shop.GroupPrefab = Engine.BuildAsset(() => Objects.Make("Group", null, typeof(RectTransform)));
+            shop._slotPrefab = Engine.BuildAsset(() =>
+            {
+                SimpleUISlot slot = Objects.Make<SimpleUISlot>("ShopSlot");
+                slot.Set("SlotText", Widgets.Label("Name", slot));
+                slot._button = Widgets.Button("Buy", slot, "Buy");
+                slot._button.onClick.AddPersistentListener(slot, "Click");
+                slot.Modules = new List<SimpleUIModule> { slot.gameObject.AddComponent<ConfirmationUIModule>(),
+                    slot.gameObject.AddComponent<DescriptionUIModule>(), slot.gameObject.AddComponent<ShopPriceUIModule>() };
+                return slot.gameObject;
+            });
+            Widgets.Button("CoinsTab", shop, "Coins", () => shop.CreateSlots((int)ShopMenuUIController.ShopTabType.Coins));
         }
     }
 }

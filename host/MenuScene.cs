@@ -1,4 +1,8 @@
+using GALMEZA.CrossPromo.UI;
 using GALMEZA.Plugins.Advertise.Common;
+using GALMEZA.Portable.CrossPromo;
+using GALMEZA.Services.DailyBonus;
+using GALMEZA.Services.PlayServices.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,6 +36,39 @@ namespace Host
             Dropdown cultures = Widgets.Dropdown("Dropdown", language, "en-GB", "ja-JP", "ko", "th-TH", "zh-CN");
             language.Set("dd", cultures);
             cultures.onValueChanged.AddListener(_ => language.SetLocale(cultures));
+
+            BuildServices(canvas);
+        }
+
+        // Google Play sign-in, avatar and connection state, the cloud restore dialog, the no-ads
+        // offer, a web link, the cross-promo banners and the daily bonus check.
+        static void BuildServices(Transform canvas)
+        {
+            Objects.Make<PlayServicesConnectUIController>("PlayServicesConnect", canvas);
+            GPConnectionIndicator indicator = Objects.Make<GPConnectionIndicator>("Connection", canvas);
+            indicator.iconPanel = Widgets.Panel("IconPanel", indicator).gameObject;
+            indicator.icon = Objects.Make<Image>("Icon", indicator.iconPanel.transform);
+            Objects.Make<GooglePlayUIController>("Avatar", canvas).image = Objects.Make<Image>("Image", canvas);
+            GooglePlayConnectionListener state = Objects.Make<GooglePlayConnectionListener>("PlayState", canvas);
+            state.Set("_text", Widgets.Label("Text", state));
+            Objects.Make<SocialPanelUIController>("Social", canvas)._tipAnimator = Objects.Make<Animator>("Tip", canvas);
+            Objects.Make<CloudLoaderUIController>("CloudLoader", canvas);
+            Widgets.Button("NoAds", canvas, "Remove ads").gameObject.AddComponent<NoAdsUIDisabler>();
+            Button site = Widgets.Button("Site", canvas, "More games");
+            OpenURLCaller link = site.gameObject.AddComponent<OpenURLCaller>().Set("url", "https://play.google.com/store");
+            site.onClick.AddListener(link.OnClick);
+
+            Objects.Make<BannerManager>("BannerManager", canvas);
+            BannerCaller promo = Objects.Make<BannerCaller>("Promo", canvas);
+            BannerView view = Objects.Make<BannerView>("PromoView", promo);
+            Transform banner = Widgets.Panel("PromoBanner", view);
+            view.Set("_bannerCanvas", banner.gameObject)
+                .Set("_bannerImage", Widgets.Button("PromoClick", banner, "", view.Click).GetComponent<Image>());
+            Widgets.Button("PromoClose", banner, "X", view.Close);
+            promo._attachedView = view;
+            promo.ShowOnStart = true;
+
+            Objects.Make<DailyBonusController>("DailyBonusCheck", canvas);
         }
     }
 }

@@ -27,6 +27,10 @@ namespace Host
             Engine.SetPaths(Path.Combine(dataFolder, "persistent"), Path.Combine(dataFolder, "data"));
             ServerManager._activeServer = server;
             HttpClient.DefaultProxy = new WebProxy(server);
+            // the cross-promo statistics socket: the stand-in takes it on the same address
+            Uri statistics = new Uri(server);
+            GALMEZA.CrossPromo.BannerController.StatisticsIP = statistics.Host;
+            GALMEZA.CrossPromo.BannerController.StatisticsPort = statistics.Port;
         }
 
         // The first scene is in the build; the menu and the game come with the base bundle.
@@ -35,6 +39,7 @@ namespace Host
             Engine.RegisterScene(FirstScene.Name, FirstScene.Build);
             Engine.RegisterScene(MenuScene.Name, MenuScene.Build, false);
             Engine.RegisterScene(GameScene.Name, GameScene.Build, false);
+            SideScenes.Register();
         }
     }
 }

@@ -4,13 +4,24 @@
 //   /Android/<package>/Balance/<v>/<file>   BalanceConfig.txt, and BalanceUltimate.db built at start from Data/balance.sql
 //   /Android/<package>/Bundles/<v>/<file>   BundlesConfig.txt, the manifest and the bundles (Data/Bundles, in the
 //                                           JSON form of the engine stand-in's AssetBundle)
-//   any other host                         Data/Hosts/<host>/<path> when present, else an empty 200 (the
-//                                           connection check); every answer carries the clock's Date header
+//   /Android/<package>/                     BannerConfig.txt (the menu's cross-promo banner list)
+//   any other host                         Data/Hosts/<host>/<path or ?file= value> when present, else an empty
+//                                           200 (the connection check); every answer carries the clock's Date header
+// The same port takes the cross-promo statistics socket (the start points the game's statistics address
+// here): a connection whose first byte is no letter sends packets [int16 BE length][version][cmd][app id]
+// [int16 BE id length][banner id, UTF-16BE], each written to the console and kept in Statistics.
 using System;
+using System.Buffers;
+using System.Buffers.Binary;
+using System.Collections.Concurrent;
 using System.IO;
+using System.IO.Pipelines;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Connections;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Data.Sqlite;
@@ -22,6 +33,9 @@ namespace GameServer
     public static class Server
     {
         public const int DefaultPort = 5080;
+
+        // The statistics packets received: "version V cmd C app A banner ID".
+        public static readonly ConcurrentQueue<string> Statistics = new ConcurrentQueue<string>();
 
         public static int Main(string[] args)
         {
@@ -45,7 +59,8 @@ namespace GameServer
 
             WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
             builder.Logging.ClearProviders();
-            builder.WebHost.UseUrls("http://127.0.0.1:" + port);
+            builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, port,
+                listen => listen.Use(next => connection => Statistic(connection, next))));
             WebApplication app = builder.Build();
             app.Run(context => Answer(context, data, balance));
             app.StartAsync().GetAwaiter().GetResult();
@@ -67,6 +82,38 @@ namespace GameServer
             return db;
         }
 
+        static async Task Statistic(ConnectionContext connection, ConnectionDelegate next)
+        {
+            PipeReader input = connection.Transport.Input;
+            ReadResult read = await input.ReadAsync();
+            if (read.Buffer.IsEmpty || read.Buffer.FirstSpan[0] >= 'A')
+            {
+                input.AdvanceTo(read.Buffer.Start);
+                await next(connection);
+                return;
+            }
+            while (true)
+            {
+                ReadOnlySequence<byte> buffer = read.Buffer;
+                while (buffer.Length >= 2)
+                {
+                    byte[] head = buffer.Slice(0, 2).ToArray();
+                    int length = BinaryPrimitives.ReadInt16BigEndian(head);
+                    if (length < 7 || buffer.Length < length)
+                        break;
+                    byte[] packet = buffer.Slice(0, length).ToArray();
+                    string entry = "version " + packet[2] + " cmd " + packet[3] + " app " + packet[4] + " banner " + Encoding.BigEndianUnicode.GetString(packet, 7, length - 7);
+                    Console.WriteLine("statistics: " + entry);
+                    Statistics.Enqueue(entry);
+                    buffer = buffer.Slice(length);
+                }
+                input.AdvanceTo(buffer.Start, buffer.End);
+                if (read.IsCompleted)
+                    return;
+                read = await input.ReadAsync();
+            }
+        }
+
         static Task Answer(HttpContext context, string data, string balance)
         {
             context.Response.Headers.Date = DateTimeOffset.UtcNow.ToString("r");
@@ -82,6 +129,8 @@ namespace GameServer
                     file = parts[4] == "BalanceUltimate.db" ? balance : Path.Combine(data, parts[4]);
                 else if (parts.Length == 5 && parts[0] == "Android" && parts[2] == "Bundles")
                     file = Path.Combine(data, "Bundles", parts[4]);
+                else if (parts.Length == 2 && parts[0] == "Android")
+                    file = Path.Combine(data, "BannerConfig.txt");
             }
             else
             {

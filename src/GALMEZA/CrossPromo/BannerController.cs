@@ -20,6 +20,10 @@ namespace GALMEZA.CrossPromo
 
         private const string LOCAL_CONFIG_PATH = @"Configs\CrossPromo\" + "TestBannerConfig";
 
+        // The statistics server's address; the start's server setting replaces it.
+        public static string StatisticsIP = @"203.0.113.1";
+        public static int StatisticsPort = 8090;
+
         private PromoDirector _promoDirector;
 
         private void Start()
@@ -37,8 +41,8 @@ namespace GALMEZA.CrossPromo
 
         private void Initialize()
         {
-            var referenceIP    = @"203.0.113.1";
-            var referencePort  = 8090;
+            var referenceIP    = StatisticsIP;
+            var referencePort  = StatisticsPort;
             var referenceSocket = new JsonCollection(referenceIP, referencePort);
 
             var rebornIP   = @"203.0.113.2";

@@ -136,3 +136,12 @@ INSERT INTO "ShopBalance" ("ShopId", "ItemName", "ItemCount", "Chance", "ShopKey
 
 INSERT INTO "UpgradeBalance" ("SourceObjectId", "TargetObjectId", "RecepieId") VALUES
     (15000001, 15010002, 4);           -- WoodenFoundation -> StoneFoundation, recipe 4
+
+-- the store's products (shop tab 2, Coins): bought with real money through the billing plugin
+INSERT INTO "ShopPivot" ("ShopId", "ShopName", "Cost", "SaleCost", "MultipleBuy", "Description") VALUES
+    (2001, 'coins100', 0, 0, -1, '100 gold'),
+    (2002, 'no_ads', 0, 0, 1, 'No more ads');
+
+INSERT INTO "ShopBalance" ("ShopId", "ItemName", "ItemCount", "Chance", "ShopKey") VALUES
+    (2001, 'Gold', 100, 1, 'BUY_GOLD'),
+    (2002, 'NoAds', 1, 1, 'NO_ADS');

@@ -58,7 +58,7 @@ namespace GALMEZA.CrossPromo.Statistic
                 {
                     _socket.Shutdown(SocketShutdown.Both);
                 }
-                catch (SocketException se)
+                catch (Exception se)
                 {
                     Debug.Log(se.Message);
                 }

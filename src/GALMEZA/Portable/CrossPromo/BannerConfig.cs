@@ -8,6 +8,7 @@ namespace GALMEZA.Portable.CrossPromo
     [Serializable]
     public class BannerConfig
     {
+        [Serializable]
         public class Banner
         {
             public System.Collections.IEnumerator LoadImage(Action<Banner> callback = null)
