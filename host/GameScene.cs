@@ -66,7 +66,7 @@ namespace Host
         }
 
         // The premium account and the daily experience bonus, the rate-us manager, the admin panel and
-        // its tools, and the shop's coin tab as far as the store.
+        // its tools, and the shop's coin tab as far as the store with its sale countdown.
         static void BuildServices(Transform canvas, GameCanvasUIController hud)
         {
             GameObject.Find("Player").AddComponent<PlayerLevelManager>();
@@ -104,6 +104,9 @@ namespace Host
             CraftAdminUIController craft = Objects.Make<CraftAdminUIController>("CraftAdmin", admin);
             craft.togle = Widgets.Toggle("CraftTest", craft, "Craft test mode");
             craft.togle.onValueChanged.AddListener(_ => craft.Press(craft.togle));
+            LocalNotificationUIController notifications = Objects.Make<LocalNotificationUIController>("NotificationAdmin", admin);
+            Widgets.Button("Notify", notifications, "Notify in 10 s", notifications.LocalNotify);
+            Widgets.Button("ClearNotifications", notifications, "Clear notifications", notifications.ClearAll);
             GPUSpawnerUIContoller spawning = Objects.Make<GPUSpawnerUIContoller>("SpawnerAdmin", admin);
             spawning._spawndedCount = Widgets.Label("Spawned", spawning);
             spawning._dropDown = Widgets.Dropdown("Primitive", spawning);
@@ -132,6 +135,9 @@ namespace Host
                 return slot.gameObject;
             });
             Widgets.Button("CoinsTab", shop, "Coins", () => shop.CreateSlots((int)ShopMenuUIController.ShopTabType.Coins));
+            ShopSaleUIController sale = Objects.Make<ShopSaleUIController>("Sale", shop);
+            sale.Set("_timerText", Widgets.Label("Timer", sale)).Set("_percentsText", Widgets.Label("Percents", sale));
+            sale.gameObject.AddComponent<ShopSaleManager>()._uiController = sale;
         }
     }
 }

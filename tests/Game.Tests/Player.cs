@@ -24,6 +24,7 @@ public class Player
         // the statics a new process starts without
         typeof(SaveController).GetField("_globalSaveId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 99);
         SaveController.DropCache();
+        typeof(GALMEZA.Plugins.Advertise.Common.AdvertisementManager).GetField("_isAdsDisabledInited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         GALMEZA.Game.DataBase.DataBaseManager.DropDataServiceCache();
         Start.Configure(Folder, s_Server.Value);
         Start.RegisterScenes();

@@ -1,5 +1,5 @@
 // Stand-in for the Android native plugin's AndroidNotificationManager: local notifications are kept
-// (id, title, message, due time) until cancelled; a toast is written to the log.
+// (id, title, message, due time) until cancelled; each schedule, cancel and toast is written to the log.
 using System;
 using System.Collections.Generic;
 using SA.Common.Pattern;
@@ -21,17 +21,20 @@ public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
     {
         _lastId++;
         _scheduled[_lastId] = new LocalNotification { Title = title, Message = message, Due = DateTime.Now.AddSeconds(seconds) };
+        Debug.Log("[Notification] scheduled " + _lastId + " in " + seconds + " s: " + title + " / " + message);
         return _lastId;
     }
 
     public void CancelLocalNotification(int id, bool clearFromPrefs)
     {
         _scheduled.Remove(id);
+        Debug.Log("[Notification] cancelled " + id);
     }
 
     public void CancelAllLocalNotifications()
     {
         _scheduled.Clear();
+        Debug.Log("[Notification] cancelled all");
     }
 
     public void ShowToastNotification(string text)

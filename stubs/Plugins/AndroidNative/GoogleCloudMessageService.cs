@@ -1,6 +1,6 @@
 // Stand-in for the Android native plugin's GoogleCloudMessageService: push messages. Registering the
-// device succeeds with a local token on the next frame; no push message ever arrives here, so the last
-// message is empty.
+// device succeeds with a local token on the next frame; a push message arrives only when the host or a
+// test delivers one (Deliver), and it is the last message until the game removes it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +45,12 @@ public class GoogleCloudMessageService : Singleton<GoogleCloudMessageService>
     {
         yield return null;
         ActionCMDRegistrationResult?.Invoke(new GP_GCM_RegistrationResult(true, "Registered", LocalRegistrationId));
+    }
+
+    /// <summary>Host/tests: a push message arrives, as "key=value, key=value".</summary>
+    public static void Deliver(string message)
+    {
+        Instance.lastMessage = message;
     }
 
     public void LoadLastMessage()
