@@ -1,8 +1,7 @@
 /*
  * The client certificate of the verification connection: a PKCS#12 (.pfx) file kept under
  * Resources (as a binary TextAsset, e.g. Resources/Certificates/cert.pfx.bytes for the path
- * "Certificates/cert.pfx"), opened with its password. Its certificate with a private key is the
- * client's; every certificate in it is also a trust anchor for the server's certificate.
+ * "Certificates/cert.pfx"), opened with its password.
  */
 using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
