@@ -9,7 +9,9 @@ using UnityEngine.UI;
 namespace Host
 {
     // The player's taps, one command a line:
-    //   tap NAME            tap a button, toggle or list slot (its object's name or path)
+    //   tap NAME            tap a button, toggle or list slot (its object's name, or a path from a root or
+    //                       from any object so named; NAME#N in a path: the N-th active child so named)
+    //   drag NAME ONTO      drag a slot and drop it onto another
     //   type NAME TEXT      type text into an input field
     //   pick NAME OPTION    pick a dropdown option by its text
     //   wait N              let N seconds of game time pass
@@ -47,7 +49,10 @@ namespace Host
             switch (words[0])
             {
                 case "tap":
-                    done = Taps.Tap(GameObject.Find(name));
+                    done = Taps.Tap(Find(name));
+                    break;
+                case "drag":
+                    done = Taps.Drag(Find(name), Vector2.zero, Vector2.one, Find(text));
                     break;
                 case "type":
                     done = Taps.Type(GameObject.Find(name), text);
@@ -75,6 +80,32 @@ namespace Host
             if (!done)
                 _output.WriteLine("? " + line);
             Engine.Step(FrameTime);
+        }
+
+        // NAME, or a path from a root or from any object so named (Info/Actions/Use); a part NAME#N is the
+        // N-th active child so named
+        public static GameObject Find(string path)
+        {
+            if (path == null || !path.Contains("/") && !path.Contains("#"))
+                return GameObject.Find(path);
+            string[] parts = path.Split('/');
+            foreach (Transform start in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == parts[0]))
+            {
+                Transform t = start;
+                for (int i = 1; t != null && i < parts.Length; i++)
+                    t = Child(t, parts[i]);
+                if (t != null)
+                    return t.gameObject;
+            }
+            return null;
+        }
+
+        static Transform Child(Transform parent, string name)
+        {
+            int n = 1, hash = name.LastIndexOf('#');
+            if (hash >= 0 && int.TryParse(name.Substring(hash + 1), out n))
+                name = name.Substring(0, hash);
+            return parent.Cast<Transform>().Where(c => c.name == name && c.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault();
         }
 
         static bool Pick(GameObject target, string option)

@@ -1,17 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GALMEZA.Game.Craft;
+using GALMEZA.Game.Craft.UI;
 using GALMEZA.Game.DataBase;
+using GALMEZA.Game.Enums;
+using GALMEZA.Game.Inventory;
+using GALMEZA.Game.Packs;
 using GALMEZA.Game.Person;
+using GALMEZA.Game.Person.Equip;
+using GALMEZA.Game.Person.Equip.UI;
+using GALMEZA.Game.Person.Level;
 using GALMEZA.Game.QuestSystem;
+using GALMEZA.Game.QuickSlots;
 using GALMEZA.Game.SaveLoadModule;
+using GALMEZA.Game.Tips;
 using GALMEZA.Game.UI;
 using GALMEZA.Portable.UI;
+using GALMEZA.Portable.UI.Modules;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.U2D;
 using UnityEngine.UI;
 using Zenject;
 
 namespace Host
 {
     // "GameScene", loaded from the first scene's base bundle: the scene's Zenject context, the saves and
-    // the game database, the player, and the game UI with its pause menu and settings.
+    // the game database, the player, and the game UI with its pause menu and settings; the gameplay
+    // (inventory, stats, equipment, quick slots, crafting) with its Hud buttons and player menu.
     public static class GameScene
     {
         public const string Name = "GameScene";
@@ -25,7 +42,7 @@ namespace Host
 
             Objects.Make<SaveController>("SaveController");
             Objects.Make<DataBaseManager>("DataBaseManager");
-            Objects.Make<PlayerStats>("Player");
+            PlayerStats player = Objects.Make<PlayerStats>("Player");
 
             Transform canvas = Widgets.Panel("GameCanvas");
             GameUIManager ui = canvas.gameObject.AddComponent<GameUIManager>();
@@ -55,6 +72,219 @@ namespace Host
             Widgets.Button("Back", settings, "Back", settings.Play);
 
             ui.UIControllers = new UIController[] { hud, pause, settings };
+
+            BuildGameplay(player, canvas, hud, ui);
+        }
+    
+
+        // ---- Gameplay: inventory, survival stats, equipment, quick slots, crafting ----
+        // The player's body and managers, the Hud's menu buttons, quick slots, tips and item log, and
+        // the player menu the Hud opens: the inventory with its item info, equipment and quick slots,
+        // and crafting; a cooking fire to craft at.
+
+        static void BuildGameplay(PlayerStats player, Transform canvas, GameCanvasUIController hud, GameUIManager ui)
+        {
+            BuildPerson(player);
+            player.gameObject.AddComponent<PlayerLevelManager>();
+            player.gameObject.AddComponent<PlayerEquipManager>();
+            Objects.Make<InventoryManager>("InventoryManager");
+            var atlas = new SpriteAtlas();
+            atlas.AddSprites(DataBaseManager.BalanceDataBase.GetRecords<UltimateData, UltimateData>(x => x.PropertyName == "Name").Select(x => x.Value).ToArray());
+            Objects.Make<SpriteManager>("SpriteManager").Set("_atlas", atlas);
+
+            HudMenuUIContoller menu = Objects.Make<HudMenuUIContoller>("HudMenu", hud);
+            menu.Inventory = Indicator(Widgets.Button("Inventory", menu, "Inventory", menu.OpenInventoryMenu));
+            menu.Craft = Indicator(Widgets.Button("Craft", menu, "Craft", menu.OpenCraftMenu));
+            hud.UIControllers = new UIController[] { menu };
+            PlayerControllsUIController controls = hud.UserControlls;
+            controls.WeaponIcon = Objects.Make("WeaponIcon", controls, typeof(RectTransform)).AddComponent<Image>();
+            controls.Durability = Objects.Make("Durability", controls, typeof(RectTransform)).AddComponent<Image>();
+
+            TipsUIController tip = Objects.Make<TipsUIController>("Tip", hud);
+            Transform tipPanel = Widgets.Panel("Panel", tip);
+            tip.Set("_panel", tipPanel.gameObject).Set("_tipText", Widgets.Label("Text", tipPanel));
+            Objects.Make<TipsManager>("TipsManager").UIContoller = tip;
+
+            ItemsLogManager log = Objects.Make<ItemsLogManager>("ItemsLogManager");
+            log.root = Widgets.Panel("ItemsLog", hud);
+            log.prefab = SlotPrefab("LogLine").gameObject;
+
+            ContextMenuUIController context = Objects.Make<ContextMenuUIController>("ContextMenu");
+            context.Set("_root", Widgets.Panel("Actions", context)).Set("_buttonPrefab", SlotPrefab("Action").gameObject)
+                .Set("_disableComponents", new Behaviour[] { context.gameObject.AddComponent<Image>() });
+
+            SimpleUISlot quickSlot = SlotPrefab("QuickSlot", typeof(DropUIModule));
+            QuickSlotsManager quickSlots = Objects.Make<QuickSlotsManager>("QuickSlotsManager");
+            quickSlots.Set("_uiController", QuickSlots("QuickSlots", hud, quickSlot, true));
+
+            PlayerCanvasUIController playerCanvas = Objects.Make<PlayerCanvasUIController>("PlayerCanvas", canvas);
+            PlayerTabsUIController tabs = playerCanvas.TabsPanel = Objects.Make<PlayerTabsUIController>("Tabs", playerCanvas);
+            OpenPackUIController pack = playerCanvas.openPackPanel = Objects.Make<OpenPackUIController>("OpenPack", playerCanvas);
+            pack.panel = Widgets.Panel("Panel", pack).gameObject;
+            pack.ScrollRect = pack.panel.AddComponent<ScrollRect>();
+            pack.anim = pack.panel.AddComponent<Animation>();
+            pack.text = Widgets.Label("Text", pack.panel.transform);
+
+            InventoryMenuUIController inventory = BuildInventory(playerCanvas, quickSlots, quickSlot);
+            CraftingMenuUIController crafting = BuildCrafting(playerCanvas);
+            playerCanvas.UIControllers = new UIController[] { inventory, crafting };
+            tabs.inventoryTab = Tab("InventoryTab", tabs, "Inventory", () => playerCanvas.SetActivePanel(inventory.gameObject));
+            tabs.craftTab = Tab("CraftTab", tabs, "Craft", () => playerCanvas.SetActivePanel(crafting.gameObject));
+            tabs.activeGroup = tabs.gameObject.AddComponent<GameButtonGroup>();
+            Widgets.Button("Close", playerCanvas, "Close", playerCanvas.OpenHud);
+            ui.UIControllers = ui.UIControllers.Append(playerCanvas).ToArray();
+
+            GameObject fire = Objects.Make("CookingFire", null, typeof(InstanceSave));
+            fire.GetComponent<InstanceSave>()._handlerId = 1;
+            fire.AddComponent<GameWorkbench>();
+        }
+
+        // the body the player moves and looks with, standing on the ground
+        static void BuildPerson(PlayerStats player)
+        {
+            GameObject ground = Objects.Make("Ground");
+            ground.transform.position = new Vector3(0, -0.5f, 0);
+            ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+
+            player.gameObject.AddComponent<CharacterController>().Set("m_Center", new Vector3(0, 1, 0));
+            PersonInput input = player.gameObject.AddComponent<PersonInput>();
+            PersonController controller = input._controller = player.gameObject.AddComponent<PersonController>();
+            Transform head = Objects.Make("Head", player).transform;
+            head.localPosition = new Vector3(0, 1.6f, 0);
+            controller._targetManager._targetRoot = head;
+            controller._swiming.WaterLevel = new Vector3(0, -10, 0);
+
+            GameObject camera = Objects.Make("Main Camera");
+            camera.tag = "MainCamera";
+            FollowTarget follow = camera.AddComponent<FollowTarget>();
+            follow.TargetTransform = head;
+            controller._firstPersonCamera.Set("_camera", camera.AddComponent<Camera>()).Set("_originFollow", follow);
+            controller._firstPersonCamera._follow = follow;
+            controller._firstPersonCamera._look = camera.AddComponent<LookAt>();
+        }
+
+        static InventoryMenuUIController BuildInventory(PlayerCanvasUIController playerCanvas, QuickSlotsManager quickSlots, SimpleUISlot quickSlot)
+        {
+            InventoryMenuUIController menu = Objects.Make<InventoryMenuUIController>("InventoryMenu", playerCanvas);
+            InventoryUIController items = menu._InventoryUiController = Objects.Make<InventoryUIController>("Items", menu);
+            Transform slots = Widgets.Panel("Slots", items);
+            SimpleUISlot slot = SlotPrefab("Slot", typeof(DropUIModule), typeof(DragUIModule), typeof(DoubleClickUIModule));
+            slot.gameObject.AddComponent<GameButtonSpriteSwap>().Set("Button", slot._button).Set("TargetGraphic", slot._button.targetGraphic);
+            items.Set("_rootTransform", slots).Set("_slotPrefab", slot.gameObject)
+                .Set("_buttonGroup", slots.gameObject.AddComponent<GameButtonGroup>())
+                .Set("_destroyButton", Widgets.Button("Destroy", items, "Destroy", items.DeleteButton));
+            items.plusSprite = Resources.Load<Sprite>("plus");
+
+            SimpleUISlot info = SlotPrefab("Info", typeof(DescriptionUIModule), typeof(SpawnerUIModule));
+            info.GetModule<DescriptionUIModule>().Description = Widgets.Label("Description", info);
+            SpawnerUIModule use = info.GetModule<SpawnerUIModule>();
+            use._root = Widgets.Panel("Actions", info);
+            use._prefab = SlotPrefab("Use");
+            InventoryInfoUIController infoPanel = items._inventoryInfo = items.gameObject.AddComponent<InventoryInfoUIController>();
+            infoPanel._rootTransform = slots;
+            infoPanel.infoSlot = info.gameObject;
+            infoPanel.emptySlot = SlotPrefab("Empty").gameObject;
+
+            EquipSystemUIController equipment = Objects.Make<EquipSystemUIController>("Equipment", menu);
+            equipment.Set("_wearSlots", Enum.GetValues(typeof(EquipReference)).Cast<EquipReference>().Skip(1).Select(reference =>
+            {
+                SimpleUISlot wear = SceneSlot(reference + "Slot", equipment, typeof(ImageFillUIModule), typeof(DropUIModule));
+                wear.GetModule<ImageFillUIModule>().Set("FillImage", Objects.Make("Durability", wear, typeof(RectTransform)).AddComponent<Image>());
+                return new EquipSystemUIController.PairSimpleUISlotEquipReference { Reference = reference, Slot = wear };
+            }).ToArray());
+            menu.UIControllers = new UIController[] { equipment };
+
+            quickSlots.Set("_inventoryController", QuickSlots("InventoryQuickSlots", menu, quickSlot, false));
+            return menu;
+        }
+
+        static CraftingMenuUIController BuildCrafting(PlayerCanvasUIController playerCanvas)
+        {
+            CraftingMenuUIController menu = Objects.Make<CraftingMenuUIController>("CraftingMenu", playerCanvas);
+            CraftRecepiesUIController recipes = Objects.Make<CraftRecepiesUIController>("Recipes", menu);
+            SimpleUISlot recipe = SlotPrefab("Recipe");
+            recipe.gameObject.AddComponent<GameButtonTint>().Set("Button", recipe._button);
+            recipes._spawner = recipes.gameObject.AddComponent<SpawnerUIModule>();
+            recipes._spawner._root = Widgets.Panel("List", recipes);
+            recipes._spawner._prefab = recipe;
+            recipes.Set("_group", recipes.gameObject.AddComponent<GameButtonGroup>());
+
+            CraftPanelUIController panel = Objects.Make<CraftPanelUIController>("CraftPanel", menu);
+            GameObject resource = SlotPrefab("Resource").gameObject;
+            CraftCheckUIController check = Objects.Make<CraftCheckUIController>("Check", panel);
+            Transform notEnough = Widgets.Panel("NotEnough", check);
+            check.Set("_resourcesRoot", Widgets.Panel("Resources", check)).Set("_resourcePrefab", resource)
+                .Set("TimerText", Widgets.Label("Time", check)).Set("NotEnoughtPanel", notEnough.gameObject)
+                .Set("NotEnoughtText", Widgets.Label("Text", notEnough))
+                .Set("ActivateButton", Widgets.Button("Start", check, "Craft", panel.StartCraft).gameObject);
+            Widgets.Button("Less", check, "-", () => check.ChangeMultiplier(-1));
+            Widgets.Button("More", check, "+", () => check.ChangeMultiplier(1));
+            CraftProgressUIConroller progress = panel.craftProgressController = Objects.Make<CraftProgressUIConroller>("Progress", panel);
+            progress.ProgressText = Widgets.Label("Time", progress);
+            progress.ProgressFill = Objects.Make("Fill", progress, typeof(RectTransform)).AddComponent<Image>();
+            Widgets.Button("SpeedUp", progress, "Speed up", panel.AccelerateCraft);
+            Widgets.Button("Cancel", progress, "Cancel", panel.CancelCraft);
+            panel.TakePanel = Widgets.Button("Take", panel, "Take", panel.TakeCrafted).gameObject;
+            panel.Set("checkPanelController", check).Set("_resultsRoot", Widgets.Panel("Results", panel)).Set("_resourcePrefab", resource)
+                .Set("PanelName", Widgets.Label("Name", panel)).Set("DescriptionText", Widgets.Label("Description", panel));
+            panel.UIControllers = new UIController[] { check, progress };
+            menu.UIControllers = new UIController[] { recipes, panel };
+
+            CraftManager manager = Objects.Make<CraftManager>("CraftManager");
+            manager.RecepiesUiController = recipes;
+            manager.PanelUiController = panel;
+            return menu;
+        }
+
+        // a menu button with its badge
+        static GameButtonIndicator Indicator(Button button)
+        {
+            GameButtonIndicator indicator = button.gameObject.AddComponent<GameButtonIndicator>();
+            Transform badge = Widgets.Panel("Badge", button);
+            indicator.Set("IndicatorBackground", badge.gameObject).Set("IndicatorField", Widgets.Label("Count", badge));
+            badge.gameObject.SetActive(false);
+            return indicator;
+        }
+
+        static GameButton Tab(string name, Component parent, string caption, UnityAction onClick)
+        {
+            Button button = Widgets.Button(name, parent, caption, onClick);
+            return button.gameObject.AddComponent<GameButtonTint>().Set("Button", button);
+        }
+
+        static QuickSlotsUIController QuickSlots(string name, Component parent, SimpleUISlot prefab, bool use)
+        {
+            QuickSlotsUIController bar = Objects.Make<QuickSlotsUIController>(name, parent).Set("IsUse", use);
+            SpawnerUIModule spawner = bar.gameObject.AddComponent<SpawnerUIModule>();
+            spawner._root = bar.transform;
+            spawner._prefab = prefab;
+            return bar.Set("_spawner", spawner);
+        }
+
+        // a list slot prefab: a button with an icon and a text, its click wired to the slot, and its modules
+        static SimpleUISlot SlotPrefab(string name, params Type[] modules)
+        {
+            SimpleUISlot slot = null;
+            Engine.BuildAsset(() => (slot = SceneSlot(name, null, modules)).gameObject);
+            return slot;
+        }
+
+        static SimpleUISlot SceneSlot(string name, Component parent, params Type[] modules)
+        {
+            Button button = Widgets.Button(name, parent, "");
+            SimpleUISlot slot = button.gameObject.AddComponent<SimpleUISlot>();
+            slot._button = button;
+            slot.SlotImage = Objects.Make("Icon", button, typeof(RectTransform)).AddComponent<Image>();
+            slot.Set("SlotText", button.GetComponentInChildren<Text>(true));
+            button.onClick.AddPersistentListener(slot, "Click");
+            slot.Modules = new List<SimpleUIModule>();
+            foreach (Type type in modules)
+            {
+                SimpleUIModule module = (SimpleUIModule)button.gameObject.AddComponent(type);
+                module.Entity = slot;
+                slot.Modules.Add(module);
+            }
+            return slot;
         }
     }
 }

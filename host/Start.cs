@@ -33,6 +33,7 @@ namespace Host
         public static void RegisterScenes()
         {
             Engine.RegisterScene(FirstScene.Name, FirstScene.Build);
+            Engine.RegisterScene(ErrorScene.Name, ErrorScene.Build);
             Engine.RegisterScene(MenuScene.Name, MenuScene.Build, false);
             Engine.RegisterScene(GameScene.Name, GameScene.Build, false);
         }

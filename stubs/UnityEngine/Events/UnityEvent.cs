@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -56,20 +57,28 @@ namespace UnityEngine.Events
                 m_Calls.RemoveAt(i);
         }
 
+        // a listener's exception goes out as itself, as from a direct call
         protected void InvokeAll(params object[] args)
         {
-            foreach (PersistentCall p in m_PersistentCalls.ToArray())
+            try
             {
-                if (!p.target)
-                    continue;
-                MethodInfo m = FindMethod(p.target.GetType(), p.methodName, args.Length);
-                if (m == null)
-                    m = FindMethod(p.target.GetType(), p.methodName, 0);
-                if (m != null)
-                    m.Invoke(p.target, m.GetParameters().Length == 0 ? null : args);
+                foreach (PersistentCall p in m_PersistentCalls.ToArray())
+                {
+                    if (!p.target)
+                        continue;
+                    MethodInfo m = FindMethod(p.target.GetType(), p.methodName, args.Length);
+                    if (m == null)
+                        m = FindMethod(p.target.GetType(), p.methodName, 0);
+                    if (m != null)
+                        m.Invoke(p.target, m.GetParameters().Length == 0 ? null : args);
+                }
+                foreach (Delegate d in m_Calls.ToArray())
+                    d.DynamicInvoke(args);
             }
-            foreach (Delegate d in m_Calls.ToArray())
-                d.DynamicInvoke(args);
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
         }
 
         static MethodInfo FindMethod(Type type, string name, int count)
