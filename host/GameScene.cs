@@ -42,6 +42,8 @@ namespace Host
 
             Objects.Make<SaveController>("SaveController");
             Objects.Make<DataBaseManager>("DataBaseManager");
+            // the quick slots start before the player, whose start loads the game
+            QuickSlotsManager quickSlots = Objects.Make<QuickSlotsManager>("QuickSlotsManager");
             PlayerStats player = Objects.Make<PlayerStats>("Player");
 
             Transform canvas = Widgets.Panel("GameCanvas");
@@ -73,7 +75,7 @@ namespace Host
 
             ui.UIControllers = new UIController[] { hud, pause, settings };
 
-            BuildGameplay(player, canvas, hud, ui);
+            BuildGameplay(player, quickSlots, canvas, hud, ui);
         }
     
 
@@ -82,7 +84,7 @@ namespace Host
         // the player menu the Hud opens: the inventory with its item info, equipment and quick slots,
         // and crafting; a cooking fire to craft at.
 
-        static void BuildGameplay(PlayerStats player, Transform canvas, GameCanvasUIController hud, GameUIManager ui)
+        static void BuildGameplay(PlayerStats player, QuickSlotsManager quickSlots, Transform canvas, GameCanvasUIController hud, GameUIManager ui)
         {
             BuildPerson(player);
             player.gameObject.AddComponent<PlayerLevelManager>();
@@ -114,7 +116,6 @@ namespace Host
                 .Set("_disableComponents", new Behaviour[] { context.gameObject.AddComponent<Image>() });
 
             SimpleUISlot quickSlot = SlotPrefab("QuickSlot", typeof(DropUIModule));
-            QuickSlotsManager quickSlots = Objects.Make<QuickSlotsManager>("QuickSlotsManager");
             quickSlots.Set("_uiController", QuickSlots("QuickSlots", hud, quickSlot, true));
 
             PlayerCanvasUIController playerCanvas = Objects.Make<PlayerCanvasUIController>("PlayerCanvas", canvas);

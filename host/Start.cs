@@ -29,7 +29,7 @@ namespace Host
             HttpClient.DefaultProxy = new WebProxy(server);
         }
 
-        // The first scene is in the build; the menu and the game come with the base bundle.
+        // The first scene and the dialog scene are in the build; the menu and the game come with the base bundle.
         public static void RegisterScenes()
         {
             Engine.RegisterScene(FirstScene.Name, FirstScene.Build);
