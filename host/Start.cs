@@ -33,7 +33,7 @@ namespace Host
             GALMEZA.CrossPromo.BannerController.StatisticsPort = statistics.Port;
         }
 
-        // The first scene is in the build; the menu and the game come with the base bundle.
+        // The first scene and the side scenes are in the build; the menu and the game come with the base bundle.
         public static void RegisterScenes()
         {
             Engine.RegisterScene(FirstScene.Name, FirstScene.Build);

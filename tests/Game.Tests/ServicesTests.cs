@@ -106,7 +106,7 @@ public class ServicesTests
     // Taps the Buy button of the coin tab's slot of a store product.
     static void Buy(Player run, string product)
     {
-        GALMEZA.Portable.UI.SimpleUISlot slot = UnityEngine.Object.FindObjectsOfType<GALMEZA.Portable.UI.SimpleUISlot>().First(s => ((UM_InAppProduct)s.OnClickData).id == product);
+        GALMEZA.Portable.UI.SimpleUISlot slot = UnityEngine.Object.FindObjectsOfType<GALMEZA.Portable.UI.SimpleUISlot>().First(s => s.OnClickData is UM_InAppProduct p && p.id == product);
         Assert.True(Taps.Tap(slot._button.gameObject));
         run.Do("wait 0.1");
     }
