@@ -34,7 +34,7 @@ namespace Host
     // "GameScene", loaded from the first scene's base bundle: the scene's Zenject context, the saves and
     // the game database, the player, and the game UI with its pause menu and settings; the gameplay
     // (inventory, stats, equipment, quick slots, crafting) with its Hud buttons and player menu.
-    public static class GameScene
+    public static partial class GameScene
     {
         public const string Name = "GameScene";
 
@@ -82,10 +82,11 @@ namespace Host
 
             BuildGameplay(player, quickSlots, canvas, hud, ui);
             BuildServices(canvas, hud);
+            BuildWorld(player, canvas, hud, ui);
         }
 
         // The premium account and the daily experience bonus, the rate-us manager, the admin panel and
-        // its tools, and the shop's coin tab as far as the store with its sale countdown.
+        // its tools (the shop with its coin tab and sale countdown is built in BuildShop).
         static void BuildServices(Transform canvas, GameCanvasUIController hud)
         {
             PremiumAccountEffect premium = ScriptableObject.CreateInstance<PremiumAccountEffect>();
@@ -138,24 +139,6 @@ namespace Host
             spawner._spawnZone = Objects.Make<GameZone>("SpawnZone");
             spawner._possiblePrefabs = new[] { Engine.BuildAsset(() => new GameObject("Crate")), Engine.BuildAsset(() => new GameObject("Barrel")) };
 
-            // the shop's coin tab (the shop menu itself is the shop's part)
-            ShopMenuUIController shop = Objects.Make<ShopMenuUIController>("ShopMenu", canvas);
-            shop.Set("_rootTransform", Widgets.Panel("Slots", shop));
-            shop.GroupPrefab = Engine.BuildAsset(() => Objects.Make("Group", null, typeof(RectTransform)));
-            shop._slotPrefab = Engine.BuildAsset(() =>
-            {
-                SimpleUISlot slot = Objects.Make<SimpleUISlot>("ShopSlot");
-                slot.Set("SlotText", Widgets.Label("Name", slot));
-                slot._button = Widgets.Button("Buy", slot, "Buy");
-                slot._button.onClick.AddPersistentListener(slot, "Click");
-                slot.Modules = new List<SimpleUIModule> { slot.gameObject.AddComponent<ConfirmationUIModule>(),
-                    slot.gameObject.AddComponent<DescriptionUIModule>(), slot.gameObject.AddComponent<ShopPriceUIModule>() };
-                return slot.gameObject;
-            });
-            Widgets.Button("CoinsTab", shop, "Coins", () => shop.CreateSlots((int)ShopMenuUIController.ShopTabType.Coins));
-            ShopSaleUIController sale = Objects.Make<ShopSaleUIController>("Sale", shop);
-            sale.Set("_timerText", Widgets.Label("Timer", sale)).Set("_percentsText", Widgets.Label("Percents", sale));
-            sale.gameObject.AddComponent<ShopSaleManager>()._uiController = sale;
         }
     
 

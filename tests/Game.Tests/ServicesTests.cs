@@ -113,7 +113,7 @@ public class ServicesTests
 
     static Player ToCoinsTab()
     {
-        Player run = ToGame().Do("tap OpenAdmin", "tap ConnectShop", "tap SignIn", "tap CoinsTab");
+        Player run = ToGame().Do("tap OpenAdmin", "tap ConnectShop", "tap SignIn", "tap Shop", "tap CoinsTab");
         Assert.True(BillingManager.IsConected);
         return run;
     }
@@ -156,7 +156,7 @@ public class ServicesTests
         Buy(run, "PremiumAccount");
         level.AddExperience(10);
         Assert.Equal(daily + 20f, level.Experience);
-        run.Do("tap Pause", "tap Exit");
+        run.Do("tap CloseShop", "tap Pause", "tap Exit");
         Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
 
         ToGame(run.Folder).Do("wait 1");
@@ -278,12 +278,12 @@ public class ServicesTests
     [Fact]
     public void StoreSaleConfigIsKeptAndTheSaleCountdownEndsADayAfterTheFirstLaunch()
     {
-        Player run = ToGame();
+        Player run = ToGame().Do("tap OpenAdmin", "tap Shop");
         Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hosts", "203.0.113.10", "actionConfig")), PlayerPrefs.GetString("SALE_CFG"));
-        Assert.Equal("-30%", Text("GameCanvas/ShopMenu/Sale/Percents"));
-        Assert.StartsWith("23:59:", Text("GameCanvas/ShopMenu/Sale/Timer"));
-        run.Do("tap OpenAdmin", "type Minutes 1439", "tap AddTime");
-        Assert.StartsWith("00:00:", Text("GameCanvas/ShopMenu/Sale/Timer"));
+        Assert.Equal("-30%", Text("GameCanvas/ShopCanvas/ShopMenu/Sale/Percents"));
+        Assert.StartsWith("23:59:", Text("GameCanvas/ShopCanvas/ShopMenu/Sale/Timer"));
+        run.Do("type Minutes 1439", "tap AddTime");
+        Assert.StartsWith("00:00:", Text("GameCanvas/ShopCanvas/ShopMenu/Sale/Timer"));
         run.Do("type Minutes 1", "tap AddTime", "wait 0.1");
         Assert.Null(GameObject.Find("Sale"));
     }
