@@ -145,3 +145,21 @@ INSERT INTO "ShopPivot" ("ShopId", "ShopName", "Cost", "SaleCost", "MultipleBuy"
 INSERT INTO "ShopBalance" ("ShopId", "ItemName", "ItemCount", "Chance", "ShopKey") VALUES
     (2001, 'Gold', 100, 1, 'BUY_GOLD'),
     (2002, 'NoAds', 1, 1, 'NO_ADS');
+
+-- Gameplay III: a pack sold in the shop's Consumable tab (one per player), a pack weighted 3:1
+-- towards wood, and what the seasonal tree gives.
+INSERT INTO "UltimateData" ("Id", "PropertyName", "Value") VALUES
+    (19000002, 'Name', 'WoodPack'),
+    (19000002, 'JsonString', '{"pairs":[{"itemId":11000001,"chance":3},{"itemId":11000002,"chance":1}]}');
+
+INSERT INTO "ShopPivot" ("ShopId", "ShopName", "Cost", "SaleCost", "MultipleBuy", "Description") VALUES
+    (3003, 'SmallPack', 15, 0, 1, 'Wood or stone, one per player');
+
+INSERT INTO "ShopBalance" ("ShopId", "ItemName", "ItemCount", "Chance", "ShopKey") VALUES
+    (3003, 'SmallPack', 1, 1, 'ADD_ITEM');
+
+INSERT INTO "SourceBalance" ("SourceName", "Id", "MaxHealth", "Defence", "DamageAbsorption", "DisplayName", "DropPeriod", "RespawnTime", "InteractTime", "FoodChain") VALUES
+    ('XMassTree', 4, 1, 0, 0, 'Gift', 1, 0, 0.25, 0);
+
+INSERT INTO "SourceDrop" ("SourceName", "DropName", "Count", "DropChance") VALUES
+    ('XMassTree', 'SmallPack', 1, '1');
