@@ -64,7 +64,7 @@ public class TimeManager :  AutoSingletonMonoBehaviour<TimeManager>
 
     public void AddMinutes(int minutes)
     {
-        _currentDateTime = _currentDateTime.AddMinutes(minutes);
+        _currentDateTime = CurrentDateTime.AddMinutes(minutes);
     }
 
     private void OnApplicationPause(bool state)
