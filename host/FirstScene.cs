@@ -65,6 +65,8 @@ namespace Host
             GameObject loaders = Objects.Make("Loaders");
             BalanceLoader balance = loaders.AddComponent<BalanceLoader>().Set("_uiController", update);
             BundlesLoader bundle = loaders.AddComponent<BundlesLoader>().Set("_uiController", update);
+            // kept across scene loads: the island scenes the game streams in wait for it
+            bundle.DontDestroy = true;
 
             ProjectManager manager = Objects.Make<ProjectManager>("ProjectManager");
             manager._controller1 = servers;

@@ -47,6 +47,7 @@ namespace Host
 
             Objects.Make<SaveController>("SaveController");
             Objects.Make<DataBaseManager>("DataBaseManager");
+            Creatures.BuildStreaming();
             // the quick slots start before the player, whose start loads the game
             QuickSlotsManager quickSlots = Objects.Make<QuickSlotsManager>("QuickSlotsManager");
             PlayerStats player = Objects.Make<PlayerStats>("Player");
@@ -82,6 +83,7 @@ namespace Host
 
             BuildGameplay(player, quickSlots, canvas, hud, ui);
             BuildServices(canvas, hud);
+            Creatures.Build(player, ui);
         }
 
         // The premium account and the daily experience bonus, the rate-us manager, the admin panel and

@@ -32,7 +32,7 @@ CREATE TABLE IF NOT EXISTS "UpgradeBalance" ("SourceObjectId" integer, "TargetOb
 -- CraftWorkbenchBalance: workbenches by GameObject name. WorkbenchType holds the Workbench enum number.
 CREATE TABLE IF NOT EXISTS "CraftWorkbenchBalance" ("Name" varchar, "Level" integer, "TimeDiscard" float, "WorkbenchType" integer);
 
--- SeamlessWorld: world scene segments (Root and Size as "(x, y, z)"). Left empty here.
+-- SeamlessWorld: world scene segments (Root and Size as "(x, y, z)"). Its row is with the creatures below.
 CREATE TABLE IF NOT EXISTS "SeamlessWorld" ("SceneName" varchar, "Root" varchar, "Size" varchar, "IsBundle" integer);
 
 
@@ -145,3 +145,25 @@ INSERT INTO "ShopPivot" ("ShopId", "ShopName", "Cost", "SaleCost", "MultipleBuy"
 INSERT INTO "ShopBalance" ("ShopId", "ItemName", "ItemCount", "Chance", "ShopKey") VALUES
     (2001, 'Gold', 100, 1, 'BUY_GOLD'),
     (2002, 'NoAds', 1, 1, 'NO_ADS');
+
+-- Creatures (animals, herds, humanoid NPCs, taming): the food that tames an animal and the meat
+-- creatures drop; the creatures as sources by GameObject name (a creature attacks only a target
+-- whose FoodChain is not below its own; the player counts as 25) and their drops; the island
+-- around the start where the deer lives.
+INSERT INTO "UltimateData" ("Id", "PropertyName", "Value") VALUES
+    (10000002, 'Name', 'AnimalFeed'),
+    (14000004, 'Name', 'RawMeat'),
+    (14000004, 'FoodRegen', '60');
+
+INSERT INTO "SourceBalance" ("SourceName", "Id", "MaxHealth", "Defence", "DamageAbsorption", "DisplayName", "DropPeriod", "RespawnTime", "InteractTime", "FoodChain") VALUES
+    ('Wolf', 4, 100, 0, 0, 'Wolf', 50, 300, 1, 10),
+    ('Deer', 5, 72, 0, 0, 'Deer', 36, 600, 1, 20),
+    ('Savage', 6, 150, 0, 0, 'Savage', 75, 600, 1, 15);
+
+INSERT INTO "SourceDrop" ("SourceName", "DropName", "Count", "DropChance") VALUES
+    ('Wolf', 'RawMeat', 2, '1'),
+    ('Deer', 'RawMeat', 3, '1'),
+    ('Savage', 'Wood', 2, '1');
+
+INSERT INTO "SeamlessWorld" ("SceneName", "Root", "Size", "IsBundle") VALUES
+    ('Island', '(-1, 0, 0)', '(200, 0, 200)', 0);

@@ -1,5 +1,7 @@
 // Engine stand-in: UnityEngine.AI.NavMesh and NavMeshHit. There is no baked mesh: the whole world
-// is walkable, so the nearest point on it is the point asked about.
+// is walkable, on the top of the static collider (one on an object with no agent, character
+// controller or rigid body, as Unity bakes from static geometry) under or over the point asked
+// about when one lies within maxDistance of it, else at that point itself.
 using System;
 
 namespace UnityEngine.AI
@@ -45,7 +47,19 @@ namespace UnityEngine.AI
         {
             hit = new NavMeshHit();
             hit.position = sourcePosition;
-            hit.distance = 0f;
+            float nearest = maxDistance;
+            foreach (Collider c in LiveComponents<Collider>.Active())
+            {
+                if (!c.enabled || c.isTrigger || c is CharacterController || c.GetComponent<NavMeshAgent>() || c.GetComponent<Rigidbody>())
+                    continue;
+                Bounds b = c.bounds;
+                float rise = Mathf.Abs(b.max.y - sourcePosition.y);
+                if (sourcePosition.x < b.min.x || sourcePosition.x > b.max.x || sourcePosition.z < b.min.z || sourcePosition.z > b.max.z || rise > nearest)
+                    continue;
+                nearest = rise;
+                hit.position = new Vector3(sourcePosition.x, b.max.y, sourcePosition.z);
+                hit.distance = rise;
+            }
             hit.mask = areaMask;
             hit.hit = true;
             return true;

@@ -186,7 +186,8 @@ namespace UnityEngine.AI
             float distance = toTarget.magnitude;
             if (distance <= m_StoppingDistance)
                 return;
-            float step = Mathf.Min(m_Speed * dt, distance - m_StoppingDistance);
+            // full steps at its speed: the last one ends inside the stopping distance, as Unity's agent does
+            float step = Mathf.Min(m_Speed * dt, distance);
             if (step <= 0f)
                 return;
             Vector3 direction = toTarget / distance;
