@@ -41,6 +41,7 @@ namespace Host
             Engine.RegisterScene(GameScene.Name, GameScene.Build, false);
             SideScenes.Register();
             Engine.RegisterScene(GlobalMapScene.Name, GlobalMapScene.Build);
+            Engine.RegisterScene(Creatures.Island, Creatures.BuildIsland);
         }
     }
 }
