@@ -2,11 +2,15 @@ using GALMEZA.Game.Craft.UI;
 using GALMEZA.Game.Craft;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Enums;
+using GALMEZA.Game.GameOver;
+using GALMEZA.Game.HelperSystem;
 using GALMEZA.Game.Inventory;
 using GALMEZA.Game.Packs;
 using GALMEZA.Game.Person.Level;
 using GALMEZA.Game.Shop.UI;
 using GALMEZA.Game.UI.RateUs;
+using GALMEZA.Game.UI.Helper;
+using GALMEZA.Game.UI.Quest;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.Scriptable.Powerups;
 using System.Collections.Generic;
@@ -42,10 +46,12 @@ namespace Host
         {
             GameObject context = Objects.Make("SceneContext");
             GameSceneInstaller game = context.AddComponent<GameSceneInstaller>().Set("_installSave", true);
-            QuestInstaller quests = context.AddComponent<QuestInstaller>().Set("_loadUIScene", false);
+            QuestInstaller quests = context.AddComponent<QuestInstaller>().Set("_loadUIScene", true);
             context.AddComponent<SceneContext>().Installers = new MonoInstallerBase[] { game, quests };
 
             Objects.Make<SaveController>("SaveController");
+            // the tutorial helper before the settings' switch that reads it
+            Objects.Make("HelperController", null, typeof(HelperEventListener), typeof(HelperController));
             Objects.Make<DataBaseManager>("DataBaseManager");
             // the quick slots start before the player, whose start loads the game
             QuickSlotsManager quickSlots = Objects.Make<QuickSlotsManager>("QuickSlotsManager");
@@ -82,6 +88,44 @@ namespace Host
 
             BuildGameplay(player, quickSlots, canvas, hud, ui);
             BuildServices(canvas, hud);
+            BuildQuestsAndHelper(player, canvas, hud, settings, ui);
+        }
+
+        // ---- Quests, tutorial helper, game over ----
+        // The quest bridges from play to the quest signals, the Hud's journal button (the journal is the
+        // QuestPanel scene), the tutorial helper with its run and crouch toggles and its switch in the
+        // settings (the hints are the HelperInterface scene), and the game-over window with its respawn.
+        static void BuildQuestsAndHelper(PlayerStats player, Transform canvas, GameCanvasUIController hud, SettingsUIController settings, GameUIManager ui)
+        {
+            Objects.Make<QuestPlayerStatsChecker>("QuestStats");
+            Objects.Make<QuestUIReporter>("QuestReporter");
+            QuestButton quests = Objects.Make<QuestButton>("QuestButton", hud);
+            Button journal = Widgets.Button("Quests", quests, "Quests", quests.BtnShowUI);
+            QuestUINotification badge = journal.gameObject.AddComponent<QuestUINotification>();
+            Image news = Objects.Make<Image>("New", journal);
+            news.enabled = false;
+            badge.Set("_newInfoImage", news);
+            journal.onClick.AddListener(badge.HideBtn);
+
+            PlayerControllsUIController controls = hud.UserControlls;
+            Toggle run = Widgets.Toggle("Run", controls, "Run");
+            run.onValueChanged.AddListener(_ => controls.SetRun(run));
+            Toggle crouch = Widgets.Toggle("Crouch", controls, "Crouch");
+            crouch.onValueChanged.AddListener(_ => controls.SetCrouch(crouch));
+            HelperToggle helperToggle = Objects.Make<HelperToggle>("Helper", settings);
+            Toggle hints = Widgets.Toggle("Hints", helperToggle, "Hints");
+            helperToggle.Set("_toggle", hints);
+            hints.onValueChanged.AddListener(_ => helperToggle.OnToggleClick());
+
+            Objects.Make("Body", player, typeof(Animator));
+            GameOverUIConroller gameOver = Objects.Make<GameOverUIConroller>("GameOver", canvas);
+            gameOver._TimerText = Widgets.Label("Timer", gameOver);
+            gameOver._crystalText = Widgets.Label("Crystals", gameOver);
+            gameOver._crystalImage = Objects.Make<Image>("Crystal", gameOver).gameObject;
+            Widgets.Button("RespawnNow", gameOver, "Respawn now", gameOver.RespawnNow);
+            gameOver.gameObject.SetActive(false);
+            Objects.Make<GameOverManager>("GameOverManager").Set("_spawnLocation", new Vector3(0, 0, 5)).GameOverUIConroller = gameOver;
+            ui.UIControllers = ui.UIControllers.Append(gameOver).ToArray();
         }
 
         // The premium account and the daily experience bonus, the rate-us manager, the admin panel and

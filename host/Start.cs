@@ -40,6 +40,7 @@ namespace Host
             Engine.RegisterScene(MenuScene.Name, MenuScene.Build, false);
             Engine.RegisterScene(GameScene.Name, GameScene.Build, false);
             SideScenes.Register();
+            UIScenes.Register();
         }
     }
 }

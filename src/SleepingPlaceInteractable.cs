@@ -40,6 +40,7 @@ public class SleepingPlaceInteractable : InteractableBase
         SetSpawnPoint();
 
         var possibleTime = PlayerStats.Instance.ProgressStats(SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.MaxValue * 0.25f);
+        PlayerStats.Instance.QuestSignal?.Fire(EventConstants.Player.SLEEP, string.Empty);
 
         SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.AddUnclamped(possibleTime);
         yield return Base.ColorFade(OverlayManager.Instance.FadeImage, Color.clear, 1, null);

@@ -123,9 +123,11 @@ namespace UnityEngine
         /// <summary>Destroys every object (OnDisable, OnDestroy, as when the player quits) and forgets every scene (between tests).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_GameObjects.ToArray())
+            // objects made by the messages of those destroyed (an auto-created singleton) go too
+            GameObject[] live;
+            while ((live = s_GameObjects.Where(go => go.IsAlive && go.m_Transform.m_Parent == null).ToArray()).Length > 0)
             {
-                if (go.IsAlive && go.m_Transform.m_Parent == null)
+                foreach (GameObject go in live)
                     DestroyNow(go);
             }
             s_GameObjects.Clear();

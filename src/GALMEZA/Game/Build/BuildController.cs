@@ -12,6 +12,7 @@ using System.Collections;
 using System.Linq;
 using GALMEZA.Game.Craft;
 using UnityEngine;
+using Zenject;
 
 namespace GALMEZA.Game.Build
 {
@@ -32,6 +33,8 @@ namespace GALMEZA.Game.Build
         protected BuildState _buildState = BuildState.Default;
         private InventoryRecord _activeBuildRecord;
         public CraftPivot _currentPivot;
+        [Inject] PlayerSignal _playerSignal;
+        [Inject] CraftSignal _craftSignal;
         private IEnumerator _placing;
         private static Vector3 nearVector;
         private static BuildData rootPlaceItem;
@@ -453,6 +456,9 @@ namespace GALMEZA.Game.Build
 
                 AnalyticsService.SendEvent("Builded", ActiveBuildObject.gameObject.name,
                     string.Empty);
+                _playerSignal?.Fire(EventConstants.Player.PLACE_ITEM, (_activeBuildRecord != null ? _activeBuildRecord.Id : _currentPivot.ResultId).ToString());
+                var wb = ActiveBuildObject.GetComponentInChildren<GameWorkbench>();
+                if (wb && wb.WbBalances.Length > 0) _craftSignal?.Fire(EventConstants.Craft.ADD_WORKBENCH, (int)wb.WbBalances[0].WorkbenchType + "|" + wb.WbBalances[0].Level, string.Empty);
 
                 rootPlaceItem = rootPlaceItem ? rootPlaceItem : ActiveBuildObject as BuildData;
 

@@ -14,6 +14,7 @@ using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Services.Analytics;
 using UnityEngine;
+using Zenject;
 
 namespace GALMEZA.Game.Craft {
     public class CraftManager : Singleton<CraftManager> {
@@ -35,6 +36,7 @@ namespace GALMEZA.Game.Craft {
         public static event Action<int> OnMultiplierChange;
         public static event Action OnCraftFinished;
         public static event Action OnTakeItem;
+        [Inject] CraftSignal _craftSignal;
         public int CurrentInstanceId => ActiveWorkbench != null ? ActiveWorkbench.InstanceSave.HandlerId : 0;
 
         public GameWorkbench ActiveWorkbench {
@@ -297,6 +299,7 @@ namespace GALMEZA.Game.Craft {
             DeleteData (ActiveCraftingData);
             _craftingData = null;
 
+            foreach (var r in recs) _craftSignal?.Fire (EventConstants.Craft.CRAFT_OBJECT, r.Id.ToString (), r.Count.ToString ());
             OnTakeItem?.Invoke ();
 
             PanelUiController.SetState (CraftPanelUIController.CraftStates.Recipie);

@@ -279,6 +279,7 @@ namespace GALMEZA.Game.Environment
                 if (PlayerAttack.Instance && sender == PlayerAttack.Instance.transform)
                 {
                 CheckForDrop(sender, damage, hitPoint);
+                PlayerAttack.Instance.QuestAttackSignal?.Fire(EventConstants.Attack.ATTACK, Balance.Id.ToString(), PlayerAttack.Instance.EquipedWeapon.Id.ToString());
                     if (damage == 0)
                     {
                         TipsManager.Instance.AddTip("Oh. I cant damage it with this weapon.", 3f, 0);

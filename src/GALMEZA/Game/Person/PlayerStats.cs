@@ -8,6 +8,7 @@ using GALMEZA.Interfaces.Survival;
 using GALMEZA.Reusable;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;
+using Zenject;
 using SaveController = GALMEZA.Game.SaveLoadModule.SaveController;
 
 namespace GALMEZA.Game.Person
@@ -15,6 +16,7 @@ namespace GALMEZA.Game.Person
     public class PlayerStats : EnvironmentObject, IWater, IEat, ISaveObject
     {
         public static PlayerStats Instance;
+        [Inject] public PlayerSignal QuestSignal;
 
         public PlayerStaminaManager staminaManager;
         #region Player Stats

@@ -1,3 +1,6 @@
+using GALMEZA.Game.AI.Tame;
+using GALMEZA.Game.DataBase;
+using GALMEZA.Game.Inventory;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.QuestSystem.Configuration;
 using GALMEZA.Game.QuestSystem.Data;
@@ -15,6 +18,9 @@ namespace GALMEZA.Game.QuestSystem {
 		[Inject]
 		private PlayerSignal _playerSignal;
 
+		[Inject]
+		private InventorySignal _inventorySignal;
+
 		private Dictionary<string, bool> _triggers = new Dictionary<string, bool>();
 		private char[] _separator = new char[] { '|' };
 		
@@ -25,6 +31,9 @@ namespace GALMEZA.Game.QuestSystem {
 			PlayerStats.OnEnergyChange += CheckEnergy;
 			PlayerStats.OnThirstChange += CheckThirst;
 			_dataController.OnConfigsLoaded += TakeTriggerConfigs;
+			ContextMenuUIController.OnEat += OnEat;
+			InventoryManager.OnGotDrop += OnGotDrop;
+			SmartAITame.OnTameThis += OnTame;
 		}
 
 		private void OnDisable() {
@@ -33,6 +42,23 @@ namespace GALMEZA.Game.QuestSystem {
 			PlayerStats.OnEnergyChange -= CheckEnergy;
 			PlayerStats.OnThirstChange -= CheckThirst;
 			_dataController.OnConfigsLoaded -= TakeTriggerConfigs;
+			ContextMenuUIController.OnEat -= OnEat;
+			InventoryManager.OnGotDrop -= OnGotDrop;
+			SmartAITame.OnTameThis -= OnTame;
+		}
+
+		private void OnEat(InventoryRecord record) {
+			_playerSignal.Fire(EventConstants.Player.EAT, record.Id.ToString());
+		}
+
+		private void OnGotDrop(List<InventoryRecord> records) {
+			foreach (InventoryRecord record in records) {
+				_inventorySignal.Fire(EventConstants.Inventory.GET_ITEM, record.Id.ToString(), record.Count.ToString());
+			}
+		}
+
+		private void OnTame(SmartAITame tame) {
+			_playerSignal.Fire(EventConstants.Player.TAME, tame.Entity.Balance.Id.ToString());
 		}
 
 		[Inject]

@@ -24,6 +24,7 @@ namespace GALMEZA.Game.AI.Tame
         public override void Use()
         {
             AnalyticsService.SendEvent("Game", "AnimalFeed", "0");
+            PlayerStats.Instance.QuestSignal?.Fire(EventConstants.Player.FEED, string.Empty);
             Entity.Health.CurrentValue += 40;
             Entity.Hunger.CurrentValue += 500;
         }

@@ -9,6 +9,7 @@ using GALMEZA.Portable.Singletons;
 using System;
 using System.Linq;
 using UnityEngine;
+using Zenject;
 
 namespace GALMEZA.Game.Person.Attack
 {
@@ -32,6 +33,7 @@ namespace GALMEZA.Game.Person.Attack
         public float BaseDamage;
 
         public Weapon EquipedWeapon;
+        [Inject] public AttackSignal QuestAttackSignal;
         public InventoryRecord EquipedWeaponDurability;
 
         public static event Action<bool> OnAutoAttackChange;

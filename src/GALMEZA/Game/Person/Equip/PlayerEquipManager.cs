@@ -12,6 +12,7 @@ using GALMEZA.Game.Enums;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.UI;
 using GALMEZA.Game.Events;
+using Zenject;
 
 namespace GALMEZA.Game.Person.Equip
 {
@@ -184,8 +185,11 @@ namespace GALMEZA.Game.Person.Equip
             }
         }
 
+        [Inject] InventorySignal _inventorySignal;
+
         public void Equip(InventoryRecord record) {
             Equip(record, false);
+            _inventorySignal?.Fire(EventConstants.Inventory.EQUIP_ITEM, record.Id.ToString(), string.Empty);
         }
 
         public Supply GetEquipedSupply(Weapon weapon) {
