@@ -26,6 +26,9 @@ public class Player
         SaveController.DropCache();
         typeof(GALMEZA.Plugins.Advertise.Common.AdvertisementManager).GetField("_isAdsDisabledInited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         GALMEZA.Game.DataBase.DataBaseManager.DropDataServiceCache();
+        TimeManager.setTime = 0;
+        TimeManager.IsInited = false;
+        typeof(TimeManager).GetField("m_currentDateTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, default(DateTime));
         Start.Configure(Folder, s_Server.Value);
         Start.RegisterScenes();
         Engine.LoadFirstScene(FirstScene.Name);

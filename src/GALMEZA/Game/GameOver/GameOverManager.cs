@@ -70,6 +70,7 @@ namespace GALMEZA.Game.GameOver
         private void OnDisable()
         {
             SaveController.OnLoadFinished -= Load;
+            PlayerStats.OnPlayerStart -= PlayerStart;
             if (PlayerStats.Instance)
             {
                 PlayerStats.Instance.Health.OnBecomeMin -= GameOver;

@@ -1,0 +1,73 @@
+using GALMEZA.Game.GameOver;
+using GALMEZA.Game.Person;
+using GALMEZA.Game.Tips;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Game over with its respawn, and the toast tips in the game scene.
+public class GameOverAndTipsTests
+{
+    static string Text(string path)
+    {
+        return Host.Commands.Find(path).GetComponent<Text>().text;
+    }
+
+    static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    [Fact]
+    public void DeathShowsTheRespawnTimerAndCrystalsBuyAnEarlyRespawn()
+    {
+        var run = QuestTests.InGame();
+        PlayerStats.Instance.GetDamage(10000);
+        run.Do("wait 1");
+        GameOverUIConroller window = GameOverManager.Instance.GameOverUIConroller;
+        Assert.Equal("Respanw in: 00:01:58", window._TimerText.text);
+        Assert.Equal("59", window._crystalText.text);
+        Assert.False(PlayerStats.Instance.IsStatsTick);
+
+        run.Do("tap RespawnNow");
+        Assert.True(Shown("GameOver"));
+        Wallet.AddCurrency("SOFT", 100);
+        int crystals = Wallet.GetCurrency("SOFT");
+        run.Do("tap RespawnNow");
+        Assert.Equal(crystals - 47, Wallet.GetCurrency("SOFT"));
+        Assert.False(Shown("GameOver"));
+        Assert.True(Vector3.Distance(new Vector3(0, 0, 5), PersonInput.Instance.transform.position) < 0.01f);
+        Assert.Equal(0.25f, PlayerStats.Instance.Health.Percents, 2);
+    }
+
+    [Fact]
+    public void AfterTwoMinutesTheRespawnIsFree()
+    {
+        var run = QuestTests.InGame();
+        PlayerStats.Instance.GetDamage(10000);
+        run.Do("wait 121");
+        Assert.Equal("", GameOverManager.Instance.GameOverUIConroller._TimerText.text);
+        int crystals = Wallet.GetCurrency("SOFT");
+        run.Do("tap RespawnNow");
+        Assert.False(Shown("GameOver"));
+        Assert.Equal(crystals, Wallet.GetCurrency("SOFT"));
+    }
+
+    [Fact]
+    public void TipsShowOneAtATimeByPriorityUntilTheyExpire()
+    {
+        var run = QuestTests.InGame();
+        TipsManager tips = TipsManager.Instance;
+        tips.AddTip("Too far", 2f, 1);
+        tips.AddTip("Too far", 2f, 1);
+        tips.AddTip("Keep warm", 10f, 0);
+        tips.AddTip("Night is coming", 4f, 1);
+        Assert.Equal(3, tips._tips.Count);
+        run.Do("wait 0.1");
+        Assert.Equal("Too far", Text("Tip/Panel/Text"));
+        run.Do("wait 2");
+        Assert.Equal("Night is coming", Text("Tip/Panel/Text"));
+        run.Do("wait 2");
+        Assert.Equal("Keep warm", Text("Tip/Panel/Text"));
+    }
+}
