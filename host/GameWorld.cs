@@ -193,7 +193,6 @@ namespace Host
             overlay.FadeImage = Objects.Make<Image>("Fade", overlay);
             overlay.DamageImage = Objects.Make<Image>("Damage", overlay);
             overlay.FadeImage.gameObject.SetActive(false);
-            Objects.Make<GameOverManager>("GameOverManager");
         }
 
         static GameObject WorldObject(string name, int handler, Vector3 position)

@@ -42,6 +42,7 @@ namespace Host
             SideScenes.Register();
             Engine.RegisterScene(GlobalMapScene.Name, GlobalMapScene.Build);
             Engine.RegisterScene(Creatures.Island, Creatures.BuildIsland);
+            UIScenes.Register();
         }
     }
 }

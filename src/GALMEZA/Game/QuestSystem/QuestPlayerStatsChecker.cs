@@ -1,3 +1,5 @@
+using GALMEZA.Game.DataBase;
+using GALMEZA.Game.Inventory;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.QuestSystem.Configuration;
 using GALMEZA.Game.QuestSystem.Data;
@@ -15,6 +17,9 @@ namespace GALMEZA.Game.QuestSystem {
 		[Inject]
 		private PlayerSignal _playerSignal;
 
+		[Inject]
+		private InventorySignal _inventorySignal;
+
 		private Dictionary<string, bool> _triggers = new Dictionary<string, bool>();
 		private char[] _separator = new char[] { '|' };
 		
@@ -25,6 +30,8 @@ namespace GALMEZA.Game.QuestSystem {
 			PlayerStats.OnEnergyChange += CheckEnergy;
 			PlayerStats.OnThirstChange += CheckThirst;
 			_dataController.OnConfigsLoaded += TakeTriggerConfigs;
+			ContextMenuUIController.OnEat += OnEat;
+			InventoryManager.OnGotDrop += OnGotDrop;
 		}
 
 		private void OnDisable() {
@@ -33,6 +40,18 @@ namespace GALMEZA.Game.QuestSystem {
 			PlayerStats.OnEnergyChange -= CheckEnergy;
 			PlayerStats.OnThirstChange -= CheckThirst;
 			_dataController.OnConfigsLoaded -= TakeTriggerConfigs;
+			ContextMenuUIController.OnEat -= OnEat;
+			InventoryManager.OnGotDrop -= OnGotDrop;
+		}
+
+		private void OnEat(InventoryRecord record) {
+			_playerSignal.Fire(EventConstants.Player.EAT, record.Id.ToString());
+		}
+
+		private void OnGotDrop(List<InventoryRecord> records) {
+			foreach (InventoryRecord record in records) {
+				_inventorySignal.Fire(EventConstants.Inventory.GET_ITEM, record.Id.ToString(), record.Count.ToString());
+			}
 		}
 
 		[Inject]

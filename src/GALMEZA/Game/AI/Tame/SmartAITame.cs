@@ -155,6 +155,7 @@ namespace GALMEZA.Game.AI.Tame
         public void ItemMoved()
         {
             Tame();
+            PlayerStats.Instance.QuestSignal?.Fire(EventConstants.Player.TAME, Entity.Balance.Id.ToString());
         }
 
         public bool IsReciverActive()
