@@ -34,7 +34,7 @@ namespace Host
     // "GameScene", loaded from the first scene's base bundle: the scene's Zenject context, the saves and
     // the game database, the player, and the game UI with its pause menu and settings; the gameplay
     // (inventory, stats, equipment, quick slots, crafting) with its Hud buttons and player menu.
-    public static class GameScene
+    public static partial class GameScene
     {
         public const string Name = "GameScene";
 
@@ -82,6 +82,7 @@ namespace Host
 
             BuildGameplay(player, quickSlots, canvas, hud, ui);
             BuildServices(canvas, hud);
+            BuildWorld(player, canvas, hud);
         }
 
         // The premium account and the daily experience bonus, the rate-us manager, the admin panel and
@@ -215,7 +216,9 @@ namespace Host
             Widgets.Button("Close", playerCanvas, "Close", playerCanvas.OpenHud);
             ui.UIControllers = ui.UIControllers.Append(playerCanvas).ToArray();
 
-            GameObject fire = Objects.Make("CookingFire", null, typeof(InstanceSave));
+            GameObject fire = Objects.Make("CookingFire", null, typeof(InstanceSave), typeof(BoxCollider));
+            fire.transform.position = new Vector3(-10, 0, 20);
+            fire.GetComponent<BoxCollider>().size = new Vector3(1, 4, 1);
             fire.GetComponent<InstanceSave>()._handlerId = 1;
             fire.AddComponent<GameWorkbench>();
         }
@@ -226,6 +229,7 @@ namespace Host
             GameObject ground = Objects.Make("Ground");
             ground.transform.position = new Vector3(0, -0.5f, 0);
             ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+            ground.tag = "Terrain";
 
             player.gameObject.AddComponent<CharacterController>().Set("m_Center", new Vector3(0, 1, 0));
             PersonInput input = player.gameObject.AddComponent<PersonInput>();

@@ -17,7 +17,7 @@ using Xunit;
 public class GameplayTests
 {
     // a new game (or the next run of last's game), in the game scene
-    static Player InGame(Player last = null)
+    internal static Player InGame(Player last = null)
     {
         var run = new Player(last == null ? null : last.Folder);
         if (last == null)
@@ -35,18 +35,18 @@ public class GameplayTests
     }
 
     // items picked up from the world, as a drop hands them on
-    static List<InventoryRecord> Drop(params (string name, int count)[] items)
+    internal static List<InventoryRecord> Drop(params (string name, int count)[] items)
     {
         return InventoryManager.Instance.AddInventoryRecords(items.Select(i => new InventoryRecord { Id = DataBaseManager.ToId(i.name), Name = i.name, Count = i.count }).ToList());
     }
 
-    static InventoryRecord Item(string name)
+    internal static InventoryRecord Item(string name)
     {
         return DataBaseManager.GameDataBase.GetRecord<InventoryRecord>(x => x.Name == name);
     }
 
     // the text on an object, found as a tap finds it
-    static string Text(string path)
+    internal static string Text(string path)
     {
         return Host.Commands.Find(path).GetComponentInChildren<Text>().text;
     }
@@ -58,7 +58,7 @@ public class GameplayTests
         return GameObject.Find(parts[0]).transform.Cast<Transform>().Where(t => t.name == parts[1] && t.gameObject.activeInHierarchy);
     }
 
-    static string[] Slots(string path)
+    internal static string[] Slots(string path)
     {
         return Children(path).Select(t => t.GetComponentInChildren<Text>().text).Where(t => t != "").ToArray();
     }

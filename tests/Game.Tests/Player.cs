@@ -25,6 +25,7 @@ public class Player
         typeof(SaveController).GetField("_globalSaveId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 99);
         SaveController.DropCache();
         typeof(GALMEZA.Plugins.Advertise.Common.AdvertisementManager).GetField("_isAdsDisabledInited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        typeof(GALMEZA.Game.Interact.ScreenUseController).GetField("_pickup", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GALMEZA.Game.DataBase.DataBaseManager.DropDataServiceCache();
         Start.Configure(Folder, s_Server.Value);
         Start.RegisterScenes();

@@ -145,3 +145,72 @@ INSERT INTO "ShopPivot" ("ShopId", "ShopName", "Cost", "SaleCost", "MultipleBuy"
 INSERT INTO "ShopBalance" ("ShopId", "ItemName", "ItemCount", "Chance", "ShopKey") VALUES
     (2001, 'Gold', 100, 1, 'BUY_GOLD'),
     (2002, 'NoAds', 1, 1, 'NO_ADS');
+
+-- ---- Gathering and combat, building: the weapons and their supplies, a wall, the sources and the pieces that can be hit ----
+INSERT INTO "UltimateData" ("Id", "PropertyName", "Value") VALUES
+    (11000003, 'Name', 'Fiber'),
+    (13000003, 'Name', 'HuntingBow'),
+    (13000004, 'Name', 'HeavyCrossbow'),
+    (13000005, 'Name', 'StoneSpear'),
+    (13000006, 'Name', 'Pistol'),
+    (13000007, 'Name', 'Bucket'),
+    (13000003, 'EquipReference', 'Weapon'),
+    (13000003, 'AttackType', 'Bow'),
+    (13000003, 'Durability', '30'),
+    (13000003, 'Damage', '15'),
+    (13000003, 'DefensePenetration', '20'),
+    (13000003, 'AttackRange', '15'),
+    (13000004, 'EquipReference', 'Weapon'),
+    (13000004, 'AttackType', 'Crossbow'),
+    (13000004, 'Durability', '30'),
+    (13000004, 'Damage', '25'),
+    (13000004, 'DefensePenetration', '30'),
+    (13000004, 'AttackRange', '15'),
+    (13000005, 'EquipReference', 'Weapon'),
+    (13000005, 'AttackType', 'Spear'),
+    (13000005, 'Durability', '40'),
+    (13000005, 'Damage', '12'),
+    (13000005, 'DefensePenetration', '20'),
+    (13000005, 'AttackRange', '3'),
+    (13000006, 'EquipReference', 'Weapon'),
+    (13000006, 'AttackType', 'ShootOneHand'),
+    (13000006, 'Durability', '30'),
+    (13000006, 'Damage', '30'),
+    (13000006, 'DefensePenetration', '50'),
+    (13000006, 'AttackRange', '15'),
+    (13000007, 'EquipReference', 'Weapon'),
+    (13000007, 'AttackType', 'Bucket'),
+    (13000007, 'Durability', '10'),
+    (13000007, 'AttackRange', '4'),
+    (15000003, 'Name', 'WoodenWall'),
+    (17000002, 'Name', 'Arrow'),
+    (17000002, 'EquipReference', 'Supply'),
+    (17000002, 'AttackType', 'Bow'),
+    (17000002, 'Durability', '1'),
+    (17000003, 'Name', 'Bolt'),
+    (17000003, 'EquipReference', 'Supply'),
+    (17000003, 'AttackType', 'Crossbow'),
+    (17000003, 'Durability', '1'),
+    (17000004, 'Name', 'Bullet'),
+    (17000004, 'EquipReference', 'Supply'),
+    (17000004, 'AttackType', 'ShootOneHand'),
+    (17000004, 'Durability', '1');
+
+INSERT INTO "CraftPivot" ("RecepieId", "PlayerLevel", "WorkbenchType", "WorkbenchLevel", "Time", "ResultId", "ResultCount", "ResultChance") VALUES
+    (5, 1, 6, 0, 0, 15000003, 1, 1);   -- WoodenWall, build menu
+
+INSERT INTO "CraftTable" ("RecepieId", "ResourceId", "ResourceCount") VALUES
+    (5, 11000001, 3);
+
+-- DropPeriod equal to MaxHealth: a piece gives nothing when hit
+INSERT INTO "SourceBalance" ("SourceName", "Id", "MaxHealth", "Defence", "DamageAbsorption", "DisplayName", "DropPeriod", "RespawnTime", "InteractTime", "FoodChain") VALUES
+    ('Rock', 4, 60, 20, 0, 'Rock', 20, 600, 1, 0),
+    ('Bush', 5, 1, 0, 0, 'Bush', 1, 300, 1, 0),
+    ('WoodenFoundation', 6, 20, 10, 0, 'Wooden foundation', 20, 0, 0, 0),
+    ('StoneFoundation', 7, 60, 30, 0, 'Stone foundation', 60, 0, 0, 0),
+    ('WoodenWall', 8, 20, 10, 0, 'Wooden wall', 20, 0, 0, 0);
+
+INSERT INTO "SourceDrop" ("SourceName", "DropName", "Count", "DropChance") VALUES
+    ('Rock', 'Stone', 2, '1'),
+    ('Bush', 'Fiber', 2, '1'),
+    ('Bush', 'Seeds', 1, '0.25');

@@ -123,9 +123,10 @@ namespace UnityEngine
         /// <summary>Destroys every object (OnDisable, OnDestroy, as when the player quits) and forgets every scene (between tests).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_GameObjects.ToArray())
+            // again while the messages of those destroyed make new ones (a singleton found anew in OnDisable)
+            for (GameObject[] roots; (roots = s_GameObjects.Where(go => go.IsAlive && go.m_Transform.m_Parent == null).ToArray()).Length > 0;)
             {
-                if (go.IsAlive && go.m_Transform.m_Parent == null)
+                foreach (GameObject go in roots)
                     DestroyNow(go);
             }
             s_GameObjects.Clear();
