@@ -39,14 +39,6 @@ namespace Host
         public static void Build(PlayerStats player, GameUIManager ui)
         {
             Objects.Make<EnvironmentManager>("EnvironmentManager");
-            // the player's attack (whose holder tames), its reach for the interactables around it and
-            // the Hud buttons it lights (their taps are the player's weapons' part)
-            player.gameObject.AddComponent<PlayerAttack>();
-            Objects.Make<InteractionTrigger>("InteractionTrigger", player);
-            PlayerControllsUIController controls = ui.GetController<GameCanvasUIController>().UserControlls;
-            controls.UseButton = Objects.Make("Use", controls, typeof(RectTransform));
-            controls.AttackButton = Objects.Make("Attack", controls, typeof(RectTransform));
-
             SmartAIGroup pack = Objects.Make<SmartAIGroup>("WolfPack");
             pack.transform.position = new Vector3(50, 0, 0);
             pack.Set("_instanceSave", Save(pack.gameObject, 100, GameScene.Name));

@@ -90,6 +90,7 @@ namespace Host
             BuildGameplay(player, quickSlots, canvas, hud, ui);
             BuildServices(canvas, hud);
             BuildWorld(player, canvas, hud, ui);
+            BuildGathering(player, canvas, hud);
             Creatures.Build(player, ui);
             BuildQuestsAndHelper(player, canvas, hud, settings, ui);
         }
@@ -244,7 +245,9 @@ namespace Host
             Widgets.Button("Close", playerCanvas, "Close", playerCanvas.OpenHud);
             ui.UIControllers = ui.UIControllers.Append(playerCanvas).ToArray();
 
-            GameObject fire = Objects.Make("CookingFire", null, typeof(InstanceSave));
+            GameObject fire = Objects.Make("CookingFire", null, typeof(InstanceSave), typeof(BoxCollider));
+            fire.transform.position = new Vector3(-10, 0, 20);
+            fire.GetComponent<BoxCollider>().size = new Vector3(1, 4, 1);
             fire.GetComponent<InstanceSave>()._handlerId = 1;
             fire.AddComponent<GameWorkbench>();
         }
@@ -255,6 +258,7 @@ namespace Host
             GameObject ground = Objects.Make("Ground");
             ground.transform.position = new Vector3(0, -0.5f, 0);
             ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+            ground.tag = "Terrain";
 
             player.gameObject.AddComponent<CharacterController>().Set("m_Center", new Vector3(0, 1, 0));
             PersonInput input = player.gameObject.AddComponent<PersonInput>();
