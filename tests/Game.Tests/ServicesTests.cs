@@ -83,12 +83,18 @@ public class ServicesTests
     [Fact]
     public void SaveSlotAndWalletBackedUpToTheCloudAreRestoredOnANewDevice()
     {
-        Player run = ToMenu().Do("tap Confirm", "tap Play");
+        // signed out, nothing goes to the cloud
+        Player run = ToGame();
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+        string cloud = Path.Combine(run.Folder, "persistent", "snapshots");
+        Assert.False(File.Exists(Path.Combine(cloud, "SaveSlot2.bin")));
+
+        run.Do("tap Confirm", "tap Play");
         Assert.True(run.WaitFor(() => Player.Loaded("GameScene")));
         Wallet.AddCurrency(Wallet.GOLD_PREFS_NAME, 50);
         run.Do("tap Pause", "tap Exit");
         Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
-        string cloud = Path.Combine(run.Folder, "persistent", "snapshots");
         Assert.True(File.Exists(Path.Combine(cloud, "SaveSlot2.bin")));
 
         // the same account on a new device: only the cloud is there

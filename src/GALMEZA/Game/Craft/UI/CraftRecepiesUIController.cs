@@ -9,6 +9,7 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using UnityEngine;
+using UnityEngine.Assertions;
 
 namespace GALMEZA.Game.Craft.UI
 {
