@@ -152,6 +152,7 @@ namespace Host
 
             GameObject water = Objects.Make("Water", null, typeof(BoxCollider));
             water.tag = "Water";
+            water.layer = 4;
             water.transform.position = new Vector3(0, -1, 150);
             water.GetComponent<BoxCollider>().size = new Vector3(300, 1, 100);
             water.AddComponent<DropBase>();

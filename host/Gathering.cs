@@ -68,6 +68,8 @@ namespace Host
             body.AddComponent<ShotAttack>()._shootAudio = Sound();
             body.AddComponent<SpearAttack>();
             body.AddComponent<BucketAttack>();
+            body.AddComponent<FishingAttack>().Set("_fishingRodSpawnDot", hand)
+                .Set("_corkPrefab", Engine.BuildAsset(() => Objects.Make<ArrowScript>("Cork").gameObject));
             attack.Set("attacks", body.GetComponents<AttackWeapon>()).Set("_animator", animator);
             AttackComboListener listener = body.AddComponent<AttackComboListener>();
             listener._playerAttack = attack;

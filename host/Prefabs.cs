@@ -20,7 +20,7 @@ namespace Host
                 sack.gameObject.layer = Interactable;
                 return sack.gameObject;
             }));
-            foreach (string weapon in new[] { "StoneAxe", "HuntingBow", "HeavyCrossbow", "StoneSpear", "Bucket" })
+            foreach (string weapon in new[] { "StoneAxe", "HuntingBow", "HeavyCrossbow", "StoneSpear", "Bucket", "FishingRod" })
                 Resources.Register("Items/" + weapon, () => Engine.BuildAsset(() => new GameObject(weapon)));
             Resources.Register("Items/Pistol", () => Engine.BuildAsset(() =>
             {

@@ -17,7 +17,7 @@ using static GameplayTests;
 public class GatheringTests
 {
     // the player stands at position, facing north, looking pitch degrees down, and the camera catches up
-    static void Stand(Player run, Vector3 position, float pitch = 0)
+    internal static void Stand(Player run, Vector3 position, float pitch = 0)
     {
         Transform body = PersonInput.Instance.transform;
         body.position = position;
@@ -47,7 +47,7 @@ public class GatheringTests
     }
 
     // the attack clip's events, then back to the attack layer's default state
-    static void Swing()
+    internal static void Swing()
     {
         AttackComboListener listener = PlayerAttack.Instance.AnimatorListener;
         listener.OnAttackBegin();
@@ -67,7 +67,7 @@ public class GatheringTests
         }
     }
 
-    static void Equip(params (string name, int count)[] items)
+    internal static void Equip(params (string name, int count)[] items)
     {
         Drop(items);
         foreach (var item in items)

@@ -4,6 +4,7 @@ using GALMEZA.Game.Boating.GlobalMap;
 using GALMEZA.Game.Chests;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Fishing;
+using GALMEZA.Game.Person.Attack;
 using GALMEZA.Game.Interact;
 using GALMEZA.Game.Packs;
 using GALMEZA.Game.Person;
@@ -130,8 +131,13 @@ public class WorldTests
     public void FishingWaitsForTheBiteAndAPullCatchesAFish()
     {
         var run = InGame();
-        FishingSystem.Instance.StartFishing();   // the cork lands on water
-        run.Do("wait 0.1");
+        GatheringTests.Equip(("FishingRod", 1), ("Bait", 1));
+        GatheringTests.Stand(run, new Vector3(0, 0, 98));
+        run.Do("tap TouchPad", "wait 0.1");
+        // the cast's animation reaches its peak; the cork flies onto the water
+        PlayerAttack.Instance.AnimatorListener.OnAttackBegin();
+        PlayerAttack.Instance.AnimatorListener.OnAttackPeak();
+        run.Do("wait 2");
         Assert.Equal("Wait for the bite.", Text("Fishing/Title"));
         Button pull = GameObject.Find("Pull").GetComponent<Button>();
         Assert.False(pull.interactable);
