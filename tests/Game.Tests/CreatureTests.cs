@@ -58,7 +58,7 @@ public class CreatureTests
     }
 
     // beaten down below 5 % and given animal feed from the inventory through the tame panel
-    static SmartAI TameTheDeer(Player run)
+    internal static SmartAI TameTheDeer(Player run)
     {
         InventoryManager.Instance.AddInventoryRecords(new List<InventoryRecord> { new InventoryRecord { Id = DataBaseManager.ToId("AnimalFeed"), Name = "AnimalFeed", Count = 2 } });
         SmartAI deer = Named("Deer")[0];

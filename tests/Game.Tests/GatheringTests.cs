@@ -17,7 +17,7 @@ using static GameplayTests;
 public class GatheringTests
 {
     // the player stands at position, facing north, looking pitch degrees down, and the camera catches up
-    static void Stand(Player run, Vector3 position, float pitch = 0)
+    internal static void Stand(Player run, Vector3 position, float pitch = 0)
     {
         Transform body = PersonInput.Instance.transform;
         body.position = position;
@@ -27,27 +27,27 @@ public class GatheringTests
     }
 
     // the world object so named (a pool's holder has the name too, but no collider)
-    static GameObject World(string name)
+    internal static GameObject World(string name)
     {
         return Object.FindObjectsOfType<Collider>().Select(c => c.gameObject).Where(g => g.name == name && g.GetComponent<Collider>().enabled)
             .OrderBy(g => (g.transform.position - PlayerStats.Instance.transform.position).sqrMagnitude).FirstOrDefault();
     }
 
     // distance metres south of the object, facing it
-    static void Face(Player run, string name, float distance = 1.5f)
+    internal static void Face(Player run, string name, float distance = 1.5f)
     {
         Vector3 at = World(name).transform.position;
         Stand(run, new Vector3(at.x, 0, at.z - distance));
     }
 
     // a tap on the world through the touch pad
-    static void Tap(Player run)
+    internal static void Tap(Player run)
     {
         run.Do("tap TouchPad", "wait 0.1");
     }
 
     // the attack clip's events, then back to the attack layer's default state
-    static void Swing()
+    internal static void Swing()
     {
         AttackComboListener listener = PlayerAttack.Instance.AnimatorListener;
         listener.OnAttackBegin();
@@ -57,7 +57,7 @@ public class GatheringTests
     }
 
     // the pieces chosen in the build menu, each placed where the player looks from the build spot
-    static void Build(Player run, params int[] pieces)
+    internal static void Build(Player run, params int[] pieces)
     {
         foreach (int piece in pieces)
         {
@@ -67,7 +67,7 @@ public class GatheringTests
         }
     }
 
-    static void Equip(params (string name, int count)[] items)
+    internal static void Equip(params (string name, int count)[] items)
     {
         Drop(items);
         foreach (var item in items)

@@ -2,6 +2,7 @@ using System.Linq;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Inventory;
 using GALMEZA.Game.QuestSystem;
+using GALMEZA.Game.QuestSystem.Configuration;
 using GALMEZA.Game.SaveLoadModule;
 using UnityEngine;
 using UnityEngine.UI;
@@ -68,10 +69,48 @@ public class QuestTests
         run.Do("tap CloseQuests", "tap Craft", "tap Close");
         Drop("Wood", 4);
         run.Do("tap Quests", "tap TakeReward");
-        Assert.Empty(Quests.ActiveQuests);
+        Assert.Equal(2, Quests.ActiveQuests.Single().ID);
         Assert.Equal(6, DataBaseManager.GameDataBase.GetRecord<InventoryRecord>(x => x.Name == "Wood").Count);
         run.Do("tap CompletedTab");
         Assert.Equal(2, GameObject.Find("QuestViews").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+    }
+
+    static T Resolve<T>()
+    {
+        return Object.FindObjectOfType<Zenject.SceneContext>().Container.Resolve<T>();
+    }
+
+    // each condition's progress as the journal shows it
+    static string[] Progress(QuestUnit quest)
+    {
+        return quest.Conditions.Select(c => quest.IsComplete(c) ? "done" : c.GetProgress()).ToArray();
+    }
+
+    [Fact]
+    public void HittingATreePlacingPiecesSleepingTamingAndFeedingCountForTheirConditions()
+    {
+        var run = InGame();
+        // quest 1's reward gives it
+        Quests.AddQuest(Resolve<QuestTracker>().GetQuest(2));
+        QuestUnit quest = Quests.ActiveQuests.Single();
+        Assert.Equal(new[] { "", "0/2", "0/1", "0/1", "1/1" }, Progress(quest));
+
+        GatheringTests.Equip(("StoneAxe", 1));
+        GatheringTests.Face(run, "Tree");
+        GatheringTests.Tap(run);
+        GatheringTests.Swing();
+        Drop("Wood", 8);
+        GatheringTests.Build(run, 1);
+        Assert.Equal(new[] { "done", "1/2", "0/1", "0/1", "1/1" }, Progress(quest));
+        GatheringTests.Build(run, 2);
+        Object.FindObjectOfType<SleepingPlaceInteractable>().Use();
+        run.Do("wait 3");
+        Assert.Equal(new[] { "done", "done", "done", "0/1", "1/1" }, Progress(quest));
+
+        GALMEZA.Game.AI.SmartAI deer = CreatureTests.TameTheDeer(run);
+        Assert.Equal(QuestState.InProgress, quest.State);
+        deer.GetComponent<GALMEZA.Game.AI.Tame.FeedTameState>().Use();
+        Assert.Equal(QuestState.Complete, quest.State);
     }
 
     [Fact]
@@ -89,5 +128,36 @@ public class QuestTests
         var events = Object.FindObjectOfType<Zenject.SceneContext>().Container.Resolve<EventAggregator>();
         Assert.True(events.IsEventRecived("OpenMenuInventory"));
         Assert.Equal("14000001", events.GetEventValue("Eat"));
+    }
+
+    // ---- the counting rules ----
+
+    static QuestCondition Condition(ActionType action, int id, string count = null)
+    {
+        var data = new System.Collections.Generic.Dictionary<string, string>();
+        if (count != null)
+            data["Count"] = count;
+        return new QuestCondition { QuestAction = action, ObjectIDs = new System.Collections.Generic.List<int> { id }, AdditionalData = data };
+    }
+
+    [Fact]
+    public void AnAttackCountsOnlyWithItsWeaponListedAndHavingAnItemAddsWhatIsHeldAtEachPickup()
+    {
+        var run = InGame();
+        Drop("Fish", 2);
+        var quest = new QuestUnit(new QuestConfig { ID = 90, Conditions = new System.Collections.Generic.List<QuestCondition> { Condition(ActionType.Attack, 1), Condition(ActionType.HasItem, 14000001, "6") } });
+        Quests.AddQuest(quest);
+        Assert.Equal("2/6", quest.Conditions[1].GetProgress());
+
+        // the tree (1) is listed, the stone axe (13000001) is not
+        GatheringTests.Equip(("StoneAxe", 1));
+        GatheringTests.Face(run, "Tree");
+        GatheringTests.Tap(run);
+        GatheringTests.Swing();
+        Assert.False(quest.IsComplete(quest.Conditions[0]));
+
+        // 3 fish held: 2 counted before and 3 now
+        Drop("Fish", 1);
+        Assert.Equal("5/6", quest.Conditions[1].GetProgress());
     }
 }
