@@ -12,6 +12,7 @@ namespace Host
     //   tap NAME            tap a button, toggle or list slot (its object's name, or a path from a root or
     //                       from any object so named; NAME#N in a path: the N-th active child so named)
     //   drag NAME ONTO      drag a slot and drop it onto another
+//   swipe NAME DX DY    a finger on NAME moved DX, DY pixels over a frame, then lifted
     //   type NAME TEXT      type text into an input field
     //   pick NAME OPTION    pick a dropdown option by its text
     //   wait N              let N seconds of game time pass
@@ -53,6 +54,9 @@ namespace Host
                     break;
                 case "drag":
                     done = Taps.Drag(Find(name), Vector2.zero, Vector2.one, Find(text));
+                    break;
+                case "swipe":
+                    done = Swipe(Find(name), text);
                     break;
                 case "type":
                     done = Taps.Type(GameObject.Find(name), text);
@@ -106,6 +110,21 @@ namespace Host
             if (hash >= 0 && int.TryParse(name.Substring(hash + 1), out n))
                 name = name.Substring(0, hash);
             return parent.Cast<Transform>().Where(c => c.name == name && c.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+        }
+
+        // the finger stays on the screen through the frame it moves in
+        static bool Swipe(GameObject target, string by)
+        {
+            string[] d = by.Split(' ');
+            float x, y;
+            if (d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                return false;
+            Input.SetTouchCount(1);
+            bool done = Taps.Hold(target, Vector2.zero, new Vector2(x, y));
+            Engine.Step(FrameTime);
+            Taps.Release(target);
+            Input.SetTouchCount(0);
+            return done;
         }
 
         static bool Pick(GameObject target, string option)

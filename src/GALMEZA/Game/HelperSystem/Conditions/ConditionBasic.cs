@@ -18,7 +18,7 @@ namespace GALMEZA.Game.HelperSystem.Conditions
 
         public override bool IsAvailable()
         {
-            return (SceneManager.GetActiveScene().name == _sceneName) &&
+            return SceneManager.GetSceneByName(_sceneName).isLoaded &&
             AutoSingletonMonoBehaviour<HelperController>.Instance.IsTutorialComplete() &&
             !AutoSingletonMonoBehaviour<HelperController>.Instance.IsComplete(GetHelperMessageID()) &&
             _eventsType.All(x => AutoSingletonMonoBehaviour<HelperController>.Instance.EventListener.IsRecieved(x));

@@ -20,7 +20,7 @@ namespace GALMEZA.Game.HelperSystem.Conditions
         public override bool IsAvailable()
         {
             return AutoSingletonMonoBehaviour<HelperController>.Instance.IsTutorialComplete() &&
-                   SceneManager.GetActiveScene().name == _sceneName &&
+                   SceneManager.GetSceneByName(_sceneName).isLoaded &&
                    !AutoSingletonMonoBehaviour<HelperController>.Instance.IsComplete(GetHelperMessageID()) &&
                    HasItem() &&
                    IsInventoryInterface();

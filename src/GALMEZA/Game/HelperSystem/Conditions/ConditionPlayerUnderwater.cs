@@ -16,7 +16,7 @@ namespace GALMEZA.Game.HelperSystem.Conditions
         public override bool IsAvailable()
         {
             return AutoSingletonMonoBehaviour<HelperController>.Instance.IsTutorialComplete() &&
-                   SceneManager.GetActiveScene().name == _sceneName &&
+                   SceneManager.GetSceneByName(_sceneName).isLoaded &&
                    !AutoSingletonMonoBehaviour<HelperController>.Instance.IsComplete(GetHelperMessageID()) &&
                    PersonInput.Instance._controller._swiming.Enabled;
         }

@@ -14,7 +14,7 @@ namespace GALMEZA.Game.HelperSystem.Conditions
 
         public override bool IsAvailable()
         {
-            return (SceneManager.GetActiveScene().name == GAME_SCENE_NAME || SceneManager.GetActiveScene().name == CUTSCENE_TEMP) &&
+            return (SceneManager.GetSceneByName(GAME_SCENE_NAME).isLoaded || SceneManager.GetSceneByName(CUTSCENE_TEMP).isLoaded) &&
                 !AutoSingletonMonoBehaviour<HelperController>.Instance.IsComplete(GetHelperMessageID()) &&
                 AutoSingletonMonoBehaviour<HelperController>.Instance.EventListener.IsRecieved(
                     HelperEventType.TutorialPhase3);

@@ -1,0 +1,101 @@
+using GALMEZA.Game.HelperSystem;
+using GALMEZA.Portable.Singletons;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameplayTests;
+
+// The tutorial helper in the game scene: hints on their conditions in the HelperInterface scene, the
+// events it collects, a hint over a live slot, a tutorial phase waiting for the player's swipe, and
+// its switch in the settings with the hints shown kept for the next run.
+public class HelperTests
+{
+    static HelperController Helper
+    {
+        get { return AutoSingletonMonoBehaviour<HelperController>.Instance; }
+    }
+
+    // the text of the hint shown at the top, or null
+    static string Hint(Player run)
+    {
+        run.Do("wait 2");
+        GameObject message = Host.Commands.Find("HintTopCenter/Message");
+        return message == null ? null : message.GetComponent<Text>().text;
+    }
+
+    // a game whose tutorial is done: the next run of a new game
+    static Player Played()
+    {
+        var run = QuestTests.InGame();
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => !Player.Loaded("GameScene")));
+        return QuestTests.InGame(run);
+    }
+
+    [Fact]
+    public void AHintShowsOnItsEventOnceTheTutorialIsDone()
+    {
+        var run = QuestTests.InGame();
+        run.Do("tap Run");
+        Assert.True(Helper.EventListener.IsRecieved(HelperEventType.Run));
+        Assert.Null(Hint(run));
+
+        run = Played();
+        Assert.True(Helper.IsTutorialComplete());
+        run.Do("tap Run");
+        Assert.Equal("Tap again to stop running.", Hint(run));
+        run.Do("tap CloseHint");
+        Assert.Null(Hint(run));
+    }
+
+    [Fact]
+    public void TheEquipHintHighlightsTheWeaponsSlotAndTappingItClosesTheHint()
+    {
+        var run = Played();
+        Drop(("Fish", 1), ("StoneAxe", 1));
+        run.Do("tap Inventory");
+        Assert.Equal("Tap the item to equip it.", Hint(run));
+        GameObject fish = Host.Commands.Find("Slots/Slot#1"), axe = Host.Commands.Find("Slots/Slot#2");
+        Assert.Equal("StoneAxe", ((GALMEZA.Game.DataBase.InventoryRecord)axe.GetComponent<GALMEZA.Portable.UI.SimpleUISlot>().OnClickData).Name);
+        Assert.NotNull(axe.GetComponent<UnityEngine.EventSystems.EventTrigger>());
+        Assert.Null(fish.GetComponent<UnityEngine.EventSystems.EventTrigger>());
+        Assert.Equal(axe.transform.position, GameObject.Find("Highlight").transform.position);
+        run.Do("tap Slots/Slot#2");
+        Assert.Null(Hint(run));
+        Assert.Null(axe.GetComponent<UnityEngine.EventSystems.EventTrigger>());
+    }
+
+    [Fact]
+    public void ATutorialPhaseWaitsForTheSwipeItAsksFor()
+    {
+        var run = QuestTests.InGame();
+        // as the new-game cutscene reports it
+        Helper.EventListener.ReportEvent(HelperEventType.TutorialPhase2);
+        Assert.Equal("Swipe the screen to look around.", Hint(run));
+        run.Do("wait 5", "swipe TouchPad 60 0");
+        Assert.NotNull(Hint(run));
+        run.Do("swipe TouchPad 300 0");
+        Assert.Null(Hint(run));
+        Assert.True(Helper.IsComplete(HelperMessageType.TutorialPhase2));
+    }
+
+    [Fact]
+    public void TheHelperSwitchedOffShowsNoHintsAndTheHintsShownAreKeptForTheNextRun()
+    {
+        var run = Played();
+        run.Do("tap Run");
+        Assert.NotNull(Hint(run));
+        run.Do("tap CloseHint", "tap Pause", "tap Settings", "tap Hints", "tap Back", "tap Resume", "tap Crouch");
+        Assert.Null(Hint(run));
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => !Player.Loaded("GameScene")));
+
+        run = QuestTests.InGame(run);
+        run.Do("tap Pause", "tap Settings");
+        Assert.False(GameObject.Find("Hints").GetComponent<Toggle>().isOn);
+        run.Do("tap Hints", "tap Back", "tap Resume", "tap Run");
+        Assert.Null(Hint(run));
+        run.Do("tap Crouch");
+        Assert.Equal("Crouch to sneak up on animals.", Hint(run));
+    }
+}
