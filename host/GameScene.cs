@@ -93,6 +93,7 @@ namespace Host
             BuildGathering(player, canvas, hud);
             Creatures.Build(player, ui);
             BuildQuestsAndHelper(player, canvas, hud, settings, ui);
+            BuildHudIndicators(hud);
         }
 
         // ---- Quests, tutorial helper, game over ----

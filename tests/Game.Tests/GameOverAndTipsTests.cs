@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Game over with its respawn, and the toast tips in the game scene.
+// Game over with its respawn, the toast tips and the Hud's survival bars in the game scene.
 public class GameOverAndTipsTests
 {
     static string Text(string path)
@@ -69,5 +69,17 @@ public class GameOverAndTipsTests
         Assert.Equal("Night is coming", Text("Tip/Panel/Text"));
         run.Do("wait 2");
         Assert.Equal("Keep warm", Text("Tip/Panel/Text"));
+    }
+
+    [Fact]
+    public void TheHudsBarsShowTheStatsAndFollowADamage()
+    {
+        var run = QuestTests.InGame();
+        Assert.Equal("67", Text("Stats/Health/Value"));
+        Assert.Equal("23", Text("Stats/Thirst/Value"));
+        PlayerStats.Instance.GetDamage(150);
+        run.Do("wait 0.1");
+        Assert.Equal("42", Text("Stats/Health/Value"));
+        Assert.Equal(0.42f, Host.Commands.Find("Stats/Health").GetComponent<Image>().fillAmount, 2);
     }
 }

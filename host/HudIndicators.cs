@@ -1,0 +1,26 @@
+using GALMEZA.Game.Person.UI;
+using GALMEZA.Game.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // ---- The Hud's survival bars: health, hunger, thirst and energy, each a fill and its percent ----
+    public static partial class GameScene
+    {
+        static void BuildHudIndicators(GameCanvasUIController hud)
+        {
+            Transform stats = Widgets.Panel("Stats", hud);
+            Indicator<PlayerHealthIndicator>("Health", stats);
+            Indicator<PlayerHungerIndicator>("Hunger", stats);
+            Indicator<PlayerThristIndicator>("Thirst", stats);
+            Indicator<PlayerEnergyIndicator>("Energy", stats);
+        }
+
+        static void Indicator<T>(string name, Transform parent) where T : PlayerBaseIndicator
+        {
+            Image fill = Objects.Make(name, parent, typeof(RectTransform)).AddComponent<Image>();
+            fill.gameObject.AddComponent<T>().Set("_fillImage", fill).Set("_displayText", Widgets.Label("Value", fill));
+        }
+    }
+}
