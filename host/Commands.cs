@@ -12,7 +12,9 @@ namespace Host
     //   tap NAME            tap a button, toggle or list slot (its object's name, or a path from a root or
     //                       from any object so named; NAME#N in a path: the N-th active child so named)
     //   drag NAME ONTO      drag a slot and drop it onto another
-//   swipe NAME DX DY    a finger on NAME moved DX, DY pixels over a frame, then lifted
+    //   swipe NAME DX DY    a finger on NAME moved DX, DY pixels over a frame, then lifted
+    //   hold NAME DX DY     a finger on NAME moved DX, DY pixels and kept down (a joystick held)
+    //   release NAME        the finger held on NAME lifted
     //   type NAME TEXT      type text into an input field
     //   pick NAME OPTION    pick a dropdown option by its text
     //   wait N              let N seconds of game time pass
@@ -56,7 +58,15 @@ namespace Host
                     done = Taps.Drag(Find(name), Vector2.zero, Vector2.one, Find(text));
                     break;
                 case "swipe":
-                    done = Swipe(Find(name), text);
+                    done = Hold(Find(name), text);
+                    Engine.Step(FrameTime);
+                    Release(Find(name));
+                    break;
+                case "hold":
+                    done = Hold(Find(name), text);
+                    break;
+                case "release":
+                    done = Release(Find(name));
                     break;
                 case "type":
                     done = Taps.Type(GameObject.Find(name), text);
@@ -113,18 +123,20 @@ namespace Host
         }
 
         // the finger stays on the screen through the frame it moves in
-        static bool Swipe(GameObject target, string by)
+        static bool Hold(GameObject target, string by)
         {
             string[] d = by.Split(' ');
             float x, y;
             if (d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
                 return false;
             Input.SetTouchCount(1);
-            bool done = Taps.Hold(target, Vector2.zero, new Vector2(x, y));
-            Engine.Step(FrameTime);
-            Taps.Release(target);
+            return Taps.Hold(target, Vector2.zero, new Vector2(x, y));
+        }
+
+        static bool Release(GameObject target)
+        {
             Input.SetTouchCount(0);
-            return done;
+            return Taps.Release(target);
         }
 
         static bool Pick(GameObject target, string option)
