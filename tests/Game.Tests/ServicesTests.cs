@@ -297,11 +297,15 @@ public class ServicesTests
     [Fact]
     public void RateUsWindowAnsweredNoIsNeverOfferedAgain()
     {
-        Player run = ToGame().Do("tap OpenAdmin", "type Minutes 6", "tap AddTime");
+        // in the next run the tutorial is complete; five minutes on, the next scene loaded offers it
+        Player first = ToGame().Do("tap Pause", "tap Exit");
+        Assert.True(first.WaitFor(() => !Player.Loaded("GameScene")));
+        Player run = GameplayTests.InGame(first).Do("tap OpenAdmin", "type Minutes 6", "tap AddTime");
         var rateUs = GALMEZA.Game.UI.RateUs.RateUsManager.Instance;
         Assert.True(rateUs.IsAvailable);
-        SceneLoader.Instance.LoadScene(Scenes.RATE_US, UnityEngine.SceneManagement.LoadSceneMode.Additive);
-        run.Do("wait 0.1", "tap RateNo", "wait 0.1");
+        UnityEngine.Object.FindObjectOfType<GALMEZA.Game.Interact.BoatController>().Use();
+        Assert.True(run.WaitFor(() => Player.Loaded(Scenes.RATE_US), 5));
+        run.Do("tap RateNo", "wait 0.1");
         Assert.False(Player.Loaded(Scenes.RATE_US));
         Assert.False(rateUs.IsAvailable);
     }
