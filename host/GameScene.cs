@@ -308,6 +308,7 @@ namespace Host
                 return new EquipSystemUIController.PairSimpleUISlotEquipReference { Reference = reference, Slot = wear };
             }).ToArray());
             menu.UIControllers = new UIController[] { equipment };
+            BuildInventoryCamera();
 
             quickSlots.Set("_inventoryController", QuickSlots("InventoryQuickSlots", menu, quickSlot, false));
             return menu;

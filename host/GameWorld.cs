@@ -239,6 +239,7 @@ namespace Host
             map.camera = Objects.Make<Camera>("MapCamera");
             map.camera.transform.position = new Vector3(300, 1000, 300);
             map.camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+            BuildGlobalMapView(map, touch.gameObject);
         }
 
         // Day and night, the sky, the level UI, the sound zones, the player's spawn point and the decor.

@@ -247,6 +247,24 @@ public class WorldTests
     }
 
     [Fact]
+    public void DragsOnTheGlobalMapPanItsViewInsideTheClampAndThePlayerHasItsPointer()
+    {
+        var run = InGame();
+        World<BoatController>("Boat").Use();
+        Assert.True(run.WaitFor(() => GameObject.Find("GameCanvas/GlobalMap/Panel") != null, 5));
+        Transform root = GameObject.Find("MapLookRoot").transform, camera = GameObject.Find("MapCamera").transform;
+        run.Do("swipe MapTouch 20 -10", "wait 1");
+        Assert.Equal(new Vector3(100, 0, 400), root.position);
+        Assert.InRange(Vector3.Distance(camera.position, new Vector3(100, 1200, 400)), 0f, 0.01f);
+        run.Do("swipe MapTouch 300 0");
+        Assert.Equal(-200f, root.position.x);
+        Transform player = PlayerStats.Instance.transform;
+        GameObject pointer = GlobalMapPointers.Instance.SpawnedPointers[player];
+        Assert.Equal(player.position + Vector3.up * 25, pointer.transform.position);
+        Assert.Same(camera, pointer.GetComponent<LookAt>().TargetTargetTransform);
+    }
+
+    [Fact]
     public void DayAndNightRunOnTheGameClockAndSetTheSkyAndTheLight()
     {
         var run = InGame();
