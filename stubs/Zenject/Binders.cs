@@ -64,13 +64,6 @@ namespace Zenject
             Binding.Kind = BindingKind.NewComponentOnNewGameObject;
             return new TransformScopeBinder(Binding);
         }
-
-        public ScopeBinder FromComponentInNewPrefab(GameObject prefab)
-        {
-            Binding.Kind = BindingKind.ComponentInNewPrefab;
-            Binding.Prefab = prefab;
-            return this;
-        }
     }
 
     public class ConcreteBinderGeneric<TContract> : FromBinderGeneric<TContract>

@@ -19,10 +19,6 @@ namespace Zenject
         readonly List<object> _injectQueue = new List<object>();
         bool _disposed;
 
-        public DiContainer() : this(null)
-        {
-        }
-
         public DiContainer(DiContainer parentContainer)
         {
             _parent = parentContainer;
@@ -263,13 +259,6 @@ namespace Zenject
             if (wasActive)
                 gameObject.SetActive(true);
             return component;
-        }
-
-        // ---- injecting ----
-
-        public void Inject(object injectable)
-        {
-            InjectMembers(injectable, new List<object>());
         }
 
         internal void QueueForInject(object instance)

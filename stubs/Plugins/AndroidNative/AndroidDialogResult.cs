@@ -1,6 +1,5 @@
 // Stand-in for the Android native plugin's AndroidDialogResult: the button that closed a dialog.
 public enum AndroidDialogResult
 {
-    YES,
-    NO
+    YES
 }

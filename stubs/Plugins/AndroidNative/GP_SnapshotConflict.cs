@@ -2,12 +2,6 @@
 // Resolve keeps the one chosen.
 public class GP_SnapshotConflict
 {
-    public GP_SnapshotConflict(GP_Snapshot snapshot, GP_Snapshot conflictingSnapshot)
-    {
-        Snapshot = snapshot;
-        ConflictingSnapshot = conflictingSnapshot;
-    }
-
     public GP_Snapshot Snapshot { get; private set; }
 
     public GP_Snapshot ConflictingSnapshot { get; private set; }

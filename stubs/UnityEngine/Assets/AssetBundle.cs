@@ -1,7 +1,6 @@
 // Engine stand-in: UnityEngine.AssetBundle, AssetBundleManifest and AssetBundleRequest.
 //
-// A bundle file (what the game server stand-in serves; WWW.assetBundle, AssetBundle.LoadFromMemory
-// and LoadFromFile read it) is UTF-8 JSON:
+// A bundle file (what the game server stand-in serves; WWW.assetBundle reads it) is UTF-8 JSON:
 //   {"name": "items", "assets": ["Items/Axe", "Icons/Axe"], "scenes": ["Island"]}
 // and the manifest bundle also holds the manifest, each bundle's name with its direct dependencies:
 //   {"name": "android", "manifest": {"items": ["common"], "common": []}}
@@ -38,31 +37,6 @@ namespace UnityEngine
 
         AssetBundle()
         {
-        }
-
-        public bool isStreamedSceneAssetBundle
-        {
-            get { return m_Scenes.Count > 0; }
-        }
-
-        public static AssetBundle LoadFromMemory(byte[] binary)
-        {
-            return Load(binary, "Memory");
-        }
-
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path))
-            {
-                Debug.LogError("Unable to open archive file: " + path);
-                return null;
-            }
-            return Load(File.ReadAllBytes(path), path);
-        }
-
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
-        {
-            return s_Loaded.ToArray();
         }
 
         // reads a bundle file; null (and an error) when the data is no bundle or the bundle is loaded already
@@ -125,16 +99,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Object LoadAsset(string name)
-        {
-            return LoadAsset(name, typeof(Object));
-        }
-
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            return (T)LoadAsset(name, typeof(T));
-        }
-
         public Object LoadAsset(string name, Type type)
         {
             if (m_Manifest != null && string.Equals(name, ManifestAssetName, StringComparison.OrdinalIgnoreCase)
@@ -154,35 +118,6 @@ namespace UnityEngine
         {
             return LoadAssetAsync(name, typeof(T));
         }
-
-        public Object[] LoadAllAssets()
-        {
-            return LoadAllAssets(typeof(Object));
-        }
-
-        public Object[] LoadAllAssets(Type type)
-        {
-            List<Object> all = m_Assets.Select(p => Resources.Load(p, type)).Where(o => o != null).ToList();
-            if (m_Manifest != null && type.IsAssignableFrom(typeof(AssetBundleManifest)))
-                all.Add(m_Manifest);
-            return all.ToArray();
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return m_Assets.Select(a => a.ToLowerInvariant()).ToArray();
-        }
-
-        public string[] GetAllScenePaths()
-        {
-            return m_Scenes.Select(s => "Assets/Scenes/" + s + ".unity").ToArray();
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            s_Loaded.Remove(this);
-            OnDestroyedByEngine();
-        }
     }
 
     public class AssetBundleManifest : Object
@@ -193,11 +128,6 @@ namespace UnityEngine
         {
             foreach (KeyValuePair<string, string[]> b in bundles)
                 m_Dependencies[b.Key] = b.Value;
-        }
-
-        public string[] GetAllAssetBundles()
-        {
-            return m_Dependencies.Keys.ToArray();
         }
 
         public string[] GetDirectDependencies(string assetBundleName)
@@ -220,15 +150,6 @@ namespace UnityEngine
                     open.Push(next);
             }
             return all.ToArray();
-        }
-
-        // a listed bundle's hash is the MD5 of its name; an unknown bundle's is all zeros
-        public Hash128 GetAssetBundleHash(string assetBundleName)
-        {
-            if (assetBundleName == null || !m_Dependencies.ContainsKey(assetBundleName))
-                return new Hash128();
-            byte[] md5 = MD5.HashData(Encoding.UTF8.GetBytes(assetBundleName));
-            return new Hash128(BitConverter.ToUInt32(md5, 0), BitConverter.ToUInt32(md5, 4), BitConverter.ToUInt32(md5, 8), BitConverter.ToUInt32(md5, 12));
         }
     }
 

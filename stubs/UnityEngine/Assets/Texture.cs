@@ -12,14 +12,6 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
     public class Texture2D : Texture
     {
         byte[] m_Png;
@@ -33,10 +25,6 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
-        {
         }
 
         // reads the size from a PNG's or JPEG's header; other data leaves the texture as it is
@@ -140,10 +128,6 @@ namespace UnityEngine
             }
             return c ^ 0xffffffff;
         }
-
-        public void Apply()
-        {
-        }
     }
 
     public static class ImageConversion
@@ -151,11 +135,6 @@ namespace UnityEngine
         public static bool LoadImage(this Texture2D tex, byte[] data)
         {
             return tex.LoadImage(data);
-        }
-
-        public static byte[] EncodeToPNG(this Texture2D tex)
-        {
-            return tex.EncodeToPNG();
         }
     }
 }

@@ -7,18 +7,12 @@ namespace UnityEngine
 {
     public enum ApplicationInstallMode
     {
-        Unknown,
-        Store,
-        DeveloperBuild,
-        Adhoc,
-        Enterprise,
-        Editor
+        Unknown
     }
 
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 

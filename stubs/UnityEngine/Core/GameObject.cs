@@ -117,13 +117,6 @@ namespace UnityEngine
             Engine.RefreshActivation(this);
         }
 
-        [Obsolete("use activeSelf / activeInHierarchy")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         // ---- components ----
 
         public T AddComponent<T>() where T : Component
@@ -194,11 +187,6 @@ namespace UnityEngine
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -209,11 +197,6 @@ namespace UnityEngine
             List<T> result = new List<T>();
             CollectInChildren(this, includeInactive, result);
             return result.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return GetComponentsInChildren<Component>(includeInactive).Where(type.IsInstanceOfType).ToArray();
         }
 
         static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> result)
@@ -228,11 +211,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return GetComponentsInParent<T>(false).FirstOrDefault();
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return GetComponentsInParent<T>(includeInactive).FirstOrDefault();
         }
 
         public T[] GetComponentsInParent<T>()

@@ -55,41 +55,14 @@ namespace UnityEngine
             Coroutines.Stop(this, c => c.m_Root == routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, c => c == routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, c => c.m_MethodName == methodName);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutines.Stop(this, c => true);
         }
 
-        // ---- invoke ----
-
-        public void Invoke(string methodName, float time)
-        {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
         }
 
     }

@@ -20,14 +20,6 @@ namespace UnityEngine
             return so;
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type type = AppDomain.CurrentDomain.GetAssemblies()
-                .Select(a => a.GetType(className))
-                .FirstOrDefault(t => t != null && typeof(ScriptableObject).IsAssignableFrom(t));
-            return type == null ? null : CreateInstance(type);
-        }
-
         internal void OnCreated()
         {
             CallMessage("Awake");

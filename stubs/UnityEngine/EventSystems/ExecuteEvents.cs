@@ -37,26 +37,6 @@ namespace UnityEngine.EventSystems
             return typed;
         }
 
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
-        {
-            List<T> handlers = Handlers<T>(target);
-            foreach (T handler in handlers)
-                Invoke(handler, eventData, functor);
-            return handlers.Count > 0;
-        }
-
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            if (root == null)
-                return null;
-            for (Transform t = root.transform; t != null; t = t.parent)
-            {
-                if (Execute(t.gameObject, eventData, callbackFunction))
-                    return t.gameObject;
-            }
-            return null;
-        }
-
         public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
         {
             return Handlers<T>(go).Count > 0;

@@ -25,19 +25,7 @@ namespace UnityEngine.EventSystems
             return ran > 0;
         }
 
-        /// <summary>Touches target and keeps the finger down (pointer down only).</summary>
-        public static bool Press(GameObject target)
-        {
-            if (!Reachable(target))
-                return false;
-            PointerEventData data = NewPointer(target);
-            int ran = Down(data, target);
-            data.eligibleForClick = false;
-            s_Held[target] = data;
-            return ran > 0;
-        }
-
-        /// <summary>Lifts the finger held on target since Press (pointer up only).</summary>
+        /// <summary>Lifts the finger held on target since Hold (pointer up only).</summary>
         public static bool Release(GameObject target)
         {
             PointerEventData data;

@@ -28,9 +28,5 @@ namespace UnityEngine.EventSystems
         {
             return isActiveAndEnabled;
         }
-
-        protected virtual void OnRectTransformDimensionsChange()
-        {
-        }
     }
 }

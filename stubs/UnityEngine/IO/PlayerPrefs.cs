@@ -91,11 +91,6 @@ namespace UnityEngine
             return Values.ints.TryGetValue(key, out value) ? value : defaultValue;
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             float value;

@@ -59,11 +59,6 @@ namespace UnityEngine.Networking
             get { return isDone && m_Transfer.httpError; }
         }
 
-        public long responseCode
-        {
-            get { return isDone ? m_Transfer.statusCode : 0; }
-        }
-
         // null on success; "HTTP/1.1 404 Not Found" for an HTTP error
         public string error
         {

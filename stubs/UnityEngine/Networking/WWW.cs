@@ -35,11 +35,6 @@ namespace UnityEngine
             return FromCache(url, version.ToString());
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc)
-        {
-            return FromCache(url, hash.ToString());
-        }
-
         static WWW FromCache(string url, string version)
         {
             string key = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(url ?? ""))).ToLowerInvariant();

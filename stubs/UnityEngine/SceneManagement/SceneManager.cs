@@ -14,12 +14,6 @@ namespace UnityEngine.SceneManagement
         Additive
     }
 
-    public enum UnloadSceneOptions
-    {
-        None,
-        UnloadAllEmbeddedSceneObjects
-    }
-
     internal sealed class SceneData
     {
         internal static int s_NextHandle;
@@ -54,29 +48,9 @@ namespace UnityEngine.SceneManagement
             get { return m_Data?.name; }
         }
 
-        public string path
-        {
-            get { return m_Data != null ? "Assets/Scenes/" + m_Data.name + ".unity" : null; }
-        }
-
-        public int buildIndex
-        {
-            get { return m_Data != null ? m_Data.buildIndex : -1; }
-        }
-
         public bool isLoaded
         {
             get { return m_Data != null && m_Data.isLoaded; }
-        }
-
-        public int rootCount
-        {
-            get { return m_Data != null ? m_Data.roots.Count(g => g) : 0; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Data != null;
         }
 
         public GameObject[] GetRootGameObjects()
@@ -92,16 +66,6 @@ namespace UnityEngine.SceneManagement
         public override int GetHashCode()
         {
             return handle;
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Data == b.m_Data;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Data != b.m_Data;
         }
     }
 
@@ -191,16 +155,6 @@ namespace UnityEngine.SceneManagement
             return r;
         }
 
-        static Registered FindByIndex(int index)
-        {
-            return s_Registered.FirstOrDefault(x => x.inBuild && x.buildIndex == index);
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return s_Registered.Count(r => r.inBuild); }
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(ActiveSceneData);
@@ -209,11 +163,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByName(string name)
         {
             return new Scene(s_Loaded.FirstOrDefault(s => s.name == name));
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            return new Scene(s_Loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
         }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
@@ -239,27 +188,6 @@ namespace UnityEngine.SceneManagement
             s_Pending.Add(new Pending { name = r.name, mode = mode });
         }
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            Registered r = FindByIndex(sceneBuildIndex);
-            if (r == null)
-            {
-                Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded.");
-                return;
-            }
-            s_Pending.Add(new Pending { name = r.name, mode = mode });
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             Registered r = Find(sceneName);
@@ -273,20 +201,9 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            Registered r = FindByIndex(sceneBuildIndex);
-            return r == null ? null : LoadSceneAsync(r.name, mode);
-        }
-
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             return UnloadSceneAsync(GetSceneByName(sceneName));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-        {
-            return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)

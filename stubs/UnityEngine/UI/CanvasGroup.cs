@@ -5,9 +5,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField]
-        float m_Alpha = 1f;
-
-        [SerializeField]
         bool m_Interactable = true;
 
         [SerializeField]
@@ -15,12 +12,6 @@ namespace UnityEngine
 
         [SerializeField]
         bool m_IgnoreParentGroups;
-
-        public float alpha
-        {
-            get { return m_Alpha; }
-            set { m_Alpha = value; }
-        }
 
         public bool interactable
         {

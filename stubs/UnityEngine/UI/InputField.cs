@@ -62,32 +62,10 @@ namespace UnityEngine.UI
             }
         }
 
-        public Graphic placeholder
-        {
-            get { return m_Placeholder; }
-            set
-            {
-                m_Placeholder = value;
-                UpdateLabel();
-            }
-        }
-
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set { m_CharacterLimit = Math.Max(0, value); }
-        }
-
         public SubmitEvent onEndEdit
         {
             get { return m_OnEndEdit; }
             set { m_OnEndEdit = value; }
-        }
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         protected override void OnEnable()

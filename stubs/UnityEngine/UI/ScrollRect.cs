@@ -10,8 +10,7 @@ namespace UnityEngine.UI
         public enum MovementType
         {
             Unrestricted,
-            Elastic,
-            Clamped
+            Elastic
         }
 
         [SerializeField]
@@ -49,12 +48,6 @@ namespace UnityEngine.UI
         {
             get { return m_Vertical; }
             set { m_Vertical = value; }
-        }
-
-        public MovementType movementType
-        {
-            get { return m_MovementType; }
-            set { m_MovementType = value; }
         }
 
         public RectTransform viewport

@@ -42,12 +42,6 @@ namespace UnityEngine.UI
             set { m_Font = value; }
         }
 
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
         public TextAnchor alignment
         {
             get { return m_Alignment; }

@@ -29,12 +29,6 @@ namespace UnityEngine.UI
         [SerializeField]
         bool m_IsOn;
 
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set { SetToggleGroup(value, true); }
-        }
-
         public bool isOn
         {
             get { return m_IsOn; }

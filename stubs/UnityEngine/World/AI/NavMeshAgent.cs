@@ -11,8 +11,6 @@ namespace UnityEngine.AI
         [SerializeField]
         float m_AngularSpeed = 120f;
         [SerializeField]
-        float m_Acceleration = 8f;
-        [SerializeField]
         float m_StoppingDistance;
         [SerializeField]
         float m_Radius = 0.5f;
@@ -48,18 +46,6 @@ namespace UnityEngine.AI
         {
             get { return m_Speed; }
             set { m_Speed = value; }
-        }
-
-        public float angularSpeed
-        {
-            get { return m_AngularSpeed; }
-            set { m_AngularSpeed = value; }
-        }
-
-        public float acceleration
-        {
-            get { return m_Acceleration; }
-            set { m_Acceleration = value; }
         }
 
         public float stoppingDistance
@@ -109,16 +95,6 @@ namespace UnityEngine.AI
             get { return false; }
         }
 
-        public bool hasPath
-        {
-            get { return m_HasPath; }
-        }
-
-        public bool pathPending
-        {
-            get { return false; }
-        }
-
         public Vector3 destination
         {
             get { return m_HasPath ? m_Destination : nextPosition; }
@@ -134,11 +110,6 @@ namespace UnityEngine.AI
         public float remainingDistance
         {
             get { return m_HasPath ? Vector3.Distance(nextPosition, m_Destination) : 0f; }
-        }
-
-        public Vector3 velocity
-        {
-            get { return m_Velocity; }
         }
 
         // the velocity the agent wants: full speed toward the destination until it is close enough

@@ -1,7 +1,7 @@
-// Engine stand-in: UnityEngine.Animator without clips: it keeps the parameters the game sets and
-// reads back, layer weights, and per layer the state last played. The host plays a layer's state
-// with Play (as the controller's default state would be entered); entering a state runs the
-// StateMachineBehaviours the host gave the animator (AddBehaviour).
+// Engine stand-in: UnityEngine.Animator without clips: it keeps the bool and float parameters the
+// game sets and reads back (integers and layer weights it never reads back), and per layer the state
+// last played. The host plays a layer's state with Play (as the controller's default state would be
+// entered); entering a state runs the StateMachineBehaviours the host gave the animator (AddBehaviour).
 using System;
 using System.Collections.Generic;
 
@@ -23,8 +23,6 @@ namespace UnityEngine
 
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> m_Ints = new Dictionary<string, int>();
-        readonly Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
 
         public float speed
         {
@@ -80,29 +78,12 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value)
         {
-            m_Ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return m_Ints.TryGetValue(name, out value) ? value : 0;
         }
 
         // ---- layers and states ----
 
         public void SetLayerWeight(int layerIndex, float weight)
         {
-            m_LayerWeights[layerIndex] = weight;
-        }
-
-        // layer 0 always weighs 1; the others 0 until set
-        public float GetLayerWeight(int layerIndex)
-        {
-            if (layerIndex == 0)
-                return 1f;
-            float weight;
-            return m_LayerWeights.TryGetValue(layerIndex, out weight) ? weight : 0f;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -60,12 +60,6 @@ namespace UnityEngine
             set { m_Pitch = value; }
         }
 
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
-
         public bool isPlaying
         {
             get

@@ -27,11 +27,6 @@ namespace UnityEngine
             set { m_IsTrigger = value; }
         }
 
-        public Rigidbody attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody>(); }
-        }
-
         // The world-space box around the shape.
         public Bounds bounds
         {
@@ -91,18 +86,6 @@ namespace UnityEngine
         [SerializeField]
         float m_Radius = 0.5f;
 
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
         // a sphere scales by the largest axis of its transform's scale
         internal override Bounds ComputeBounds()
         {
@@ -123,31 +106,6 @@ namespace UnityEngine
         float m_Height = 2f;
         [SerializeField]
         int m_Direction = 1;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        public float height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
-        }
-
-        // 0, 1, 2: the capsule's length runs along X, Y, Z
-        public int direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value; }
-        }
 
         internal override Bounds ComputeBounds()
         {

@@ -35,11 +35,6 @@ namespace UnityEngine
         {
             get { return m_Collider != null ? m_Collider.transform : null; }
         }
-
-        public Rigidbody rigidbody
-        {
-            get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
-        }
     }
 
     public enum QueryTriggerInteraction

@@ -25,30 +25,6 @@ namespace UnityEngine
             LiveComponents<Rigidbody>.Add(this);
         }
 
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
-        }
-
-        public float drag
-        {
-            get { return m_Drag; }
-            set { m_Drag = value; }
-        }
-
-        public bool isKinematic
-        {
-            get { return m_IsKinematic; }
-            set { m_IsKinematic = value; }
-        }
-
-        public Vector3 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
-        }
-
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (m_IsKinematic)

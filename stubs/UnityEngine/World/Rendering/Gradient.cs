@@ -44,12 +44,6 @@ namespace UnityEngine
             set { m_ColorKeys = Sorted(value, k => k.time); }
         }
 
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-            set { m_AlphaKeys = Sorted(value, k => k.time); }
-        }
-
         public Color Evaluate(float time)
         {
             Color c = Color.white;

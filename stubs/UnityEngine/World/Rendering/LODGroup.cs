@@ -8,15 +8,7 @@ namespace UnityEngine
     public struct LOD
     {
         public float screenRelativeTransitionHeight;
-        public float fadeTransitionWidth;
         public Renderer[] renderers;
-
-        public LOD(float screenRelativeTransitionHeight, Renderer[] renderers)
-        {
-            this.screenRelativeTransitionHeight = screenRelativeTransitionHeight;
-            this.fadeTransitionWidth = 0f;
-            this.renderers = renderers;
-        }
     }
 
     public sealed class LODGroup : Component
@@ -28,31 +20,9 @@ namespace UnityEngine
         [SerializeField]
         float m_Size = 1f;
 
-        public int lodCount
-        {
-            get { return m_LODs.Length; }
-        }
-
-        public Vector3 localReferencePoint
-        {
-            get { return m_LocalReferencePoint; }
-            set { m_LocalReferencePoint = value; }
-        }
-
-        public float size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
-
         public void SetLODs(LOD[] lods)
         {
             m_LODs = (LOD[])lods.Clone();
-        }
-
-        public LOD[] GetLODs()
-        {
-            return (LOD[])m_LODs.Clone();
         }
 
         public void RecalculateBounds()

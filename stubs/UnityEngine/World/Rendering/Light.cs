@@ -5,10 +5,7 @@ namespace UnityEngine
 {
     public enum LightType
     {
-        Spot = 0,
-        Directional = 1,
-        Point = 2,
-        Area = 3
+        Point = 2
     }
 
     public sealed class Light : Behaviour

@@ -33,32 +33,15 @@ namespace UnityEngine
             set { m_Shader = value; }
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public void SetFloat(string name, float value)
         {
             m_Floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return m_Floats.TryGetValue(name, out value) ? value : 0f;
         }
 
         // colors and vectors share one store, as in Unity
         public void SetColor(string name, Color value)
         {
             m_Vectors[name] = value;
-        }
-
-        public Color GetColor(string name)
-        {
-            return GetVector(name);
         }
 
         public void SetVector(string name, Vector4 value)

@@ -33,38 +33,10 @@ namespace UnityEngine
             LiveComponents<ParticleSystem>.Add(this);
         }
 
-        public MainModule main
-        {
-            get { return new MainModule(this); }
-        }
-
-        public bool isPlaying
-        {
-            get
-            {
-                Refresh();
-                return m_Emitting;
-            }
-        }
-
         public void Play()
         {
             m_Emitting = true;
             m_PlayTime = Time.time;
-        }
-
-        public void Stop()
-        {
-            Refresh();
-            if (!m_Emitting)
-                return;
-            m_Emitting = false;
-            m_StopTime = Time.time;
-        }
-
-        public bool IsAlive()
-        {
-            return IsAlive(true);
         }
 
         public bool IsAlive(bool withChildren)
@@ -104,41 +76,6 @@ namespace UnityEngine
             {
                 m_Emitting = false;
                 m_StopTime = m_PlayTime + m_Duration;
-            }
-        }
-
-        // The main module's settings, read and written through the system as in Unity.
-        public struct MainModule
-        {
-            readonly ParticleSystem m_System;
-
-            internal MainModule(ParticleSystem system)
-            {
-                m_System = system;
-            }
-
-            public float duration
-            {
-                get { return m_System.m_Duration; }
-                set { m_System.m_Duration = value; }
-            }
-
-            public bool loop
-            {
-                get { return m_System.m_Loop; }
-                set { m_System.m_Loop = value; }
-            }
-
-            public bool playOnAwake
-            {
-                get { return m_System.m_PlayOnAwake; }
-                set { m_System.m_PlayOnAwake = value; }
-            }
-
-            public float startLifetimeMultiplier
-            {
-                get { return m_System.m_StartLifetime; }
-                set { m_System.m_StartLifetime = value; }
             }
         }
     }

@@ -105,16 +105,6 @@ namespace UnityEngine
             for (int i = 0; i < positions.Length && i < m_Positions.Length; i++)
                 m_Positions[i] = positions[i];
         }
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
     }
 
     public sealed class TrailRenderer : Renderer

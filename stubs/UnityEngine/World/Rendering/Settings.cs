@@ -12,11 +12,6 @@ namespace UnityEngine
             Engine.ResetHooks += () => s_Level = s_Names.Length - 1;
         }
 
-        public static int GetQualityLevel()
-        {
-            return s_Level;
-        }
-
         public static void SetQualityLevel(int index)
         {
             s_Level = Mathf.Clamp(index, 0, s_Names.Length - 1);

@@ -65,22 +65,5 @@ namespace UnityEngine
         {
             s_Keywords.Remove(keyword);
         }
-
-        public static bool IsKeywordEnabled(string keyword)
-        {
-            return s_Keywords.Contains(keyword);
-        }
-
-        public static float[] GetGlobalFloatArray(string name)
-        {
-            float[] values;
-            return s_FloatArrays.TryGetValue(name, out values) ? (float[])values.Clone() : null;
-        }
-
-        public static Vector4[] GetGlobalVectorArray(string name)
-        {
-            Vector4[] values;
-            return s_VectorArrays.TryGetValue(name, out values) ? (Vector4[])values.Clone() : null;
-        }
     }
 }

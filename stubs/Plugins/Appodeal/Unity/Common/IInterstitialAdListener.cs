@@ -5,12 +5,8 @@ namespace AppodealAds.Unity.Common
     {
         void onInterstitialLoaded(bool isPrecache);
 
-        void onInterstitialFailedToLoad();
-
         void onInterstitialShown();
 
         void onInterstitialClosed();
-
-        void onInterstitialClicked();
     }
 }

@@ -6,8 +6,6 @@ namespace AppodealAds.Unity.Common
     {
         void onRewardedVideoLoaded();
 
-        void onRewardedVideoFailedToLoad();
-
         void onRewardedVideoShown();
 
         void onRewardedVideoFinished(int amount, string name);
