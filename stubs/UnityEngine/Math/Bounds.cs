@@ -1,12 +1,14 @@
+// Engine stand-in: UnityEngine.Bounds, an axis-aligned box kept as its center and half size
+// (extents). Colliders and renderers report their world boxes as Bounds; the physics queries test
+// rays and boxes against them.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Bounds : IEquatable<Bounds>, IFormattable
+    public struct Bounds
     {
-        private Vector3 m_Center;
-        private Vector3 m_Extents;
+        Vector3 m_Center;
+        Vector3 m_Extents;
 
         public Bounds(Vector3 center, Vector3 size)
         {
@@ -15,54 +17,57 @@ namespace UnityEngine
         }
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
         public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-        public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-        public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
+        public Vector3 min { get { return m_Center - m_Extents; } }
+        public Vector3 max { get { return m_Center + m_Extents; } }
 
         public void SetMinMax(Vector3 min, Vector3 max)
         {
+            m_Center = (min + max) * 0.5f;
             m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
         }
 
         public bool Contains(Vector3 point)
         {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public void Encapsulate(Vector3 point)
-        {
-            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+            Vector3 low = min, high = max;
+            for (int i = 0; i < 3; i++)
+            {
+                if (point[i] < low[i] || point[i] > high[i])
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         public void Encapsulate(Bounds bounds)
         {
-            Encapsulate(bounds.center - bounds.extents);
-            Encapsulate(bounds.center + bounds.extents);
+            SetMinMax(Vector3.Min(min, bounds.min), Vector3.Max(max, bounds.max));
         }
 
+        // Grows the box by amount in each dimension (half on each side).
         public void Expand(float amount)
         {
-            amount *= 0.5f;
-            m_Extents += new Vector3(amount, amount, amount);
-        }
-
-        public void Expand(Vector3 amount)
-        {
-            m_Extents += amount * 0.5f;
+            m_Extents += Vector3.one * (amount * 0.5f);
         }
 
         public bool Intersects(Bounds bounds)
         {
-            Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
-            return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
+            Vector3 low = min, high = max, otherLow = bounds.min, otherHigh = bounds.max;
+            for (int i = 0; i < 3; i++)
+            {
+                if (low[i] > otherHigh[i] || otherLow[i] > high[i])
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         public Vector3 ClosestPoint(Vector3 point)
         {
-            return Vector3.Max(min, Vector3.Min(max, point));
+            return Vector3.Min(Vector3.Max(point, min), max);
         }
 
         public float SqrDistance(Vector3 point)
@@ -70,73 +75,53 @@ namespace UnityEngine
             return (ClosestPoint(point) - point).sqrMagnitude;
         }
 
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
-        }
-
-        // Slab test; distance is the entry distance along the ray (negative if the origin is inside).
+        // Whether the ray meets the box ahead of its origin; distance is where it enters the box
+        // along the ray (negative when the origin lies inside, 0 when no axis limits the entry).
         public bool IntersectRay(Ray ray, out float distance)
         {
             distance = 0f;
-            Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
-            float tMin = float.NegativeInfinity;
-            float tMax = float.PositiveInfinity;
+            Vector3 origin = ray.origin, direction = ray.direction, low = min, high = max;
+            float enter = float.NegativeInfinity, leave = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
-                if (Math.Abs(d[i]) < Vector3.kEpsilon)
+                if (Math.Abs(direction[i]) < Vector3.kEpsilon)
                 {
-                    if (o[i] < lo[i] || o[i] > hi[i])
+                    // parallel to this pair of faces: it must already lie between them
+                    if (origin[i] < low[i] || origin[i] > high[i])
                     {
                         return false;
                     }
                     continue;
                 }
-                float t1 = (lo[i] - o[i]) / d[i];
-                float t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2)
-                {
-                    float temp = t1;
-                    t1 = t2;
-                    t2 = temp;
-                }
-                tMin = Math.Max(tMin, t1);
-                tMax = Math.Min(tMax, t2);
-                if (tMin > tMax)
-                {
-                    return false;
-                }
+                float a = (low[i] - origin[i]) / direction[i];
+                float b = (high[i] - origin[i]) / direction[i];
+                enter = Math.Max(enter, Math.Min(a, b));
+                leave = Math.Min(leave, Math.Max(a, b));
             }
-            if (tMax < 0f)
+            if (enter > leave || leave < 0f)
             {
                 return false;
             }
-            distance = float.IsNegativeInfinity(tMin) ? 0f : tMin;
+            if (!float.IsNegativeInfinity(enter))
+            {
+                distance = enter;
+            }
             return true;
         }
 
-        public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-        public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
+        public static bool operator ==(Bounds a, Bounds b) { return a.m_Center == b.m_Center && a.m_Extents == b.m_Extents; }
+        public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 
-        public override bool Equals(object other) { return other is Bounds && Equals((Bounds)other); }
-        public bool Equals(Bounds other) { return center.Equals(other.center) && extents.Equals(other.extents); }
-        public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }
-
-        public override string ToString() { return ToString(null, null); }
-        public string ToString(string format) { return ToString(format, null); }
-
-        public string ToString(string format, IFormatProvider formatProvider)
+        public override bool Equals(object other)
         {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F2";
-            }
-            if (formatProvider == null)
-            {
-                formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-            }
-            return "Center: " + m_Center.ToString(format, formatProvider) + ", Extents: " + m_Extents.ToString(format, formatProvider);
+            return other is Bounds b && m_Center.Equals(b.m_Center) && m_Extents.Equals(b.m_Extents);
+        }
+
+        public override int GetHashCode() { return unchecked(m_Center.GetHashCode() * 397 ^ m_Extents.GetHashCode()); }
+
+        public override string ToString()
+        {
+            return "Center: " + m_Center + ", Extents: " + m_Extents;
         }
     }
 }

@@ -1,9 +1,10 @@
+// Engine stand-in: UnityEngine.Color32, a colour as four bytes (the UI's vertex colours); it converts
+// to and from Color.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Color32 : IFormattable
+    public struct Color32
     {
         public byte r;
         public byte g;
@@ -28,36 +29,15 @@ namespace UnityEngine
             return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         }
 
-        private static byte ToByte(float f)
+        // 0..1 to the nearest of 0..255
+        static byte ToByte(float f)
         {
             return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
         }
 
-        public static Color32 Lerp(Color32 a, Color32 b, float t)
+        public override string ToString()
         {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Color32 LerpUnclamped(Color32 a, Color32 b, float t)
-        {
-            return new Color32(
-                (byte)(a.r + (b.r - a.r) * t),
-                (byte)(a.g + (b.g - a.g) * t),
-                (byte)(a.b + (b.b - a.b) * t),
-                (byte)(a.a + (b.a - a.a) * t));
-        }
-
-        public override string ToString() { return ToString(null, null); }
-        public string ToString(string format) { return ToString(format, null); }
-
-        public string ToString(string format, IFormatProvider formatProvider)
-        {
-            if (formatProvider == null)
-            {
-                formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-            }
-            return "RGBA(" + r.ToString(format, formatProvider) + ", " + g.ToString(format, formatProvider) + ", "
-                + b.ToString(format, formatProvider) + ", " + a.ToString(format, formatProvider) + ")";
+            return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
         }
     }
 }

@@ -1,12 +1,12 @@
-using System;
+// Engine stand-in: UnityEngine.Ray, an origin and a unit direction (the physics queries cast it).
 using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Ray : IFormattable
+    public struct Ray
     {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
+        Vector3 m_Origin;
+        Vector3 m_Direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
@@ -22,20 +22,9 @@ namespace UnityEngine
             return m_Origin + m_Direction * distance;
         }
 
-        public override string ToString() { return ToString(null, null); }
-        public string ToString(string format) { return ToString(format, null); }
-
-        public string ToString(string format, IFormatProvider formatProvider)
+        public override string ToString()
         {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F2";
-            }
-            if (formatProvider == null)
-            {
-                formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-            }
-            return "Origin: " + m_Origin.ToString(format, formatProvider) + ", Dir: " + m_Direction.ToString(format, formatProvider);
+            return "Origin: " + m_Origin + ", Dir: " + m_Direction;
         }
     }
 }
