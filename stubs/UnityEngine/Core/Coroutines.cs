@@ -121,7 +121,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
 
@@ -158,9 +157,9 @@ namespace UnityEngine
     {
         static readonly List<Coroutine> s_Running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            Coroutine c = new Coroutine { m_Owner = owner, m_Root = routine };
             c.m_Stack.Push(routine);
             s_Running.Add(c);
             Step(c);

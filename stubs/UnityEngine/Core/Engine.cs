@@ -294,7 +294,7 @@ namespace UnityEngine
                     mb.m_Started = true;
                     object r = Call(mb, "Start", null);
                     if (r is System.Collections.IEnumerator routine && mb && mb.gameObject.activeInHierarchy)
-                        Coroutines.Start(mb, routine, "Start");
+                        Coroutines.Start(mb, routine);
                 }
             }
         }

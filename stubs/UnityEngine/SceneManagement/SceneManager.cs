@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
         internal static int s_NextHandle;
         internal readonly int handle = ++s_NextHandle;
         internal string name;
-        internal int buildIndex = -1;
         internal bool isLoaded;
         internal readonly List<GameObject> roots = new List<GameObject>();
     }
@@ -76,7 +75,6 @@ namespace UnityEngine.SceneManagement
             public string name;
             public Action build;
             public bool inBuild;
-            public int buildIndex;
         }
 
         sealed class Pending
@@ -122,8 +120,7 @@ namespace UnityEngine.SceneManagement
             {
                 name = name,
                 build = build,
-                inBuild = inBuild,
-                buildIndex = inBuild ? s_Registered.Count(r => r.inBuild) : -1
+                inBuild = inBuild
             });
         }
 
@@ -244,7 +241,7 @@ namespace UnityEngine.SceneManagement
                 foreach (SceneData s in s_Loaded.ToArray())
                     Unload(s);
             }
-            SceneData data = new SceneData { name = r.name, buildIndex = r.buildIndex };
+            SceneData data = new SceneData { name = r.name };
             s_Loaded.Add(data);
             SceneData previousLoading = LoadingScene;
             LoadingScene = data;

@@ -22,7 +22,6 @@ namespace UnityEngine.AI
         bool m_HasPath;
         bool m_IsStopped;
         Vector3 m_Destination;
-        Vector3 m_Velocity;
         Vector3? m_NextPosition;
 
         static NavMeshAgent()
@@ -135,7 +134,6 @@ namespace UnityEngine.AI
         public void ResetPath()
         {
             m_HasPath = false;
-            m_Velocity = Vector3.zero;
         }
 
         public bool Warp(Vector3 newPosition)
@@ -143,14 +141,12 @@ namespace UnityEngine.AI
             transform.position = newPosition;
             m_NextPosition = newPosition;
             m_HasPath = false;
-            m_Velocity = Vector3.zero;
             return true;
         }
 
         void Step(float dt)
         {
             Vector3 from = nextPosition;
-            m_Velocity = Vector3.zero;
             if (!m_HasPath || m_IsStopped || dt <= 0f)
                 return;
             Vector3 toTarget = m_Destination - from;
@@ -163,7 +159,6 @@ namespace UnityEngine.AI
                 return;
             Vector3 direction = toTarget / distance;
             Vector3 to = from + direction * step;
-            m_Velocity = direction * (step / dt);
             m_NextPosition = to;
             if (m_UpdatePosition)
                 transform.position = to;
