@@ -25,7 +25,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Coroutines.Start(this, routine, null);
+            return Coroutines.Start(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -47,7 +47,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -55,41 +55,14 @@ namespace UnityEngine
             Coroutines.Stop(this, c => c.m_Root == routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, c => c == routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, c => c.m_MethodName == methodName);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutines.Stop(this, c => true);
         }
 
-        // ---- invoke ----
-
-        public void Invoke(string methodName, float time)
-        {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
         }
 
     }

@@ -11,8 +11,6 @@ namespace UnityEngine.AI
         [SerializeField]
         float m_AngularSpeed = 120f;
         [SerializeField]
-        float m_Acceleration = 8f;
-        [SerializeField]
         float m_StoppingDistance;
         [SerializeField]
         float m_Radius = 0.5f;
@@ -24,7 +22,6 @@ namespace UnityEngine.AI
         bool m_HasPath;
         bool m_IsStopped;
         Vector3 m_Destination;
-        Vector3 m_Velocity;
         Vector3? m_NextPosition;
 
         static NavMeshAgent()
@@ -48,18 +45,6 @@ namespace UnityEngine.AI
         {
             get { return m_Speed; }
             set { m_Speed = value; }
-        }
-
-        public float angularSpeed
-        {
-            get { return m_AngularSpeed; }
-            set { m_AngularSpeed = value; }
-        }
-
-        public float acceleration
-        {
-            get { return m_Acceleration; }
-            set { m_Acceleration = value; }
         }
 
         public float stoppingDistance
@@ -109,16 +94,6 @@ namespace UnityEngine.AI
             get { return false; }
         }
 
-        public bool hasPath
-        {
-            get { return m_HasPath; }
-        }
-
-        public bool pathPending
-        {
-            get { return false; }
-        }
-
         public Vector3 destination
         {
             get { return m_HasPath ? m_Destination : nextPosition; }
@@ -134,11 +109,6 @@ namespace UnityEngine.AI
         public float remainingDistance
         {
             get { return m_HasPath ? Vector3.Distance(nextPosition, m_Destination) : 0f; }
-        }
-
-        public Vector3 velocity
-        {
-            get { return m_Velocity; }
         }
 
         // the velocity the agent wants: full speed toward the destination until it is close enough
@@ -164,7 +134,6 @@ namespace UnityEngine.AI
         public void ResetPath()
         {
             m_HasPath = false;
-            m_Velocity = Vector3.zero;
         }
 
         public bool Warp(Vector3 newPosition)
@@ -172,14 +141,12 @@ namespace UnityEngine.AI
             transform.position = newPosition;
             m_NextPosition = newPosition;
             m_HasPath = false;
-            m_Velocity = Vector3.zero;
             return true;
         }
 
         void Step(float dt)
         {
             Vector3 from = nextPosition;
-            m_Velocity = Vector3.zero;
             if (!m_HasPath || m_IsStopped || dt <= 0f)
                 return;
             Vector3 toTarget = m_Destination - from;
@@ -192,7 +159,6 @@ namespace UnityEngine.AI
                 return;
             Vector3 direction = toTarget / distance;
             Vector3 to = from + direction * step;
-            m_Velocity = direction * (step / dt);
             m_NextPosition = to;
             if (m_UpdatePosition)
                 transform.position = to;
