@@ -255,7 +255,8 @@ public class CreatureTests
     {
         var run = InGame();
         SmartAI[] wolves = Named("Wolf");
-        run.Do("wait 3");
+        // an idle wait is 5 to 10 s long, and the game scene started a second or two ago
+        run.Do("wait 1.5");
         Assert.All(wolves, w => Assert.Equal(States.Idle, State(w)));
 
         Me.transform.position = wolves[0].transform.position + new Vector3(4, 0, 0);

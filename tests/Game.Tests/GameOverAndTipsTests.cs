@@ -78,8 +78,11 @@ public class GameOverAndTipsTests
         Assert.Equal("67", Text("Stats/Health/Value"));
         Assert.Equal("23", Text("Stats/Thirst/Value"));
         PlayerStats.Instance.GetDamage(150);
-        run.Do("wait 0.1");
-        Assert.Equal("42", Text("Stats/Health/Value"));
-        Assert.Equal(0.42f, Host.Commands.Find("Stats/Health").GetComponent<Image>().fillAmount, 2);
+        // the bars follow on the stats' next tick, a second at most, which also regenerates
+        run.Do("wait 1");
+        float health = PlayerStats.Instance.Health.Percents;
+        Assert.InRange(health, 0.41f, 0.43f);
+        Assert.Equal(Mathf.Round(health * 100).ToString(), Text("Stats/Health/Value"));
+        Assert.Equal(health, Host.Commands.Find("Stats/Health").GetComponent<Image>().fillAmount, 3);
     }
 }

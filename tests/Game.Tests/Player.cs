@@ -27,6 +27,9 @@ public class Player
         typeof(GALMEZA.Plugins.Advertise.Common.AdvertisementManager).GetField("_isAdsDisabledInited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         typeof(GALMEZA.Game.Interact.ScreenUseController).GetField("_pickup", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GALMEZA.Game.DataBase.DataBaseManager.DropDataServiceCache();
+        typeof(GameDialog).GetField("_loading", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        GALMEZA.Game.GameOver.GameOverManager.DisableGameOver = false;
+        GALMEZA.Game.Craft.CraftManager.TestMode = false;
         TimeManager.setTime = 0;
         TimeManager.IsInited = false;
         typeof(TimeManager).GetField("m_currentDateTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, default(DateTime));
