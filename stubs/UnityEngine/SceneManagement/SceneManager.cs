@@ -169,11 +169,6 @@ namespace UnityEngine.SceneManagement
             go.MoveToScene(scene.Data);
         }
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Registered r = Find(sceneName);
