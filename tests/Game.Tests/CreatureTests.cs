@@ -14,16 +14,6 @@ using Xunit;
 // tamed, ordered, fed and kept; the player moves by standing elsewhere and hits as the weapons do.
 public class CreatureTests
 {
-    static Player InGame(Player last = null)
-    {
-        var run = new Player(last == null ? null : last.Folder);
-        if (last == null)
-            run.ToMenu();
-        else
-            run.Do("tap Connect").WaitFor(() => Player.Loaded("MenuScene"));
-        return run.ToGame().Do("wait 1");
-    }
-
     static SmartAI[] Named(string name)
     {
         return Object.FindObjectsOfType<SmartAI>().Where(x => x.name == name).OrderBy(x => x.InstanceSave.HandlerId).ToArray();
@@ -71,7 +61,7 @@ public class CreatureTests
     [Fact]
     public void TheWolfPackIdlesAndPatrolsAroundItsLeaderThenChasesAndBitesThePlayerWhoComesNear()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI[] wolves = Named("Wolf");
         SmartAIGroup pack = wolves[0].Group;
         Assert.Same(wolves[0].transform, pack.Leader);
@@ -91,7 +81,7 @@ public class CreatureTests
     [Fact]
     public void AWolfKilledByThePlayerLiesDeadToBeLootedAndStaysAwayUntilItsRespawnTime()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI wolf = Named("Wolf")[0];
         Hit(wolf, 9);
         run.Do("wait 1");
@@ -124,7 +114,7 @@ public class CreatureTests
     [Fact]
     public void AWolfHitFromAfarCallsItsLeaderAndThePackHuntsThePlayerUntilItForgetsAfterFifteenSeconds()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI[] wolves = Named("Wolf");
         Me.transform.position = wolves[1].transform.position + new Vector3(20, 0, 0);
         run.Do("wait 1");
@@ -144,7 +134,7 @@ public class CreatureTests
     [Fact]
     public void TheSavageWalksItsBodyToThePlayerAndStrikes()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI savage = Named("Savage")[0];
         Me.transform.position = savage.transform.position + new Vector3(8, 0, 0);
         float health = Me.Health.CurrentValue;
@@ -159,7 +149,7 @@ public class CreatureTests
     [Fact]
     public void AWoundedDeerFleesAndBelowFivePercentIsTamedWithAnimalFeedThenFollowsThePlayer()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         Assert.True(Player.Loaded("Island"));
         SmartAI deer = Named("Deer")[0];
         Me.transform.position = deer.transform.position + new Vector3(3, 0, 0);
@@ -190,7 +180,7 @@ public class CreatureTests
     [Fact]
     public void ATamedAnimalStaysOnOrderComesBackOnDefaultTellsWhenHungryAndIsFed()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI deer = TameTheDeer(run);
         OrderStayTameState stay = deer.GetComponent<OrderStayTameState>();
         OrderDefaultTameState free = deer.GetComponent<OrderDefaultTameState>();
@@ -217,7 +207,7 @@ public class CreatureTests
     [Fact]
     public void TamedAnimalsAreSavedWithTheirIslandAndComeBackWhenItLoadsInTheNextRun()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI deer = TameTheDeer(run);
         run.Do("wait 10");
         float hunger = deer.SmartAiTame.Hunger.CurrentValue;
@@ -226,7 +216,7 @@ public class CreatureTests
         TamedAnimalState saved = Assert.Single(DataBaseManager.GameDataBase.GetRecords<TamedAnimalState, TamedAnimalState>(x => true));
         Assert.Equal("Island", saved.Scene);
 
-        InGame(run);
+        GameplayTests.InGame(run);
         SmartAI back = Assert.Single(Named("Deer"), d => d.SmartAiTame.IsTamed);
         Assert.Equal(201, back.InstanceSave.HandlerId);
         Assert.InRange(back.SmartAiTame.Hunger.CurrentValue, hunger - 3, hunger);
@@ -238,7 +228,7 @@ public class CreatureTests
     [Fact]
     public void ACreatureIsStrongerOnlyOverWhatItCanHurtAndIsNotBelowInTheFoodChain()
     {
-        InGame();
+        GameplayTests.InGame();
         SmartAI wolf = Named("Wolf")[0], deer = Named("Deer")[0], savage = Named("Savage")[0];
         Assert.True(wolf.IsPowerGreater(null));
         Assert.True(wolf.IsPowerGreater(Me));
@@ -253,7 +243,7 @@ public class CreatureTests
     [Fact]
     public void AStateIsLeftOnlyWhenItMayEndAndTheBiteLandsWhenTheWindupEnds()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI[] wolves = Named("Wolf");
         // an idle wait is 5 to 10 s long, and the game scene started a second or two ago
         run.Do("wait 1.5");
@@ -271,7 +261,7 @@ public class CreatureTests
     [Fact]
     public void AnAnimalOrderedToStayStaysEvenNearDeathAndDiesOnlyAtZeroHealth()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         SmartAI deer = TameTheDeer(run);
         deer.GetComponent<OrderStayTameState>().Use();
         Hit(deer, 7);

@@ -21,7 +21,7 @@ public class GameOverAndTipsTests
     [Fact]
     public void DeathShowsTheRespawnTimerAndCrystalsBuyAnEarlyRespawn()
     {
-        var run = QuestTests.InGame();
+        var run = GameplayTests.InGame();
         PlayerStats.Instance.GetDamage(10000);
         run.Do("wait 1");
         GameOverUIConroller window = GameOverManager.Instance.GameOverUIConroller;
@@ -43,7 +43,7 @@ public class GameOverAndTipsTests
     [Fact]
     public void AfterTwoMinutesTheRespawnIsFree()
     {
-        var run = QuestTests.InGame();
+        var run = GameplayTests.InGame();
         PlayerStats.Instance.GetDamage(10000);
         run.Do("wait 121");
         Assert.Equal("", GameOverManager.Instance.GameOverUIConroller._TimerText.text);
@@ -56,7 +56,7 @@ public class GameOverAndTipsTests
     [Fact]
     public void TipsShowOneAtATimeByPriorityUntilTheyExpire()
     {
-        var run = QuestTests.InGame();
+        var run = GameplayTests.InGame();
         TipsManager tips = TipsManager.Instance;
         tips.AddTip("Too far", 2f, 1);
         tips.AddTip("Too far", 2f, 1);
@@ -74,7 +74,7 @@ public class GameOverAndTipsTests
     [Fact]
     public void TheHudsBarsShowTheStatsAndFollowADamage()
     {
-        var run = QuestTests.InGame();
+        var run = GameplayTests.InGame();
         Assert.Equal("67", Text("Stats/Health/Value"));
         Assert.Equal("23", Text("Stats/Thirst/Value"));
         PlayerStats.Instance.GetDamage(150);

@@ -26,16 +26,16 @@ public class HelperTests
     // a game whose tutorial is done: the next run of a new game
     static Player Played()
     {
-        var run = QuestTests.InGame();
+        var run = GameplayTests.InGame();
         run.Do("tap Pause", "tap Exit");
         Assert.True(run.WaitFor(() => !Player.Loaded("GameScene")));
-        return QuestTests.InGame(run);
+        return GameplayTests.InGame(run);
     }
 
     [Fact]
     public void AHintShowsOnItsEventOnceTheTutorialIsDone()
     {
-        var run = QuestTests.InGame();
+        var run = GameplayTests.InGame();
         run.Do("tap Run");
         Assert.True(Helper.EventListener.IsRecieved(HelperEventType.Run));
         Assert.Null(Hint(run));
@@ -68,7 +68,7 @@ public class HelperTests
     [Fact]
     public void ATutorialPhaseWaitsForTheSwipeItAsksFor()
     {
-        var run = QuestTests.InGame();
+        var run = GameplayTests.InGame();
         // as the new-game cutscene reports it
         Helper.EventListener.ReportEvent(HelperEventType.TutorialPhase2);
         Assert.Equal("Swipe the screen to look around.", Hint(run));
@@ -90,7 +90,7 @@ public class HelperTests
         run.Do("tap Pause", "tap Exit");
         Assert.True(run.WaitFor(() => !Player.Loaded("GameScene")));
 
-        run = QuestTests.InGame(run);
+        run = GameplayTests.InGame(run);
         run.Do("tap Pause", "tap Settings");
         Assert.False(GameObject.Find("Hints").GetComponent<Toggle>().isOn);
         run.Do("tap Hints", "tap Back", "tap Resume", "tap Run");

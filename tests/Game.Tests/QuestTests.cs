@@ -11,20 +11,6 @@ using Xunit;
 // Quests given, counted, claimed and kept as the player plays, and the journal in the QuestPanel scene.
 public class QuestTests
 {
-    // a new game (or the next run of last's game), in the game scene
-    internal static Player InGame(Player last = null)
-    {
-        var run = new Player(last == null ? null : last.Folder);
-        if (last == null)
-            run.ToMenu();
-        else
-        {
-            run.Do("tap Connect");
-            Assert.True(run.WaitFor(() => Player.Loaded("MenuScene")));
-        }
-        return run.ToGame().Do("wait 1");
-    }
-
     internal static void Drop(string name, int count)
     {
         InventoryManager.Instance.AddInventoryRecords(new[] { new InventoryRecord { Id = DataBaseManager.ToId(name), Name = name, Count = count } }.ToList());
@@ -43,7 +29,7 @@ public class QuestTests
     [Fact]
     public void OpeningTheInventoryGivesTheFirstQuestWhichEatingCompletesAndItsRewardStartsTheNext()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         Assert.Empty(Quests.ActiveQuests);
         Drop("Fish", 3);
         Image badge = Host.Commands.Find("Quests/New").GetComponent<Image>();
@@ -89,7 +75,7 @@ public class QuestTests
     [Fact]
     public void HittingATreePlacingPiecesSleepingTamingAndFeedingCountForTheirConditions()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         // quest 1's reward gives it
         Quests.AddQuest(Resolve<QuestTracker>().GetQuest(2));
         QuestUnit quest = Quests.ActiveQuests.Single();
@@ -116,12 +102,12 @@ public class QuestTests
     [Fact]
     public void QuestsTheirProgressAndTheEventsSeenAreKeptForTheNextRun()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         Drop("Fish", 3);
         run.Do("tap Inventory", "tap Slots/Slot#1", "tap Info/Actions/Use", "tap Close", "tap Pause", "tap Exit");
         Assert.True(run.WaitFor(() => Player.Loaded("MenuScene")));
 
-        run = InGame(run);
+        run = GameplayTests.InGame(run);
         QuestUnit quest = Quests.ActiveQuests.Single();
         Assert.Equal(0, quest.ID);
         Assert.Equal("1/3", quest.Conditions[0].GetProgress());
@@ -143,7 +129,7 @@ public class QuestTests
     [Fact]
     public void AnAttackCountsOnlyWithItsWeaponListedAndHavingAnItemAddsWhatIsHeldAtEachPickup()
     {
-        var run = InGame();
+        var run = GameplayTests.InGame();
         Drop("Fish", 2);
         var quest = new QuestUnit(new QuestConfig { ID = 90, Conditions = new System.Collections.Generic.List<QuestCondition> { Condition(ActionType.Attack, 1), Condition(ActionType.HasItem, 14000001, "6") } });
         Quests.AddQuest(quest);
