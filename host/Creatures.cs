@@ -36,7 +36,7 @@ namespace Host
             Objects.Make<LocationManager_v2>("LocationManager");
         }
 
-        public static void Build(PlayerStats player, GameUIManager ui)
+        public static void Build(GameUIManager ui)
         {
             Objects.Make<EnvironmentManager>("EnvironmentManager");
             SmartAIGroup pack = Objects.Make<SmartAIGroup>("WolfPack");

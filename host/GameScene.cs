@@ -4,6 +4,7 @@ using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Enums;
 using GALMEZA.Game.GameOver;
 using GALMEZA.Game.HelperSystem;
+using GALMEZA.Game.Interact;
 using GALMEZA.Game.Inventory;
 using GALMEZA.Game.Packs;
 using GALMEZA.Game.Person.Level;
@@ -36,7 +37,7 @@ using Zenject;
 namespace Host
 {
     // "GameScene", loaded from the first scene's base bundle: the scene's Zenject context, the saves and
-    // the game database, the player, and the game UI with its pause menu and settings; the gameplay
+    // the game database, the player's spawn with the player prefab, and the game UI with its pause menu and settings; the gameplay
     // (inventory, stats, equipment, quick slots, crafting) with its Hud buttons and player menu.
     public static partial class GameScene
     {
@@ -56,14 +57,15 @@ namespace Host
             Creatures.BuildStreaming();
             // the quick slots start before the player, whose start loads the game
             QuickSlotsManager quickSlots = Objects.Make<QuickSlotsManager>("QuickSlotsManager");
-            PlayerStats player = Objects.Make<PlayerStats>("Player");
+            // the player is a prefab, spawned after the new-game cutscene or at once when it was seen
+            Objects.Make<PlayerSpawn>("PlayerSpawn").Set("_prefab", Engine.BuildAsset(() => BuildPlayer().gameObject));
 
             Transform canvas = Widgets.Panel("GameCanvas");
+            Objects.Make<UnityEngine.EventSystems.EventSystem>("EventSystem");
             GameUIManager ui = canvas.gameObject.AddComponent<GameUIManager>();
 
             GameCanvasUIController hud = Objects.Make<GameCanvasUIController>("Hud", canvas);
             hud.UIControllers = new UIController[0];
-            hud.Hud = hud.gameObject;
             hud.UserControlls = Objects.Make<PlayerControllsUIController>("PlayerControlls", hud);
             hud.UserControlls.AutoAttackToggle = Widgets.Toggle("AutoAttack", hud.UserControlls, "Auto attack");
             Widgets.Button("Pause", hud, "Pause", hud.OpenPause);
@@ -87,12 +89,12 @@ namespace Host
 
             ui.UIControllers = new UIController[] { hud, pause, settings };
 
-            BuildGameplay(player, quickSlots, canvas, hud, ui);
+            BuildGameplay(quickSlots, canvas, hud, ui);
             BuildServices(canvas, hud);
-            BuildWorld(player, canvas, hud, ui);
-            BuildGathering(player, canvas, hud);
-            Creatures.Build(player, ui);
-            BuildQuestsAndHelper(player, canvas, hud, settings, ui);
+            BuildWorld(canvas, hud, ui);
+            BuildGathering(canvas, hud);
+            Creatures.Build(ui);
+            BuildQuestsAndHelper(canvas, hud, settings, ui);
             BuildHudIndicators(hud);
         }
 
@@ -100,7 +102,7 @@ namespace Host
         // The quest bridges from play to the quest signals, the Hud's journal button (the journal is the
         // QuestPanel scene), the tutorial helper with its run and crouch toggles and its switch in the
         // settings (the hints are the HelperInterface scene), and the game-over window with its respawn.
-        static void BuildQuestsAndHelper(PlayerStats player, Transform canvas, GameCanvasUIController hud, SettingsUIController settings, GameUIManager ui)
+        static void BuildQuestsAndHelper(Transform canvas, GameCanvasUIController hud, SettingsUIController settings, GameUIManager ui)
         {
             Objects.Make<QuestPlayerStatsChecker>("QuestStats");
             Objects.Make<QuestUIReporter>("QuestReporter");
@@ -122,7 +124,6 @@ namespace Host
             helperToggle.Set("_toggle", hints);
             hints.onValueChanged.AddListener(_ => helperToggle.OnToggleClick());
 
-            Objects.Make("Body", player, typeof(Animator));
             GameOverUIConroller gameOver = Objects.Make<GameOverUIConroller>("GameOver", canvas);
             gameOver._TimerText = Widgets.Label("Timer", gameOver);
             gameOver._crystalText = Widgets.Label("Crystals", gameOver);
@@ -191,15 +192,17 @@ namespace Host
     
 
         // ---- Gameplay: inventory, survival stats, equipment, quick slots, crafting ----
-        // The player's body and managers, the Hud's menu buttons, quick slots, tips and item log, and
+        // The ground, the level and inventory managers, the Hud's menu buttons, quick slots, tips and item log, and
         // the player menu the Hud opens: the inventory with its item info, equipment and quick slots,
         // and crafting; a cooking fire to craft at.
 
-        static void BuildGameplay(PlayerStats player, QuickSlotsManager quickSlots, Transform canvas, GameCanvasUIController hud, GameUIManager ui)
+        static void BuildGameplay(QuickSlotsManager quickSlots, Transform canvas, GameCanvasUIController hud, GameUIManager ui)
         {
-            BuildPerson(player);
-            player.gameObject.AddComponent<PlayerLevelManager>();
-            player.gameObject.AddComponent<PlayerEquipManager>();
+            GameObject ground = Objects.Make("Ground");
+            ground.transform.position = new Vector3(0, -0.5f, 0);
+            ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+            ground.tag = "Terrain";
+            Objects.Make<PlayerLevelManager>("PlayerLevelManager");
             Objects.Make<InventoryManager>("InventoryManager");
             var atlas = new SpriteAtlas();
             atlas.AddSprites(DataBaseManager.BalanceDataBase.GetRecords<UltimateData, UltimateData>(x => x.PropertyName == "Name").Select(x => x.Value).ToArray());
@@ -253,29 +256,37 @@ namespace Host
             fire.AddComponent<GameWorkbench>();
         }
 
-        // the body the player moves and looks with, standing on the ground
-        static void BuildPerson(PlayerStats player)
+        // the player prefab: the body with its equipment, the use trigger, the attacks and the game-over body
+        static PlayerStats BuildPlayer()
         {
-            GameObject ground = Objects.Make("Ground");
-            ground.transform.position = new Vector3(0, -0.5f, 0);
-            ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
-            ground.tag = "Terrain";
+            PlayerStats player = Objects.Make<PlayerStats>("Player");
+            BuildPerson(player.gameObject);
+            player.gameObject.AddComponent<PlayerEquipManager>();
+            player.gameObject.AddComponent<InteractionTrigger>();
+            BuildAttack(player);
+            Objects.Make("Body", player, typeof(Animator));
+            return player;
+        }
 
-            player.gameObject.AddComponent<CharacterController>().Set("m_Center", new Vector3(0, 1, 0));
-            PersonInput input = player.gameObject.AddComponent<PersonInput>();
-            PersonController controller = input._controller = player.gameObject.AddComponent<PersonController>();
-            Transform head = Objects.Make("Head", player).transform;
+        // the body a player moves and looks with, and its camera
+        public static PersonController BuildPerson(GameObject body)
+        {
+            body.AddComponent<CharacterController>().Set("m_Center", new Vector3(0, 1, 0));
+            PersonInput input = body.AddComponent<PersonInput>();
+            PersonController controller = input._controller = body.AddComponent<PersonController>();
+            Transform head = Objects.Make("Head", body.transform).transform;
             head.localPosition = new Vector3(0, 1.6f, 0);
             controller._targetManager._targetRoot = head;
             controller._swiming.WaterLevel = new Vector3(0, -10, 0);
 
-            GameObject camera = Objects.Make("Main Camera");
+            GameObject camera = Objects.Make("Main Camera", body.transform);
             camera.tag = "MainCamera";
             FollowTarget follow = camera.AddComponent<FollowTarget>();
             follow.TargetTransform = head;
             controller._firstPersonCamera.Set("_camera", camera.AddComponent<Camera>()).Set("_originFollow", follow);
             controller._firstPersonCamera._follow = follow;
             controller._firstPersonCamera._look = camera.AddComponent<LookAt>();
+            return controller;
         }
 
         static InventoryMenuUIController BuildInventory(PlayerCanvasUIController playerCanvas, QuickSlotsManager quickSlots, SimpleUISlot quickSlot)

@@ -29,7 +29,7 @@ namespace Host
     // boat and the global map, day and night, level, sound zones, the player's spawn and the decor ----
     public static partial class GameScene
     {
-        static void BuildWorld(PlayerStats player, Transform canvas, GameCanvasUIController hud, GameUIManager ui)
+        static void BuildWorld(Transform canvas, GameCanvasUIController hud, GameUIManager ui)
         {
             PlayerCanvasUIController playerCanvas = canvas.GetComponentInChildren<PlayerCanvasUIController>(true);
             InventoryMenuUIController inventory = canvas.GetComponentInChildren<InventoryMenuUIController>(true);
@@ -38,7 +38,7 @@ namespace Host
             BuildFishing(canvas, ui);
             BuildFarm(canvas, inventory);
             BuildBoat(canvas, ui);
-            BuildWorldTime(player, hud);
+            BuildWorldTime(hud);
         }
 
         // The shop canvas the Hud opens: its tabs, the offers with their confirmation, and the wallet.
@@ -243,7 +243,7 @@ namespace Host
         }
 
         // Day and night, the sky, the level UI, the sound zones, the player's spawn point and the decor.
-        static void BuildWorldTime(PlayerStats player, GameCanvasUIController hud)
+        static void BuildWorldTime(GameCanvasUIController hud)
         {
             UnityEngine.Gradient ambient = new UnityEngine.Gradient();
             ambient.colorKeys = new[] { new GradientColorKey(Color.black, 0f), new GradientColorKey(Color.white, 0.5f), new GradientColorKey(Color.black, 1f) };
@@ -266,9 +266,10 @@ namespace Host
             SoundZone("BeachZone", AmbientSoundState.Beach, Vector3.zero, 60);
             SoundZone("JungleZone", AmbientSoundState.Jungle, new Vector3(70, 0, 0), 40);
 
-            Objects.Make<PlayerSpawn>("PlayerSpawn").Set("_prefab", player.gameObject);
             WaterManager water = Objects.Make<WaterManager>("WaterTiles");
-            water.FollowTransform = player.transform;
+            FollowTarget follow = Objects.Make<FollowTarget>("PlayerFollow");
+            follow.FollowPlayer = true;
+            water.FollowTransform = follow.transform;
             water.WaterPrefab = Engine.BuildAsset(() => Objects.Make("WaterTile"));
             water.GroundPrefab = Engine.BuildAsset(() => Objects.Make("SeaBed"));
             ShipWreckGenerator wrecks = Objects.Make<ShipWreckGenerator>("ShipWreck");

@@ -29,13 +29,11 @@ namespace Host
     // The world stands north of the player's start, one object each 10 m along x.
     public static partial class GameScene
     {
-        static void BuildGathering(PlayerStats player, Transform canvas, GameCanvasUIController hud)
+        static void BuildGathering(Transform canvas, GameCanvasUIController hud)
         {
             Objects.Make<SplunkController>("Splunk");
             Objects.Make<UserControl>("UserControl");
             Objects.Make<ScreenUseController>("ScreenUseController");
-            player.gameObject.AddComponent<InteractionTrigger>();
-            BuildAttack(player);
             BuildControls(hud);
             BuildSources();
             BuildInteractables();
@@ -92,6 +90,14 @@ namespace Host
             controls.Joystick = Objects.Make("Joystick", controls.ControllsPanel.transform, typeof(RectTransform)).AddComponent<SimpleJoystick>();
             controls.AttackPanel = Widgets.Panel("AttackPanel", controls.ControllsPanel.transform).gameObject;
             controls.AttackButton = Widgets.Button("Attack", controls.AttackPanel.transform, "Attack", () => PlayerAttack.Instance.Attack()).gameObject;
+            // the use stick: pressed and moved, it uses what is near (or offers its choices)
+            SimpleJoystick useStick = Objects.Make("UseStick", controls.AttackPanel.transform, typeof(RectTransform)).AddComponent<SimpleJoystick>();
+            useStick.HorizontalAxisName = "Use X Axis";
+            useStick.VerticalAxisName = "Use Y Axis";
+            SmartUseUIController options = Objects.Make<SmartUseUIController>("UseOptions", useStick);
+            options.Set("_backgroundsRoot", Widgets.Panel("Backgrounds", options)).Set("_optionsRoot", Widgets.Panel("Options", options))
+                .Set("_backgroundPrefab", SlotPrefab("UseOption")).Set("_optionPrefab", Engine.BuildAsset(() => Widgets.Label("Option", null).gameObject).GetComponent<Text>());
+            Objects.Make<SmartUseController>("SmartUse").Set("_uiController", options);
             controls.UseButton = Widgets.Panel("Use", controls.ControllsPanel.transform).gameObject;
             controls.UseProgress = Objects.Make("Progress", controls.UseButton.transform, typeof(RectTransform)).AddComponent<Image>();
             controls.BuildPanel = Widgets.Panel("BuildPanel", controls).gameObject;

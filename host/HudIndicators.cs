@@ -5,12 +5,14 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    // ---- The Hud's survival bars: health, hunger, thirst and energy, each a fill and its percent ----
+    // ---- The Hud's survival bars: health, hunger, thirst and energy, each a fill and its percent (the
+    // Hud the new-game cutscene hides) ----
     public static partial class GameScene
     {
         static void BuildHudIndicators(GameCanvasUIController hud)
         {
             Transform stats = Widgets.Panel("Stats", hud);
+            hud.Hud = stats.gameObject;
             Indicator<PlayerHealthIndicator>("Health", stats);
             Indicator<PlayerHungerIndicator>("Hunger", stats);
             Indicator<PlayerThristIndicator>("Thirst", stats);

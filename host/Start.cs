@@ -43,6 +43,7 @@ namespace Host
             Engine.RegisterScene(GlobalMapScene.Name, GlobalMapScene.Build);
             Engine.RegisterScene(Creatures.Island, Creatures.BuildIsland);
             UIScenes.Register();
+            Engine.RegisterScene(Cutscene.Name, Cutscene.Build);
         }
     }
 }

@@ -15,6 +15,8 @@ public class PlayerSpawn : GALMEZA.Portable.Singletons.SingletonMonoBehaviour<Pl
     [SerializeField]
     GameObject _prefab;
 
+    [Zenject.Inject] Zenject.DiContainer _container;
+
 
     void Start()
     {
@@ -56,6 +58,7 @@ public class PlayerSpawn : GALMEZA.Portable.Singletons.SingletonMonoBehaviour<Pl
     public Transform Spawn(Vector3 position, Quaternion rotation)
     {
         var go = Instantiate(_prefab, position, rotation);
+        _container.InjectGameObject(go);
         // Instantiate puts the new object in the active scene, so it is moved into GameScene
         // explicitly.
         SceneManager.MoveGameObjectToScene(go, SceneManager.GetSceneByName("GameScene"));

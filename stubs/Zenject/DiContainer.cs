@@ -261,6 +261,13 @@ namespace Zenject
             return component;
         }
 
+        // the MonoBehaviours of an object made without the container (Object.Instantiate)
+        public void InjectGameObject(GameObject gameObject)
+        {
+            foreach (MonoBehaviour behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+                InjectMembers(behaviour, new List<object>());
+        }
+
         internal void QueueForInject(object instance)
         {
             _injectQueue.Add(instance);

@@ -1,4 +1,6 @@
+using GALMEZA.Game.Cutscenes;
 using GALMEZA.Game.HelperSystem;
+using GALMEZA.Game.Person;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,8 +8,8 @@ using Xunit;
 using static GameplayTests;
 
 // The tutorial helper in the game scene: hints on their conditions in the HelperInterface scene, the
-// events it collects, a hint over a live slot, a tutorial phase waiting for the player's swipe, and
-// its switch in the settings with the hints shown kept for the next run.
+// events it collects, a hint over a live slot, the new-game cutscene whose tutorial phases wait for the
+// player, and its switch in the settings with the hints shown kept for the next run.
 public class HelperTests
 {
     static HelperController Helper
@@ -16,10 +18,10 @@ public class HelperTests
     }
 
     // the text of the hint shown at the top, or null
-    static string Hint(Player run)
+    static string Hint(Player run, string position = "TopCenter")
     {
         run.Do("wait 2");
-        GameObject message = Host.Commands.Find("HintTopCenter/Message");
+        GameObject message = Host.Commands.Find("Hint" + position + "/Message");
         return message == null ? null : message.GetComponent<Text>().text;
     }
 
@@ -65,18 +67,35 @@ public class HelperTests
         Assert.Null(axe.GetComponent<UnityEngine.EventSystems.EventTrigger>());
     }
 
+    // A first run: the new-game cutscene, each tutorial phase's hint waiting for what it asks, then the player
     [Fact]
-    public void ATutorialPhaseWaitsForTheSwipeItAsksFor()
+    public void TheNewGameCutsceneTeachesToLookCrawlToTheChestAndOpenItThenSpawnsThePlayer()
     {
-        var run = GameplayTests.InGame();
-        // as the new-game cutscene reports it
-        Helper.EventListener.ReportEvent(HelperEventType.TutorialPhase2);
+        var run = new Player();
+        NewGameCutscene.IsDone = false;
+        run.ToMenu().ToGame();
+        Assert.True(run.WaitFor(() => Player.Loaded("NewGameCutscene")));
         Assert.Equal("Swipe the screen to look around.", Hint(run));
+        Assert.Null(GameObject.Find("Stats"));
         run.Do("wait 5", "swipe TouchPad 60 0");
-        Assert.NotNull(Hint(run));
+        Assert.Equal("Swipe the screen to look around.", Hint(run));
         run.Do("swipe TouchPad 300 0");
+        Assert.Equal("Use the joystick to walk to the chest.", Hint(run, "BottomLeft"));
+        run.Do("hold Joystick 0 50");
+        Assert.True(run.WaitFor(() => PersonInput.Instance.ForceState == PersonInput.PersonMoveState.Crouch, 10));
+        run.Do("release Joystick");
+        Assert.True(run.WaitFor(() => Hint(run) == "Tap the hand to open the chest."));
+        run.Do("hold UseStick 0 30", "wait 1", "release UseStick");
+
+        Assert.True(run.WaitFor(() => NewGameCutscene.IsDone && PlayerStats.Instance != null));
         Assert.Null(Hint(run));
-        Assert.True(Helper.IsComplete(HelperMessageType.TutorialPhase2));
+        Assert.Null(GameObject.Find("Character"));
+        Assert.Equal("Player(Clone)", PersonInput.Instance.name);
+        Assert.InRange(PersonInput.Instance.transform.position.z, -0.4f, 0.4f);
+        Assert.Equal(3, Item("Wood").Count);
+        Assert.NotNull(GameObject.Find("Stats"));
+        Assert.True(Helper.IsTutorialComplete());
+        Assert.False(GlobalGameManager.IsNewGame);
     }
 
     [Fact]

@@ -35,6 +35,8 @@ public class Player
         typeof(TimeManager).GetField("m_currentDateTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, default(DateTime));
         Start.Configure(Folder, s_Server.Value);
         Start.RegisterScenes();
+        // the new-game cutscene was seen in an earlier run; HelperTests plays it
+        GALMEZA.Game.Cutscenes.NewGameCutscene.IsDone = true;
         Engine.LoadFirstScene(FirstScene.Name);
         if (!licence)
             UnityEngine.Object.DestroyImmediate(GameObject.Find("ApplicationLicence"));

@@ -147,7 +147,9 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
-            if (!m_IsAsset)
+            if (m_IsAsset)
+                SerializedFields.FillNulls(c, 0);
+            else
                 Engine.OnComponentAdded(c);
             return c;
         }
