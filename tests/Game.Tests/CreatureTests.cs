@@ -50,6 +50,7 @@ public class CreatureTests
     // beaten down below 5 % and given animal feed from the inventory through the tame panel
     internal static SmartAI TameTheDeer(Player run)
     {
+        Assert.True(run.WaitFor(() => Player.Loaded("Island")));
         InventoryManager.Instance.AddInventoryRecords(new List<InventoryRecord> { new InventoryRecord { Id = DataBaseManager.ToId("AnimalFeed"), Name = "AnimalFeed", Count = 2 } });
         SmartAI deer = Named("Deer")[0];
         Hit(deer, 7);
@@ -150,7 +151,7 @@ public class CreatureTests
     public void AWoundedDeerFleesAndBelowFivePercentIsTamedWithAnimalFeedThenFollowsThePlayer()
     {
         var run = GameplayTests.InGame();
-        Assert.True(Player.Loaded("Island"));
+        Assert.True(run.WaitFor(() => Player.Loaded("Island")));
         SmartAI deer = Named("Deer")[0];
         Me.transform.position = deer.transform.position + new Vector3(3, 0, 0);
         Hit(deer);
@@ -228,7 +229,7 @@ public class CreatureTests
     [Fact]
     public void ACreatureIsStrongerOnlyOverWhatItCanHurtAndIsNotBelowInTheFoodChain()
     {
-        GameplayTests.InGame();
+        Assert.True(GameplayTests.InGame().WaitFor(() => Player.Loaded("Island")));
         SmartAI wolf = Named("Wolf")[0], deer = Named("Deer")[0], savage = Named("Savage")[0];
         Assert.True(wolf.IsPowerGreater(null));
         Assert.True(wolf.IsPowerGreater(Me));

@@ -207,7 +207,7 @@ public class ServicesTests
     public void DailyBonusIsTakenOnItsButtonAndShownOnItsViews()
     {
         Player run = ToMenu();
-        Assert.True(Player.Loaded("DailyBonus"));
+        Assert.True(run.WaitFor(() => Player.Loaded("DailyBonus")));
         Assert.Equal("5", Text("DailyBonusCanvas/Bonus/Day1/Cost"));
         Assert.Equal("2", Text("DailyBonusCanvas/Bonus/Day3/Cost"));
         Assert.Null(GameObject.Find("CloseBonus"));
