@@ -254,8 +254,7 @@ namespace Zenject
             if (component == null)
                 throw new InvalidOperationException("Could not find component '" + componentType + "' on prefab '" + prefab.name + "'");
             onCreated?.Invoke(component);
-            foreach (MonoBehaviour behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
-                InjectMembers(behaviour, new List<object>());
+            InjectGameObject(gameObject);
             if (wasActive)
                 gameObject.SetActive(true);
             return component;

@@ -17,7 +17,7 @@ public class HelperTests
         get { return AutoSingletonMonoBehaviour<HelperController>.Instance; }
     }
 
-    // the text of the hint shown at the top, or null
+    // the text of the hint shown at position (the top by default), or null
     static string Hint(Player run, string position = "TopCenter")
     {
         run.Do("wait 2");
