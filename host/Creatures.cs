@@ -83,6 +83,8 @@ namespace Host
                 AttackRate = 1, AttackDistance = 1.5f, ReactionRadius = 10, RunSpeed = 7, WalkSpeed = 1.5f,
                 PatrolRadius = 10, GroupPatrolRadius = 15, Hunger = 100
             });
+            // on the interactable layer: beaten down, it is tapped to be tamed
+            deer.gameObject.layer = 29;
             SmartAITame tame = deer.SmartAiTame = deer.gameObject.AddComponent<SmartAITame>();
             tame._entity = deer;
             // the tame, feed and order interactables, as the editor's "Initialize Tame States" left them

@@ -117,6 +117,7 @@ namespace Host
             Objects.Make<ChestController>("ChestController").Set("_uiController", panel);
             GameObject chest = Objects.Make("WoodenChest", null, typeof(InstanceSave), typeof(BoxCollider));
             chest.transform.position = new Vector3(3, 0, 3);
+            chest.layer = 29;
             chest.GetComponent<InstanceSave>()._handlerId = 11;
             chest.AddComponent<ChestBase>().Set("_canInteract", true).capacity = 2;
 
@@ -124,9 +125,13 @@ namespace Host
             Transform panelT = pack.panel.transform;
             pack.name = Widgets.Label("Name", panelT);
             pack.icon = Objects.Make<Image>("Icon", panelT);
+            // the roulette's slots stand in a row as wide as they need, each as wide as the slide's slot offset
             pack.root = Widgets.Panel("Roulette", panelT) as RectTransform;
+            pack.root.gameObject.AddComponent<HorizontalLayoutGroup>();
+            pack.root.gameObject.AddComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             pack.targetDot = Widgets.Panel("Target", panelT);
             pack.simpleUiSlot = SlotPrefab("PackSlot").gameObject;
+            ((RectTransform)pack.simpleUiSlot.transform).sizeDelta = new Vector2(280, 280);
             pack.CountText = Widgets.Label("Count", panelT);
             Widgets.Button("OpenPack", panelT, "Open", pack.StartOpen);
             Widgets.Button("Faster", panelT, "Faster", pack.AddSpeed);
@@ -180,14 +185,21 @@ namespace Host
             farm._dropBase = plot.AddComponent<DropBase>();
             plot.AddComponent<InteractableStateMachine>().allInteractable = new InteractableBase[] { farm, farm._dropBase };
 
-            GameObject tree = WorldObject("XMassTree", 13, new Vector3(-8, 0, -8));
-            XMassInteractable gift = tree.AddComponent<XMassInteractable>().Set("_instanceSave", tree.GetComponent<InstanceSave>());
-            gift.worldTimeCanvas = timer;
-            gift.MaterialLerp = new Material(Shader.Find("Standard"));
+            // the seasonal tree: its gift at the foot (the root, with the drop; on the interactable layer
+            // once grown) and behind it the tree itself, which a use wakes
+            GameObject root = WorldObject("XMassTree", 13, new Vector3(-8, 0, -8));
+            root.GetComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+            GameObject tree = Objects.Make("Fir", root.transform, typeof(BoxCollider));
+            tree.transform.localPosition = new Vector3(0, 0, 0.5f);
+            tree.GetComponent<BoxCollider>().size = new Vector3(1, 4, 1);
+            tree.GetComponent<BoxCollider>().center = new Vector3(0, 2, 0);
+            XMassInteractable xmas = tree.AddComponent<XMassInteractable>().Set("_instanceSave", root.GetComponent<InstanceSave>());
+            xmas.worldTimeCanvas = timer;
+            xmas.MaterialLerp = new Material(Shader.Find("Standard"));
             SimpleAudioEvent bells = ScriptableObject.CreateInstance<SimpleAudioEvent>();
             bells.Clips = new[] { AudioClip.Create("Bells", 44100, 1, 44100, false) };
-            gift._AudioEvent = bells;
-            gift._dropBase = tree.AddComponent<DropBase>();
+            xmas._AudioEvent = bells;
+            xmas._dropBase = root.AddComponent<DropBase>();
 
             WorldObject("Bed", 15, new Vector3(6, 0, -3)).AddComponent<SleepingPlaceInteractable>();
             OverlayManager overlay = Objects.Make<OverlayManager>("Overlay", canvas);
@@ -209,6 +221,7 @@ namespace Host
         {
             GameObject boat = Objects.Make("Boat", null, typeof(Rigidbody), typeof(BoxCollider), typeof(NavMeshAgent));
             boat.transform.position = new Vector3(30, 0, 30);
+            boat.layer = 29;
             BoxCollider hull = boat.GetComponent<BoxCollider>();
             hull.size = new Vector3(2, 1, 4);
             boat.AddComponent<BoatController>().Set("_boxCollider", hull)._agent = boat.GetComponent<NavMeshAgent>();

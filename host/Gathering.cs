@@ -45,7 +45,7 @@ namespace Host
         {
             GameObject body = player.gameObject;
             Animator animator = body.AddComponent<Animator>();
-            animator.AddBehaviour(ScriptableObject.CreateInstance<AttackAnimatorEvents>());
+            animator.runtimeAnimatorController = AttackLayer();
             animator.Play("Default", 2);
             PlayerStaminaManager stamina = player.staminaManager = body.AddComponent<PlayerStaminaManager>();
             Transform hand = Objects.Make("RightHand", player).transform;
@@ -72,6 +72,26 @@ namespace Host
             AttackComboListener listener = body.AddComponent<AttackComboListener>();
             listener._playerAttack = attack;
             listener._staminaManager = stamina;
+        }
+
+        // The player's animator controller, its attack layer (2): IsAttack starts the swing (its clip's
+        // begin and peak events), which goes on into the follow-through (the end event) unless
+        // IsAttackPaused holds it (a bow kept drawn, a line cast), then back to Default.
+        static RuntimeAnimatorController AttackLayer()
+        {
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            controller.AddState(2, "Default", null, ScriptableObject.CreateInstance<AttackAnimatorEvents>());
+            controller.AddState(2, "Attack", new AnimationClip(0.4f, Event(0.1f, "OnAttackBegin"), Event(0.25f, "OnAttackPeak")));
+            controller.AddState(2, "AttackEnd", new AnimationClip(0.3f, Event(0.1f, "OnAttackEnd")));
+            controller.AddTransition(2, "Default", "Attack", "IsAttack");
+            controller.AddTransition(2, "Attack", "AttackEnd", "IsAttackPaused", false, true);
+            controller.AddTransition(2, "AttackEnd", "Default", atEnd: true);
+            return controller;
+        }
+
+        static AnimationEvent Event(float time, string function)
+        {
+            return new AnimationEvent { time = time, functionName = function };
         }
 
         // the touch pad over the screen that taps and looks, the attack and use buttons, the crosshair,
@@ -172,6 +192,9 @@ namespace Host
         {
             BuildController builder = Objects.Make<BuildController>("BuildController");
             builder.CarcassData = ScriptableObject.CreateInstance<CarcassData>();
+            // a quarter turn a Rotate for each kind of piece
+            builder.CarcassData.RotationSteps = System.Enum.GetValues(typeof(BuildType)).Cast<BuildType>()
+                .Select(type => new CarcassRotationStep { BuildType = type, Name = type.ToString() }.Set("_rotationStep", new Vector3(0, 90, 0))).ToArray();
             builder.AudioEvent = Sound();
             builder.BuildEffector = builder.gameObject.AddComponent<MaterialSwapEffector>();
             Objects.Make<MatrixManager>("MatrixManager");

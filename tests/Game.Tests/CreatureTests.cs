@@ -24,6 +24,25 @@ public class CreatureTests
         get { return PlayerStats.Instance; }
     }
 
+    // the player steps up to the creature, facing it, and swings the equipped weapon
+    static void Strike(Player run, SmartAI creature)
+    {
+        GatheringTests.Stand(run, creature.transform.position - new Vector3(0, 0, 1.2f));
+        GatheringTests.Tap(run);
+        GatheringTests.Swing(run);
+    }
+
+    // the player keeps up with the creature for a second, using it with the use stick
+    static void Use(Player run, SmartAI creature)
+    {
+        for (int i = 0; i < 30; i++)
+        {
+            Me.transform.position = creature.transform.position - new Vector3(0, 0, 1.2f);
+            run.Do(i == 3 ? "hold UseStick 0 30" : "wait 0.03");
+        }
+        run.Do("release UseStick");
+    }
+
     // the player's melee hit with the stone axe (its Damage 10, DefensePenetration 20), as a weapon lands it
     static void Hit(SmartAI creature, int times = 1)
     {
@@ -54,8 +73,9 @@ public class CreatureTests
         InventoryManager.Instance.AddInventoryRecords(new List<InventoryRecord> { new InventoryRecord { Id = DataBaseManager.ToId("AnimalFeed"), Name = "AnimalFeed", Count = 2 } });
         SmartAI deer = Named("Deer")[0];
         Hit(deer, 7);
-        deer.GetComponent<TameState>().Use();
-        run.Do("drag Slots/Slot#1 ReceiverSlots/ReceiverSlot#1", "tap Close");
+        Use(run, deer);
+        // it comes to a stop beside the player
+        run.Do("drag Slots/Slot#1 ReceiverSlots/ReceiverSlot#1", "tap Close", "wait 3");
         return deer;
     }
 
@@ -83,28 +103,32 @@ public class CreatureTests
     public void AWolfKilledByThePlayerLiesDeadToBeLootedAndStaysAwayUntilItsRespawnTime()
     {
         var run = GameplayTests.InGame();
-        SmartAI wolf = Named("Wolf")[0];
-        Hit(wolf, 9);
+        run.Do("tap OpenAdmin", "tap Immortal");
+        GatheringTests.Equip(("StoneAxe", 1));
+        SmartAI[] wolves = Named("Wolf");
+        for (int i = 0; i < 30 && wolves.All(w => w.Health.CurrentValue > 0); i++)
+            Strike(run, wolves[0]);
         run.Do("wait 1");
-        Assert.NotEqual(States.Die, State(wolf));
-        Hit(wolf);
-        run.Do("wait 1");
-        Assert.Equal(States.Die, State(wolf));
+        // the swing lands on the wolf it reaches last
+        SmartAI wolf = Assert.Single(wolves, w => State(w) == States.Die);
+        int id = wolf.InstanceSave.HandlerId;
         Assert.True(wolf.Animator.GetBool("IsDead"));
         Assert.Equal(29, wolf.gameObject.layer);
         Assert.Null(wolf.Group);
-        SmartAISaveData record = DataBaseManager.GameDataBase.GetRecords<SmartAISaveData, SmartAISaveData>(x => x.HandlerId == 101).Last();
+        SmartAISaveData record = DataBaseManager.GameDataBase.GetRecords<SmartAISaveData, SmartAISaveData>(x => x.HandlerId == id).Last();
         Assert.InRange((System.DateTime.Parse(record.RespawnTime) - TimeManager.CurrentDateTime).TotalSeconds, 290, 300);
 
         Assert.Equal(4, Count("RawMeat"));
-        Assert.True(wolf.Drop.IsActive);
-        wolf.Drop.Use();
+        // looking down at the body lying there
+        GatheringTests.Stand(run, wolf.transform.position - new Vector3(0, 0, 1.2f), 40);
+        GatheringTests.Tap(run);
+        run.Do("wait 1.5");
         Assert.Equal(6, Count("RawMeat"));
 
         run.Do("tap Pause", "tap Exit");
         run.WaitFor(() => !Player.Loaded("GameScene"));
         run.ToGame().Do("wait 1");
-        Assert.Equal(new[] { 102 }, Named("Wolf").Select(w => w.InstanceSave.HandlerId));
+        Assert.Equal(new[] { 203 - id }, Named("Wolf").Select(w => w.InstanceSave.HandlerId));
         run.Do("tap OpenAdmin", "type Minutes 6", "tap AddTime", "tap Pause", "tap Exit");
         run.WaitFor(() => !Player.Loaded("GameScene"));
         run.ToGame().Do("wait 1");
@@ -160,12 +184,11 @@ public class CreatureTests
         Assert.True(Distance(deer, Me) > 8);
         TameState tame = deer.GetComponent<TameState>();
         Hit(deer, 5);
-        Assert.False(tame.IsActive);
+        GameplayTests.Drop(("AnimalFeed", 2));
+        Use(run, deer);
+        Assert.Null(GameObject.Find("Receiver"));
         Hit(deer);
-        Assert.True(tame.IsActive);
-
-        InventoryManager.Instance.AddInventoryRecords(new List<InventoryRecord> { new InventoryRecord { Id = DataBaseManager.ToId("AnimalFeed"), Name = "AnimalFeed", Count = 2 } });
-        tame.Use();
+        Use(run, deer);
         Assert.Equal("Place  Animal Feed here.", Host.Commands.Find("Receiver/Tip").GetComponent<Text>().text);
         run.Do("drag Slots/Slot#2 ReceiverSlots/ReceiverSlot#1", "tap Close");
         Assert.Equal(1, Count("AnimalFeed"));

@@ -16,12 +16,12 @@ using static GameplayTests;
 // Gathering and combat, interaction and building in the game scene, the player facing what they tap.
 public class GatheringTests
 {
-    // the player stands at position, facing north, looking pitch degrees down, and the camera catches up
-    internal static void Stand(Player run, Vector3 position, float pitch = 0)
+    // the player stands at position, facing north (or yaw degrees from it), looking pitch degrees down, and the camera catches up
+    internal static void Stand(Player run, Vector3 position, float pitch = 0, float yaw = 0)
     {
         Transform body = PersonInput.Instance.transform;
         body.position = position;
-        body.rotation = Quaternion.identity;
+        body.rotation = Quaternion.Euler(0, yaw, 0);
         PersonInput.Instance._controller._targetManager._targetRotation = new Vector3(pitch, 0, 0);
         run.Do("wait 1");
     }
@@ -33,11 +33,11 @@ public class GatheringTests
             .OrderBy(g => (g.transform.position - PlayerStats.Instance.transform.position).sqrMagnitude).FirstOrDefault();
     }
 
-    // distance metres south of the object, facing it
-    internal static void Face(Player run, string name, float distance = 1.5f)
+    // distance metres south of the object, facing it, looking pitch degrees down
+    internal static void Face(Player run, string name, float distance = 1.5f, float pitch = 0)
     {
         Vector3 at = World(name).transform.position;
-        Stand(run, new Vector3(at.x, 0, at.z - distance));
+        Stand(run, new Vector3(at.x, 0, at.z - distance), pitch);
     }
 
     // a tap on the world through the touch pad
@@ -46,14 +46,10 @@ public class GatheringTests
         run.Do("tap TouchPad", "wait 0.1");
     }
 
-    // the attack clip's events, then back to the attack layer's default state
-    internal static void Swing()
+    // the swing's clips play out (the hit lands at their peak) and the attack layer is back in Default
+    internal static void Swing(Player run)
     {
-        AttackComboListener listener = PlayerAttack.Instance.AnimatorListener;
-        listener.OnAttackBegin();
-        listener.OnAttackPeak();
-        listener.OnAttackEnd();
-        PlayerAttack.Instance.Animator.Play("Default", 2);
+        run.Do("wait 0.7");
     }
 
     // the pieces chosen in the build menu, each placed where the player looks from the build spot
@@ -94,14 +90,14 @@ public class GatheringTests
         {
             Tap(run);
             Assert.True(Attacking());
-            Swing();
+            Swing(run);
         }
         Assert.Equal(10f, Health("Tree"));
         Assert.Equal("Tree", Text("TargetInfo/Panel/Name"));
         Assert.Equal(6, Item("Wood").Count);
         Assert.Equal(41, Item("StoneAxe").Durability);
         Tap(run);
-        Swing();
+        Swing(run);
         Assert.Null(World("Tree"));
         Assert.Equal(8, Item("Wood").Count);
 
@@ -129,7 +125,7 @@ public class GatheringTests
             Face(run, "Tree", distance);
             float health = Health("Tree");
             Tap(run);
-            Swing();
+            Swing(run);
             run.Do("wait 2");
             Assert.Equal(health - damage, Health("Tree"));
             if (supply != null)
@@ -144,7 +140,7 @@ public class GatheringTests
         Equip(("Bucket", 1));
         Face(run, "Water", 3.5f);
         Tap(run);
-        Swing();
+        Swing(run);
         Assert.Equal(1, Item("FreshWater").Count);
         Assert.Equal(9, Item("Bucket").Durability);
     }
@@ -161,7 +157,7 @@ public class GatheringTests
         run.Do("wait 2");
         Tap(run);
         Assert.True(Attacking());
-        Swing();
+        Swing(run);
 
         Equip(("HuntingBow", 1));
         run.Do("wait 2");
@@ -264,10 +260,13 @@ public class GatheringTests
         Stand(run, new Vector3(0, 0, -20), 40);
         run.Do("tap BuildPanel/Accept");
         Drop(("Wood", 3));
-        Build(run, 2);
+        run.Do("tap Build", "tap Pieces/Piece#2");
+        Stand(run, new Vector3(0, 0, -20), 40);
+        run.Do("tap BuildPanel/Rotate", "tap BuildPanel/Accept");
         Transform foundation = World("WoodenFoundation").transform, wall = World("WoodenWall").transform;
         Assert.Equal(foundation.position + new Vector3(1.5f, 0.5f, 0), wall.position);
-        Assert.Equal(90f, wall.eulerAngles.y, 3);
+        // the foundation's edge turns it a quarter, and Rotate another
+        Assert.Equal(180f, wall.eulerAngles.y, 3);
         Assert.Equal(foundation, wall.GetComponent<BuildObject>().Parent.transform);
     }
 
@@ -283,7 +282,7 @@ public class GatheringTests
         for (int i = 0; i < 2; i++)
         {
             Tap(run);
-            Swing();
+            Swing(run);
         }
         Assert.False(foundation.gameObject.activeSelf);
         Assert.Equal(height - 4, wall.position.y);

@@ -84,7 +84,7 @@ public class QuestTests
         GatheringTests.Equip(("StoneAxe", 1));
         GatheringTests.Face(run, "Tree");
         GatheringTests.Tap(run);
-        GatheringTests.Swing();
+        GatheringTests.Swing(run);
         Drop("Wood", 8);
         GatheringTests.Build(run, 1);
         Assert.Equal(new[] { "done", "1/2", "0/1", "0/1", "1/1" }, Progress(quest));
@@ -139,7 +139,7 @@ public class QuestTests
         GatheringTests.Equip(("StoneAxe", 1));
         GatheringTests.Face(run, "Tree");
         GatheringTests.Tap(run);
-        GatheringTests.Swing();
+        GatheringTests.Swing(run);
         Assert.False(quest.IsComplete(quest.Conditions[0]));
 
         // 3 fish held: 2 counted before and 3 now

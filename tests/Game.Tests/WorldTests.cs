@@ -75,12 +75,27 @@ public class WorldTests
         Assert.Equal(1, Item("SmallPack").Count);
     }
 
+    // a tap on the chest, looking down at it
+    static void OpenTheChest(Player run)
+    {
+        GatheringTests.Face(run, "WoodenChest", 1.2f, 50);
+        GatheringTests.Tap(run);
+        run.Do("wait 1");
+    }
+
+    // a tap on the boat from beside it, not yet aboard
+    static void Board(Player run)
+    {
+        GatheringTests.Stand(run, GameObject.Find("Boat").transform.position + new Vector3(1.9f, 0, 0), 60, -90);
+        GatheringTests.Tap(run);
+    }
+
     [Fact]
     public void ItemsAreStoredInTheChestAndTakenBack()
     {
         var run = InGame();
         Drop(("Wood", 4), ("Stone", 2));
-        World<ChestBase>("WoodenChest").Use();
+        OpenTheChest(run);
         run.Do("tap Slots/Slot#1", "tap ToChest");
         Assert.Equal(new[] { "4" }, Slots("ChestSlots/ChestSlot"));
         Assert.Null(Item("Wood"));
@@ -94,7 +109,7 @@ public class WorldTests
     {
         var run = InGame();
         Drop(("Wood", 4), ("Stone", 2), ("Fish", 1));
-        World<ChestBase>("WoodenChest").Use();
+        OpenTheChest(run);
         run.Do("tap Slots/Slot#1", "tap ToChest", "tap Slots/Slot#2", "tap ToChest", "tap Slots/Slot#1", "tap ToChest");
         Assert.Equal(new[] { "4", "1" }, Slots("ChestSlots/ChestSlot"));
         Assert.Equal(2, Item("Stone").Count);
@@ -109,11 +124,17 @@ public class WorldTests
         Assert.Equal("x1", Text("OpenPack/Panel/Count"));
         Assert.Equal(" Small Pack", Text("OpenPack/Panel/Name"));
         Assert.Equal(12, Children("Roulette/PackSlot").Count());
-        OpenPackUIController pack = GameObject.Find("OpenPack").GetComponent<OpenPackUIController>();
-        pack.Finish(pack.PickRandom());   // where the roulette stops
+        run.Do("tap Panel/OpenPack", "tap Faster");
+        Assert.True(run.WaitFor(() => GameObject.Find("TakePack") != null));
         Assert.Equal(0, Item("SmallPack").Count);
         Assert.Equal(1, (Item("Wood")?.Count ?? 0) + (Item("Stone")?.Count ?? 0));
-        Assert.NotNull(GameObject.Find("TakePack"));
+        // the roulette stopped on the item it gives
+        Transform target = GameObject.Find("Target").transform;
+        Transform stop = Children("Roulette/PackSlot").OrderBy(s => Mathf.Abs(s.position.x - target.position.x)).First();
+        Assert.InRange(Mathf.Abs(stop.position.x - target.position.x), 0f, 25f);
+        Assert.Equal(Item("Wood") != null ? 11000001 : 11000002, ((PairIntFloatArray.PairIntFloat)stop.GetComponent<SimpleUISlot>().OnClickData).itemId);
+        run.Do("tap TakePack");
+        Assert.Null(GameObject.Find("OpenPack/Panel"));
     }
 
     [Fact]
@@ -133,11 +154,8 @@ public class WorldTests
         var run = InGame();
         GatheringTests.Equip(("FishingRod", 1), ("Bait", 1));
         GatheringTests.Stand(run, new Vector3(0, 0, 98));
-        run.Do("tap TouchPad", "wait 0.1");
-        // the cast's animation reaches its peak; the cork flies onto the water
-        PlayerAttack.Instance.AnimatorListener.OnAttackBegin();
-        PlayerAttack.Instance.AnimatorListener.OnAttackPeak();
-        run.Do("wait 2");
+        // the cast's clip reaches its peak and the cork flies onto the water
+        run.Do("tap TouchPad", "wait 2");
         Assert.Equal("Wait for the bite.", Text("Fishing/Title"));
         Button pull = GameObject.Find("Pull").GetComponent<Button>();
         Assert.False(pull.interactable);
@@ -152,11 +170,13 @@ public class WorldTests
     public void CancelledFishingCatchesNothingAndAMinuteEndsItWithAFish()
     {
         var run = InGame();
-        FishingSystem.Instance.StartFishing();
-        run.Do("wait 1", "tap CancelFishing");
+        GatheringTests.Equip(("FishingRod", 1), ("Bait", 2));
+        GatheringTests.Stand(run, new Vector3(0, 0, 98));
+        run.Do("tap TouchPad", "wait 2", "tap CancelFishing");
         Assert.Null(Item("Fish"));
         Assert.False(FishingSystem.Instance.IsActive);
-        FishingSystem.Instance.StartFishing();
+        run.Do("wait 1", "tap TouchPad", "wait 2");
+        Assert.True(FishingSystem.Instance.IsActive);
         run.Do("wait 61");
         Assert.Equal(1, Item("Fish").Count);
     }
@@ -202,15 +222,22 @@ public class WorldTests
     public void TheSeasonalTreeGivesItsGiftADayAfterItIsWoken()
     {
         var run = InGame();
-        World<XMassInteractable>("XMassTree").Use();
+        // looking ahead over the gift at the tree, then down at the gift
+        GatheringTests.Face(run, "XMassTree", 1.2f);
+        GatheringTests.Tap(run);
+        run.Do("wait 0.5");
         Assert.True(SaveController.HasKey("XMAS_TREE_TIME13", SaveController.GlobalSaveId));
         run.Do("tap OpenAdmin", "type Minutes 1439", "tap AddTime", "wait 1");
-        DropBase gift = World<DropBase>("XMassTree");
-        Assert.False(gift.IsPickupAble);
+        GatheringTests.Stand(run, PlayerStats.Instance.transform.position, 40);
+        GatheringTests.Tap(run);
+        run.Do("wait 1");
+        Assert.Null(Item("SmallPack"));
+        Assert.True(SaveController.HasKey("XMAS_TREE_TIME13", SaveController.GlobalSaveId));
         run.Do("type Minutes 3", "tap AddTime", "wait 1");
-        Assert.True(gift.IsPickupAble);
-        gift.Use();
+        GatheringTests.Tap(run);
+        run.Do("wait 1");
         Assert.Equal(1, Item("SmallPack").Count);
+        Assert.False(SaveController.HasKey("XMAS_TREE_TIME13", SaveController.GlobalSaveId));
     }
 
     [Fact]
@@ -231,7 +258,7 @@ public class WorldTests
     public void TheBoatOpensTheGlobalMapAndSailsToTheChosenIsland()
     {
         var run = InGame();
-        World<BoatController>("Boat").Use();
+        Board(run);
         Assert.True(run.WaitFor(() => GameObject.Find("GameCanvas/GlobalMap/Panel") != null, 5));
         run.Do("tap MapTouch", "wait 0.1");
         Assert.Equal("Palm Island", Text("IslandInfo/Name"));
@@ -250,7 +277,7 @@ public class WorldTests
     public void DragsOnTheGlobalMapPanItsViewInsideTheClampAndThePlayerHasItsPointer()
     {
         var run = InGame();
-        World<BoatController>("Boat").Use();
+        Board(run);
         Assert.True(run.WaitFor(() => GameObject.Find("GameCanvas/GlobalMap/Panel") != null, 5));
         Transform root = GameObject.Find("MapLookRoot").transform, camera = GameObject.Find("MapCamera").transform;
         run.Do("swipe MapTouch 20 -10", "wait 1");

@@ -343,6 +343,16 @@ namespace UnityEngine
             }
         }
 
+        // An animation event: the function so named on each script of the object, as SendMessage calls it.
+        internal static void SendMessage(GameObject go, string name)
+        {
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                if (mb.IsAlive)
+                    Call(mb, name, null);
+            }
+        }
+
         // ---- destroying ----
 
         internal static void QueueDestroy(Object obj, float delay)

@@ -1,9 +1,13 @@
-// Engine stand-in: UnityEngine.Animator without clips: it keeps the bool and float parameters the
-// game sets and reads back (integers and layer weights it never reads back), and per layer the state
-// last played. The host plays a layer's state with Play (as the controller's default state would be
-// entered); entering a state runs the StateMachineBehaviours the host gave the animator (AddBehaviour).
+// Engine stand-in: UnityEngine.Animator. It keeps the bool and float parameters the game sets and
+// reads back (integers and layer weights it never reads back), and per layer the state it plays. The
+// host plays a layer's state with Play (as the controller's default state would be entered); entering
+// a state runs the StateMachineBehaviours on it. Each frame an enabled animator on an active object
+// moves its states' clips on at its speed: the animation events that a clip passes call their
+// function on the scripts of the animator's object (while fireEvents), then the first transition out
+// of the state whose conditions hold enters the next state (see RuntimeAnimatorController).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,10 +23,35 @@ namespace UnityEngine
         [SerializeField]
         string[] m_LayerStates = new string[0];
         [SerializeField]
-        List<StateMachineBehaviour> m_Behaviours = new List<StateMachineBehaviour>();
+        RuntimeAnimatorController m_Controller;
+        // time in the state's clip per layer
+        float[] m_LayerTimes = new float[0];
 
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+
+        static Animator()
+        {
+            Engine.FrameHooks += () =>
+            {
+                foreach (Animator animator in LiveComponents<Animator>.Active())
+                {
+                    if (animator.enabled && animator.m_Controller)
+                        animator.Step(Time.deltaTime * animator.m_Speed);
+                }
+            };
+        }
+
+        public Animator()
+        {
+            LiveComponents<Animator>.Add(this);
+        }
+
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return m_Controller; }
+            set { m_Controller = value; }
+        }
 
         public float speed
         {
@@ -97,30 +126,54 @@ namespace UnityEngine
             return false;
         }
 
-        /// <summary>Enters the named state on the layer (layer -1: layer 0) and runs OnStateEnter of the animator's behaviours.</summary>
+        /// <summary>Enters the named state on the layer (layer -1: layer 0) and runs OnStateEnter of the state's behaviours.</summary>
         public void Play(string stateName, int layer = -1)
         {
             if (layer < 0)
                 layer = 0;
             if (m_LayerStates.Length <= layer)
                 Array.Resize(ref m_LayerStates, layer + 1);
+            if (m_LayerTimes.Length <= layer)
+                Array.Resize(ref m_LayerTimes, layer + 1);
             m_LayerStates[layer] = stateName;
-            if (!isActiveAndEnabled)
+            m_LayerTimes[layer] = 0f;
+            RuntimeAnimatorController.State state = m_Controller ? m_Controller.Find(layer, stateName) : null;
+            if (!isActiveAndEnabled || state == null)
                 return;
             AnimatorStateInfo info = new AnimatorStateInfo(stateName);
-            foreach (StateMachineBehaviour behaviour in m_Behaviours.ToArray())
+            foreach (StateMachineBehaviour behaviour in state.Behaviours)
+                behaviour.OnStateEnter(this, info, layer);
+        }
+
+        void Step(float deltaTime)
+        {
+            if (m_LayerTimes.Length < m_LayerStates.Length)
+                Array.Resize(ref m_LayerTimes, m_LayerStates.Length);
+            for (int layer = 0; layer < m_LayerStates.Length; layer++)
             {
-                if (behaviour)
-                    behaviour.OnStateEnter(this, info, layer);
+                string name = m_LayerStates[layer];
+                RuntimeAnimatorController.State state = name == null ? null : m_Controller.Find(layer, name);
+                if (state == null)
+                    continue;
+                float length = state.Clip ? state.Clip.length : 0f;
+                float from = m_LayerTimes[layer];
+                float to = m_LayerTimes[layer] = Mathf.Min(from + deltaTime, length);
+                if (state.Clip && m_FireEvents)
+                {
+                    foreach (AnimationEvent e in state.Clip.events.Where(e => e.time > from && e.time <= to))
+                    {
+                        if (IsAlive)
+                            Engine.SendMessage(gameObject, e.functionName);
+                    }
+                }
+                if (!IsAlive || m_LayerStates[layer] != name)
+                    continue;
+                RuntimeAnimatorController.Transition next = m_Controller.From(layer, name)
+                    .FirstOrDefault(t => (t.Parameter == null || GetBool(t.Parameter) == t.Value) && (!t.AtEnd || to >= length));
+                if (next != null)
+                    Play(next.To, layer);
             }
         }
-
-        /// <summary>Host side: gives the animator's controller a StateMachineBehaviour.</summary>
-        public void AddBehaviour(StateMachineBehaviour behaviour)
-        {
-            m_Behaviours.Add(behaviour);
-        }
-
     }
 
     public struct AnimatorStateInfo
