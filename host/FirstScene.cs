@@ -52,6 +52,7 @@ namespace Host
                 .Set("_sizeText", Widgets.Label("Size", update))
                 .Set("_progresSlider", Widgets.Slider("Progress", update));
             update.playOfflinePanel = Widgets.Label("PlayOffline", update, "Play offline").gameObject;
+            update.playOfflinePanel.SetActive(false);
 
             BundleManagerUIController bundles = Objects.Make<BundleManagerUIController>("BundleManager", canvas);
             bundles.UiController = update;
@@ -61,6 +62,8 @@ namespace Host
             Widgets.Label("Text", privacy, "Privacy Policy");
             privacy.ReadToggle = Widgets.Toggle("Read", privacy, "I have read the Privacy Policy");
             privacy.CloseButton = Widgets.Button("Close", privacy, "Accept");
+            // hidden in the scene: its Start runs when ProjectManager first shows it
+            privacy.gameObject.SetActive(false);
 
             GameObject loaders = Objects.Make("Loaders");
             BalanceLoader balance = loaders.AddComponent<BalanceLoader>().Set("_uiController", update);

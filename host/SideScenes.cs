@@ -50,8 +50,11 @@ namespace Host
                     .Set("_titleLabel", Widgets.Label("Title", view))
                     .Set("_slotIcon", Objects.Make<Image>("Icon", view));
             }
+            // the Take button hides itself with the same tap
+            Button take = Widgets.Button("TakeBonus", bonus, "Take", bonus.Btn_recieve);
+            take.onClick.AddListener(() => take.gameObject.SetActive(false));
             bonus.Set("_views", views)
-                .Set("_buttonTake", Widgets.Button("TakeBonus", bonus, "Take", bonus.Btn_recieve).gameObject)
+                .Set("_buttonTake", take.gameObject)
                 .Set("_buttonClose", Widgets.Button("CloseBonus", bonus, "Close", bonus.Btn_close).gameObject);
         }
 

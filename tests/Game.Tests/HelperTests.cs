@@ -9,7 +9,7 @@ using static GameplayTests;
 
 // The tutorial helper in the game scene: hints on their conditions in the HelperInterface scene, the
 // events it collects, a hint over a live slot, the new-game cutscene whose tutorial phases wait for the
-// player, and its switch in the settings with the hints shown kept for the next run.
+// player, its switch in the settings with the hints shown kept for the next run, and a second game in one run.
 public class HelperTests
 {
     static HelperController Helper
@@ -65,6 +65,16 @@ public class HelperTests
         run.Do("tap Slots/Slot#2");
         Assert.Null(Hint(run));
         Assert.Null(axe.GetComponent<UnityEngine.EventSystems.EventTrigger>());
+    }
+
+    [Fact]
+    public void ASecondGameInOneRunHasTheScenesHelperWithItsListener()
+    {
+        var run = GameplayTests.InGame();
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+        run.ToGame().Do("wait 1", "tap Run");
+        Assert.True(Helper.EventListener.IsRecieved(HelperEventType.Run));
     }
 
     // A first run: the new-game cutscene, each tutorial phase's hint waiting for what it asks, then the player

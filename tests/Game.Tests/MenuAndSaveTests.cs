@@ -1,4 +1,5 @@
 using System.IO;
+using GALMEZA.Game.Person;
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Localization;
 using SmartLocalization;
@@ -49,6 +50,18 @@ public class MenuAndSaveTests
         run.Do("tap Pause", "tap Settings", "tap Sound", "tap Back");
         Assert.NotNull(GameObject.Find("Hud"));
         Assert.Contains("<Sound>false</Sound>", File.ReadAllText(Application.persistentDataPath + "/settings.xml"));
+    }
+
+    // a new game on a fresh slot, the new-game cutscene seen in an earlier run
+    [Fact]
+    public void ANewGameLeftAndPlayedAgainInTheSameRunContinues()
+    {
+        var run = new Player().ToMenu().ToGame();
+        PlayerStats.Instance.Health.CurrentValue = 42;
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+        run.ToGame().Do("wait 1");
+        Assert.InRange(PlayerStats.Instance.Health.CurrentValue, 42f, 44f);
     }
 
     [Fact]

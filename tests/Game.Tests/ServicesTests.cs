@@ -204,7 +204,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void DailyBonusIsTakenOnItsButtonAndShownOnItsViews()
+    public void DailyBonusIsTakenOnceOnItsButtonAndShownOnItsViews()
     {
         Player run = ToMenu();
         Assert.True(run.WaitFor(() => Player.Loaded("DailyBonus")));
@@ -213,8 +213,9 @@ public class ServicesTests
         Assert.Null(GameObject.Find("CloseBonus"));
         Assert.Null(GameObject.Find("DailyBonusCanvas/Bonus/Day1/Received"));
 
-        run.Do("tap TakeBonus");
+        run.Do("tap TakeBonus", "tap TakeBonus");
         Assert.Equal(5, DataBaseManager.GameDataBase.GetRecord<InventoryRecord>(r => r.Name == "Wood").Count);
+        Assert.Null(DataBaseManager.GameDataBase.GetRecord<InventoryRecord>(r => r.Name == "Stone"));
         Assert.NotNull(GameObject.Find("DailyBonusCanvas/Bonus/Day1/Received"));
         run.Do("tap CloseBonus", "wait 0.1");
         Assert.False(Player.Loaded("DailyBonus"));

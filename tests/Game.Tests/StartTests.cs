@@ -49,6 +49,19 @@ public class StartTests
     }
 
     [Fact]
+    public void TheSlotScreenShowsNoOfflinePanelAndThePrivacyPolicyOnceAcceptedStaysAwayInALaterRun()
+    {
+        var run = new Player();
+        Assert.DoesNotContain("Play offline", run.Print());
+        run.ToMenu();
+
+        var next = new Player(run.Folder);
+        next.Do("tap Connect");
+        Assert.True(next.WaitFor(() => Player.Loaded("MenuScene")));
+        Assert.DoesNotContain("Privacy Policy", next.Print());
+    }
+
+    [Fact]
     public void WhileTheServerIsDownTheLoaderShowsTheErrorAndRetriesUntilItAnswers()
     {
         var closed = new TcpListener(IPAddress.Loopback, 0);

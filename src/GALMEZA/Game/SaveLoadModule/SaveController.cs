@@ -84,6 +84,7 @@ namespace GALMEZA.Game.SaveLoadModule
             {
                 LoadAll();
             }
+            GlobalGameManager.IsNewGame = false;
         }
 
         private IEnumerator SaveEnumerator(float waitTime)

@@ -30,7 +30,8 @@ namespace GALMEZA.Game.UI.Helper {
         }
 
         private void OnDisable() {
-            AutoSingletonMonoBehaviour<HelperController>.Instance.OnCompleteCondition -= OnConditionCompleteHelper;
+            if (AutoSingletonMonoBehaviour<HelperController>.HasInstance)
+                AutoSingletonMonoBehaviour<HelperController>.Instance.OnCompleteCondition -= OnConditionCompleteHelper;
             HelperUIController.OnViewStateChanged -= OnHelperViewStateChangedHandler;
         }
 
