@@ -17,6 +17,7 @@ namespace Host
     //   release NAME        the finger held on NAME lifted
     //   type NAME TEXT      type text into an input field
     //   pick NAME OPTION    pick a dropdown option by its text
+    //   slide NAME VALUE    drag a slider to VALUE
     //   wait N              let N seconds of game time pass
     //   print               print the texts of the active UI
     //   quit
@@ -73,6 +74,9 @@ namespace Host
                     break;
                 case "pick":
                     done = Pick(GameObject.Find(name), text);
+                    break;
+                case "slide":
+                    done = Slide(Find(name), text);
                     break;
                 case "wait":
                     float seconds;
@@ -146,6 +150,17 @@ namespace Host
             if (index < 0 || !dropdown.IsInteractable())
                 return false;
             dropdown.value = index;
+            return true;
+        }
+
+        // the handle dragged to value: the slider takes it within its range and fires onValueChanged
+        static bool Slide(GameObject target, string value)
+        {
+            Slider slider = target != null && target.activeInHierarchy ? target.GetComponent<Slider>() : null;
+            float v;
+            if (slider == null || !slider.IsInteractable() || !float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out v))
+                return false;
+            slider.value = v;
             return true;
         }
 

@@ -3,6 +3,7 @@ using GALMEZA.Plugins.Advertise.Common;
 using GALMEZA.Portable.CrossPromo;
 using GALMEZA.Services.DailyBonus;
 using GALMEZA.Services.PlayServices.UI;
+using LocalizationHelpers;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,12 +22,12 @@ namespace Host
             AdvertiseCaller advertise = menu.gameObject.AddComponent<AdvertiseCaller>()
                 .Set("_avalible", new[] { AdvertiseTypes.INTERSTITIAL });
             menu.Set("_advertise", advertise);
-            Widgets.Button("Play", menu, "Play", menu.Play);
+            Localized(Widgets.Button("Play", menu, "Play", menu.Play));
 
             GenderChooseUIContoller gender = Objects.Make<GenderChooseUIContoller>("GenderChoose", canvas);
             gender.Panel = Widgets.Panel("Panel", gender).gameObject;
-            Widgets.Button("Male", gender.Panel.transform, "Male", () => gender.SetGender((int)Gender.Male));
-            Widgets.Button("Female", gender.Panel.transform, "Female", () => gender.SetGender((int)Gender.Female));
+            Localized(Widgets.Button("Male", gender.Panel.transform, "Male", () => gender.SetGender((int)Gender.Male)));
+            Localized(Widgets.Button("Female", gender.Panel.transform, "Female", () => gender.SetGender((int)Gender.Female)));
 
             PlayerNameManager playerName = Objects.Make<PlayerNameManager>("PlayerName", canvas);
             playerName.InputField = Widgets.Input("Name", playerName);
@@ -38,6 +39,14 @@ namespace Host
             cultures.onValueChanged.AddListener(_ => language.SetLocale(cultures));
 
             BuildServices(canvas);
+        }
+
+        // the widget's label kept in the chosen language: its text is its key in the category "Game."
+        static T Localized<T>(T widget) where T : Component
+        {
+            Text label = widget.GetComponentInChildren<Text>();
+            label.gameObject.AddComponent<LocalizationText>().Set("_label", label).Set("_localizationKey", label.text).Set("_localizationCategory", "Game.");
+            return widget;
         }
 
         // Google Play sign-in, avatar and connection state, the cloud restore dialog, the no-ads
@@ -53,8 +62,8 @@ namespace Host
             state.Set("_text", Widgets.Label("Text", state));
             Objects.Make<SocialPanelUIController>("Social", canvas)._tipAnimator = Objects.Make<Animator>("Tip", canvas);
             Objects.Make<CloudLoaderUIController>("CloudLoader", canvas);
-            Widgets.Button("NoAds", canvas, "Remove ads").gameObject.AddComponent<NoAdsUIDisabler>();
-            Button site = Widgets.Button("Site", canvas, "More games");
+            Localized(Widgets.Button("NoAds", canvas, "Remove ads")).gameObject.AddComponent<NoAdsUIDisabler>();
+            Button site = Localized(Widgets.Button("Site", canvas, "More games"));
             OpenURLCaller link = site.gameObject.AddComponent<OpenURLCaller>().Set("url", "https://play.google.com/store");
             site.onClick.AddListener(link.OnClick);
 

@@ -28,10 +28,14 @@ public class MenuAndSaveTests
     }
 
     [Fact]
-    public void TheLanguageSwitchLoadsTheChosenCultureAndKeepsIt()
+    public void TheLanguageSwitchRelabelsTheMenuLoadsTheChosenCultureAndKeepsIt()
     {
         var run = new Player().ToMenu();
+        Assert.Contains("MenuCanvas/MainMenu/Play/Text: Play", run.Print());
         run.Do("pick Dropdown ja-JP");
+        string screen = run.Print();
+        foreach (string label in new[] { "MainMenu/Play/Text: プレイ", "Panel/Female/Text: 女性", "MenuCanvas/NoAds/Text: 広告を削除", "MenuCanvas/Site/Text: その他のゲーム" })
+            Assert.Contains(label, screen);
         Assert.Equal("ja-JP", PlayerPrefs.GetString("Language"));
         Assert.Equal("ja-JP", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
         Assert.Equal("データを受信しました！", LocalizationManager.GetGameLane("Data Recived!"));
@@ -46,9 +50,13 @@ public class MenuAndSaveTests
     public void SettingsChangedInThePauseMenuAreSavedOnBack()
     {
         var run = new Player().ToMenu().ToGame();
-        run.Do("tap Pause", "tap Settings", "tap Sound", "tap Back");
+        run.Do("tap Pause", "tap Settings", "tap Sound", "slide Sensitivity 0.8", "slide Graphics 3", "tap Back");
         Assert.NotNull(GameObject.Find("Hud"));
-        Assert.Contains("<Sound>false</Sound>", File.ReadAllText(Application.persistentDataPath + "/settings.xml"));
+        string settings = File.ReadAllText(Application.persistentDataPath + "/settings.xml");
+        Assert.Contains("<Sound>false</Sound>", settings);
+        Assert.Contains("<Sensitivity>0.8</Sensitivity>", settings);
+        Assert.Contains("<GraphicsQuality>3</GraphicsQuality>", settings);
+        Assert.Contains("<ShaderLod>300</ShaderLod>", settings);
     }
 
     [Fact]
@@ -61,8 +69,12 @@ public class MenuAndSaveTests
         Assert.True(SaveController.IsSaveExist(2));
         Assert.True(SaveController.Instance.IsSessionSaved);
 
-        // the admin panel's Clear, then the player quits
-        new GameObject("Admin").AddComponent<SaveAdminUIController>().Clear();
+        // the admin panel's Clear and Save, Clear again, then the player quits
+        run.Do("tap OpenAdmin", "tap SaveAdmin/Clear");
+        Assert.False(SaveController.IsSaveExist(2));
+        run.Do("tap SaveAdmin/Save");
+        Assert.True(SaveController.IsSaveExist(2));
+        run.Do("tap SaveAdmin/Clear");
         Assert.False(SaveController.IsSaveExist(2));
         run.Do("quit");
         new Player(run.Folder).Do("tap Connect");

@@ -33,6 +33,7 @@ public class Player
         TimeManager.setTime = 0;
         TimeManager.IsInited = false;
         typeof(TimeManager).GetField("m_currentDateTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, default(DateTime));
+        UnityEngine.Screen.SetResolution(1920, 1080, true);
         Start.Configure(Folder, s_Server.Value);
         Start.RegisterScenes();
         // the new-game cutscene was seen in an earlier run; HelperTests plays it

@@ -201,6 +201,10 @@ public class ServicesTests
         run.Do("tap Pause", "tap Exit");
         foreach (string expected in new[] { "Server: Balance=1", "Server: Bundles=7", "Scene: Load=MenuScene", "DailyBonus: Day=0", "Language: SetLanguage=ko", "Scene: Load=GameScene", "Screen: Pause=Exit" })
             Assert.Contains("[DevToDev] CustomEvent " + expected, events);
+        // the session ends when the game quits
+        Assert.DoesNotContain("[DevToDev] EndSession", events);
+        run.Do("quit");
+        Assert.Equal("[DevToDev] EndSession", events.Last());
     }
 
     [Fact]
@@ -347,6 +351,24 @@ public class ServicesTests
     }
 
     [Fact]
+    public void AdminSlidersSetTheDayTimeShaderDetailResolutionAndFrameRateAndItsFlyToggleLetsThePlayerFly()
+    {
+        Player run = ToGame().Do("tap OpenAdmin", "slide DayTime 0.25");
+        Assert.Equal(0.25f, DayCycleManager.Instance.DayCycle.Percents, 0.01f);
+        run.Do("slide GameTime 0.75");
+        Assert.Equal(0.75f, DayCycleManager.Instance.DayCycle.Percents, 0.01f);
+        run.Do("slide ShaderLod 200");
+        Assert.Equal(200, Shader.globalMaximumLOD);
+        Assert.Equal(200, SettingsController.Instance.SettingsCurrent.ShaderLod);
+        run.Do("slide GameShaderLod 150");
+        Assert.Equal(150, Shader.globalMaximumLOD);
+        run.Do("slide Resolution 0.5", "slide FrameRate 30", "tap Fly");
+        Assert.Equal(960, Screen.width);
+        Assert.Equal(30, Application.targetFrameRate);
+        Assert.True(GALMEZA.Game.Person.PersonInput.Instance._controller.flying.Enabled);
+    }
+
+    [Fact]
     public void AdminGivesAnItemByName()
     {
         ToGame().Do("tap OpenAdmin", "type ItemName Stone", "type ItemCount 7", "tap Give");
@@ -365,14 +387,11 @@ public class ServicesTests
     [Fact]
     public void AdminSpawnerSpawnsTheChosenPrimitiveAndDespawnsTheRest()
     {
-        Player run = ToGame().Do("tap OpenAdmin", "pick Primitive Barrel");
-        GameObject.Find("SpawnCount").GetComponent<Slider>().value = 3;
-        run.Do("tap Spawn");
+        Player run = ToGame().Do("tap OpenAdmin", "pick Primitive Barrel", "slide SpawnCount 3", "tap Spawn");
         Assert.Equal("3", Text("GameCanvas/Admin/SpawnerAdmin/Spawned"));
         List<GameObject> spawned = GALMEZA.Patterns.Singleton<GPUSpawner>.Instance._spawned;
         Assert.Equal(3, spawned.Count(go => go.activeSelf && go.name.StartsWith("Barrel")));
-        GameObject.Find("SpawnCount").GetComponent<Slider>().value = 1;
-        run.Do("tap Spawn");
+        run.Do("slide SpawnCount 1", "tap Spawn");
         Assert.Single(spawned);
     }
 }

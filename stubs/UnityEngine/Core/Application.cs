@@ -91,6 +91,7 @@ namespace UnityEngine
                 return;
             Engine.QuitRequested = true;
             Engine.SendApplicationMessage("OnApplicationQuit");
+            Engine.DestroyAll();
         }
 
         public static void OpenURL(string url)

@@ -123,13 +123,7 @@ namespace UnityEngine
         /// <summary>Destroys every object (OnDisable, OnDestroy, as when the player quits) and forgets every scene (between tests).</summary>
         public static void Reset()
         {
-            // objects made by the messages of those destroyed (an auto-created singleton) go too
-            GameObject[] live;
-            while ((live = s_GameObjects.Where(go => go.IsAlive && go.m_Transform.m_Parent == null).ToArray()).Length > 0)
-            {
-                foreach (GameObject go in live)
-                    DestroyNow(go);
-            }
+            DestroyAll();
             s_GameObjects.Clear();
             s_Behaviours.Clear();
             s_PendingStarts.Clear();
@@ -140,6 +134,18 @@ namespace UnityEngine
             Time.Reset();
             QuitRequested = false;
             ResetHooks?.Invoke();
+        }
+
+        /// <summary>Destroys every live object (OnDisable, OnDestroy), as Unity does when the player quits.</summary>
+        internal static void DestroyAll()
+        {
+            // objects made by the messages of those destroyed (an auto-created singleton) go too
+            GameObject[] live;
+            while ((live = s_GameObjects.Where(go => go.IsAlive && go.m_Transform.m_Parent == null).ToArray()).Length > 0)
+            {
+                foreach (GameObject go in live)
+                    DestroyNow(go);
+            }
         }
 
         /// <summary>Engine components that work each frame (navigation, animation, physics) hook here; runs after Update and the coroutines.</summary>
