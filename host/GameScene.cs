@@ -100,8 +100,9 @@ namespace Host
 
         // ---- Quests, tutorial helper, game over ----
         // The quest bridges from play to the quest signals, the Hud's journal button (the journal is the
-        // QuestPanel scene), the tutorial helper with its run and crouch toggles and its switch in the
-        // settings (the hints are the HelperInterface scene), and the game-over window with its respawn.
+        // QuestPanel scene), the tutorial helper with its run and crouch toggles (a crouch turns on the
+        // post-processing's stealth volume) and its switch in the settings (the hints are the
+        // HelperInterface scene), and the game-over window with its respawn.
         static void BuildQuestsAndHelper(Transform canvas, GameCanvasUIController hud, SettingsUIController settings, GameUIManager ui)
         {
             Objects.Make<QuestPlayerStatsChecker>("QuestStats");
@@ -119,6 +120,10 @@ namespace Host
             run.onValueChanged.AddListener(_ => controls.SetRun(run));
             Toggle crouch = Widgets.Toggle("Crouch", controls, "Crouch");
             crouch.onValueChanged.AddListener(_ => controls.SetCrouch(crouch));
+            // the stealth look a crouch turns on
+            PostProcessManager postProcess = Objects.Make<PostProcessManager>("PostProcessManager");
+            postProcess._stealthVolume = Objects.Make<UnityEngine.Rendering.PostProcessing.PostProcessVolume>("StealthVolume", postProcess);
+            postProcess._stealthVolume.enabled = false;
             HelperToggle helperToggle = Objects.Make<HelperToggle>("Helper", settings);
             Toggle hints = Widgets.Toggle("Hints", helperToggle, "Hints");
             helperToggle.Set("_toggle", hints);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Host
 {
     // ---- The Hud's survival bars: health, hunger, thirst and energy, each a fill and its percent (the
-    // Hud the new-game cutscene hides) ----
+    // Hud the new-game cutscene hides), and the compass ----
     public static partial class GameScene
     {
         static void BuildHudIndicators(GameCanvasUIController hud)
@@ -17,6 +17,8 @@ namespace Host
             Indicator<PlayerHungerIndicator>("Hunger", stats);
             Indicator<PlayerThristIndicator>("Thirst", stats);
             Indicator<PlayerEnergyIndicator>("Energy", stats);
+            // the compass strip, moved with the player's look
+            Objects.Make("Strip", Widgets.Panel("Compass", hud), typeof(RectTransform)).AddComponent<CompassUIController>();
         }
 
         static void Indicator<T>(string name, Transform parent) where T : PlayerBaseIndicator

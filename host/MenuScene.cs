@@ -41,7 +41,8 @@ namespace Host
         }
 
         // Google Play sign-in, avatar and connection state, the cloud restore dialog, the no-ads
-        // offer, a web link, the cross-promo banners and the daily bonus check.
+        // offer, a web link, the cross-promo banners (the promo view and the banner from the banner
+        // manager's config) and the daily bonus check.
         static void BuildServices(Transform canvas)
         {
             Objects.Make<PlayServicesConnectUIController>("PlayServicesConnect", canvas);
@@ -59,6 +60,11 @@ namespace Host
             site.onClick.AddListener(link.OnClick);
 
             Objects.Make<BannerManager>("BannerManager", canvas);
+            // the banner from the manager's config, shown once it is fetched
+            BannerUIController menuBanner = Objects.Make<BannerUIController>("Banner", canvas);
+            Button close = Widgets.Button("CloseButton", menuBanner, "X", menuBanner.CloseBanner);
+            menuBanner.Set("_image", Widgets.Button("BannerButton", menuBanner, "", menuBanner.BannerButton).GetComponent<Image>())
+                .Set("_closeButton", close.gameObject);
             BannerCaller promo = Objects.Make<BannerCaller>("Promo", canvas);
             BannerView view = Objects.Make<BannerView>("PromoView", promo);
             Transform banner = Widgets.Panel("PromoBanner", view);

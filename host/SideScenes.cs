@@ -1,5 +1,4 @@
 using GALMEZA.Game.UI.RateUs;
-using GALMEZA.Portable.CrossPromo;
 using GALMEZA.Portable.UI;
 using GALMEZA.Services.DailyBonus.UI;
 using UnityEngine;
@@ -10,7 +9,7 @@ using UnityEngine.UI;
 namespace Host
 {
     // The side scenes loaded over the menu and the game: the dialogs, the daily bonus, the rate-us
-    // window, the Google Play friends and the cross-promo banner.
+    // window and the Google Play friends.
     public static class SideScenes
     {
         public static void Register()
@@ -19,7 +18,6 @@ namespace Host
             Engine.RegisterScene(Scenes.DAILY_BONUS, BuildDailyBonus);
             Engine.RegisterScene(Scenes.RATE_US, BuildRateUs);
             Engine.RegisterScene(PlayServicesUIController.SCENE_NAME, BuildFriends);
-            Engine.RegisterScene(Scenes.BANNER_SCENE, BuildBanner);
         }
 
         static void BuildDialog()
@@ -95,14 +93,6 @@ namespace Host
             Widgets.Button("Gift", services, "Send a gift", services.SendGiftRequest);
             Widgets.Button("Inbox", services, "Inbox", services.OpenInbox);
             Widgets.Button("FriendsExit", services, "Exit", services.Exit);
-        }
-
-        static void BuildBanner()
-        {
-            BannerUIController banner = Objects.Make<BannerUIController>("Banner", Widgets.Panel("BannerCanvas"));
-            Button close = Widgets.Button("CloseButton", banner, "X", banner.CloseBanner);
-            banner.Set("_image", Widgets.Button("BannerButton", banner, "", banner.BannerButton).GetComponent<Image>())
-                .Set("_closeButton", close.gameObject);
         }
     }
 }

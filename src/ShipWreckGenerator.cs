@@ -35,6 +35,30 @@ public class ShipWreckGenerator : MonoBehaviour
 	private bool _isActive;
 	public List<GameObject> spawned;
 	public const string WRECK_KEY = "WRECK";
+
+	private void Start()
+	{
+		Initialize();
+		if (!Load())
+		{
+			SetActive(true);
+		}
+	}
+
+	private void OnEnable()
+	{
+		SaveController.OnSave += OnSave;
+	}
+
+	private void OnDisable()
+	{
+		SaveController.OnSave -= OnSave;
+	}
+
+	private void OnSave(int id)
+	{
+		Save();
+	}
 	
 	public void Initialize()
 	{

@@ -5,6 +5,8 @@
 //   /Android/<package>/Bundles/<v>/<file>   BundlesConfig.txt, the manifest and the bundles (Data/Bundles, in the
 //                                           JSON form of the engine stand-in's AssetBundle)
 //   /Android/<package>/                     BannerConfig.txt (the menu's cross-promo banner list)
+//   /push/<device token>                   the push service: a POST sends its body to the device as a push
+//                                           message ("key=value, key=value"); a GET takes the next one sent
 //   any other host                         Data/Hosts/<host>/<path or ?file= value> when present, else an empty
 //                                           200 (the connection check); every answer carries the clock's Date header
 // The same port takes the cross-promo statistics socket (the start points the game's statistics address
@@ -36,6 +38,9 @@ namespace GameServer
 
         // The statistics packets received: "version V cmd C app A banner ID".
         public static readonly ConcurrentQueue<string> Statistics = new ConcurrentQueue<string>();
+
+        // the push messages sent to each device token, not yet taken
+        static readonly ConcurrentDictionary<string, ConcurrentQueue<string>> s_Pushes = new ConcurrentDictionary<string, ConcurrentQueue<string>>();
 
         public static int Main(string[] args)
         {
@@ -122,6 +127,8 @@ namespace GameServer
             string query = context.Request.Query["file"];
             string[] parts = path.Trim('/').Split('/');
             string file = null;
+            if ((host == "127.0.0.1" || host == "localhost") && parts.Length == 2 && parts[0] == "push")
+                return Push(context, s_Pushes.GetOrAdd(parts[1], _ => new ConcurrentQueue<string>()));
             if (host == "127.0.0.1" || host == "localhost")
             {
                 // /Android/<package>/<Balance|Bundles>/<version>/<file>
@@ -144,6 +151,15 @@ namespace GameServer
                 return Task.CompletedTask;
             }
             return context.Response.SendFileAsync(file);
+        }
+
+        static async Task Push(HttpContext context, ConcurrentQueue<string> device)
+        {
+            string message;
+            if (HttpMethods.IsPost(context.Request.Method))
+                device.Enqueue(await new StreamReader(context.Request.Body).ReadToEndAsync());
+            else if (device.TryDequeue(out message))
+                await context.Response.WriteAsync(message);
         }
     }
 }

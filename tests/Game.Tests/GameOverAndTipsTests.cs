@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Game over with its respawn, the toast tips and the Hud's survival bars in the game scene.
+// Game over with its respawn, the toast tips and the Hud's survival bars and compass in the game scene.
 public class GameOverAndTipsTests
 {
     static string Text(string path)
@@ -84,5 +84,16 @@ public class GameOverAndTipsTests
         Assert.InRange(health, 0.41f, 0.43f);
         Assert.Equal(Mathf.Round(health * 100).ToString(), Text("Stats/Health/Value"));
         Assert.Equal(health, Host.Commands.Find("Stats/Health").GetComponent<Image>().fillAmount, 3);
+    }
+
+    [Fact]
+    public void TheHudsCompassStripMovesWithTheLook()
+    {
+        var run = GameplayTests.InGame();
+        Transform strip = Host.Commands.Find("Compass/Strip").transform, head = PersonInput.Instance._controller._targetManager._targetRoot;
+        run.Do("swipe TouchPad 300 0", "wait 0.5");
+        float yaw = head.eulerAngles.y > 180 ? head.eulerAngles.y - 360 : head.eulerAngles.y;
+        Assert.InRange(Mathf.Abs(yaw), 10f, 180f);
+        Assert.Equal(-yaw * 1.6f, strip.localPosition.x, 1);
     }
 }

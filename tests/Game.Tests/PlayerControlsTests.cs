@@ -26,4 +26,16 @@ public class PlayerControlsTests
         run.Do("wait 1");
         Assert.True((input.transform.position - stopped).magnitude < 0.01f);
     }
+
+    [Fact]
+    public void CrouchSetsTheCrouchStateAndTheStealthLook()
+    {
+        var run = new Player().ToMenu().ToGame();
+        run.Do("tap Crouch");
+        Assert.Equal(PersonInput.PersonMoveState.Crouch, PersonInput.Instance._moveState);
+        Assert.True(PostProcessManager.Instance._stealthVolume.enabled);
+        run.Do("tap Crouch");
+        Assert.NotEqual(PersonInput.PersonMoveState.Crouch, PersonInput.Instance._moveState);
+        Assert.False(PostProcessManager.Instance._stealthVolume.enabled);
+    }
 }

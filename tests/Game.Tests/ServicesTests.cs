@@ -246,17 +246,38 @@ public class ServicesTests
         Assert.Equal("[Notification] cancelled all", log.Last());
     }
 
-    [Fact]
-    public void RemotePushMessageReachesTheGameWithItsTitleBodyAndData()
+    // a push server's message to the device, through the game server stand-in
+    static void Push(string message)
     {
-        Player run = ToMenu();
+        using (var client = new System.Net.Http.HttpClient())
+            Assert.True(client.PostAsync(Player.Server + "/push/local-device-token", new System.Net.Http.StringContent(message)).Result.IsSuccessStatusCode);
+    }
+
+    [Fact]
+    public void APushMessageSentFromOutsideReachesTheGameItsGoldKeyAddsABonusDayAndItsClearKeyClears()
+    {
+        Player run = ToMenu().Do("tap TakeBonus", "tap CloseBonus");
         List<RemoteData> received = null;
         FirebasePushUpdater.OnRemoteMessageRecievedEvent += data => received = data;
-        GoogleCloudMessageService.Deliver("gcm.notification.title=Gift, gcm.notification.body=Come back, from=123, day=1");
+        Push("gcm.notification.title=Gift, gcm.notification.body=Come back, from=123, day=1");
         Assert.True(run.WaitFor(() => received != null, 11));
         Assert.Equal("Gift", received.Single().Title);
         Assert.Equal("Come back", received.Single().Message);
         Assert.Equal(new Dictionary<string, string> { { "day", "1" } }, received.Single().recievedData);
+
+        // the day after next's bonus at once, in the next run
+        run = ToMenu(run.Folder);
+        Assert.True(run.WaitFor(() => Player.Loaded("DailyBonus")));
+        run.Do("tap TakeBonus", "tap CloseBonus");
+        Assert.Equal(2, DataBaseManager.GameDataBase.GetRecord<InventoryRecord>(r => r.Name == "Fish").Count);
+
+        // the next day's bonus at once, no day added
+        Push("clr=1");
+        Assert.True(run.WaitFor(() => GALMEZA.Services.DailyBonus.DailyBonusData.time.IsStarted, 11));
+        run = ToMenu(run.Folder);
+        Assert.True(run.WaitFor(() => Player.Loaded("DailyBonus")));
+        run.Do("tap TakeBonus");
+        Assert.Equal(2, DataBaseManager.GameDataBase.GetRecord<InventoryRecord>(r => r.Name == "Seeds").Count);
     }
 
     [Fact]
@@ -272,10 +293,15 @@ public class ServicesTests
         Assert.Contains("[Application] OpenURL https://example.com/promo1", opened);
         Assert.True(run.WaitFor(() => GameServer.Server.Statistics.Contains("version 1 cmd 1 app 5 banner promo1"), 5));
         Assert.Contains("version 1 cmd 0 app 5 banner promo1", GameServer.Server.Statistics);
+    }
 
-        // the menu's own banner, in its side scene
-        SceneLoader.Instance.LoadSceneAsync(Scenes.BANNER_SCENE);
-        Assert.True(run.WaitFor(() => GameObject.Find("CloseButton") != null, 5));
+    [Fact]
+    public void TheMenusBannerShowsTheFetchedImageAndItsTapOpensItsStoreLink()
+    {
+        List<string> opened = Log("[Application] OpenURL");
+        Player run = ToMenu();
+        Assert.True(run.WaitFor(() => Host.Commands.Find("Banner/CloseButton") != null, 5));
+        Assert.NotNull(GameObject.Find("BannerButton").GetComponent<Image>().sprite);
         run.Do("tap BannerButton");
         Assert.Contains("[Application] OpenURL https://example.com/store", opened);
         Assert.Null(GameObject.Find("Banner"));
@@ -344,6 +370,24 @@ public class ServicesTests
         run.Do("tap Immortal", "tap CraftTest");
         Assert.False(GALMEZA.Game.GameOver.GameOverManager.DisableGameOver);
         Assert.False(GALMEZA.Game.Craft.CraftManager.TestMode);
+    }
+
+    [Fact]
+    public void TheAdminsAccountsDialogAnsweredSignsInWithTheLastAccountOrDoesNothing()
+    {
+        Player run = ToGame().Do("tap OpenAdmin", "tap Accounts");
+        string screen = run.Print();
+        Assert.Contains("AndroidDialog/Title: Accounts Loaded", screen);
+        Assert.Contains("AndroidDialog/Yes: Sign With Last one", screen);
+        Assert.Contains("AndroidDialog/No: Do Nothing", screen);
+        run.Do("tap AndroidDialog/No");
+        Assert.DoesNotContain("AndroidDialog", run.Print());
+        Assert.False(GooglePlayConnection.Instance.IsConnected);
+
+        run.Do("tap Accounts", "tap AndroidDialog/Yes");
+        Assert.DoesNotContain("AndroidDialog", run.Print());
+        Assert.True(GooglePlayConnection.Instance.IsConnected);
+        Assert.Equal(GooglePlayManager.Instance.deviceGoogleAccountList.Last(), GooglePlayManager.Instance.currentAccount);
     }
 
     [Fact]

@@ -338,7 +338,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void WaterTilesFollowThePlayerAndWrecksAreScatteredSavedAndLoaded()
+    public void WaterTilesFollowThePlayer()
     {
         var run = InGame();
         Transform tiles = GameObject.Find("WaterTiles").transform;
@@ -347,15 +347,26 @@ public class WorldTests
         run.Do("wait 1");
         Assert.Equal(4, tiles.Cast<Transform>().Count(t => t.name.StartsWith("WaterTile")));
         Assert.All(tiles.Cast<Transform>(), t => Assert.InRange(t.position.x, 300f, 400f));
+    }
 
-        ShipWreckGenerator wrecks = World<ShipWreckGenerator>("ShipWreck");
-        wrecks.SetActive(true);
-        Vector3[] placed = wrecks.spawned.Select(w => w.transform.position).ToArray();
+    // the wrecks standing and the island the global map shows for them
+    static Vector3[] Wrecks()
+    {
+        Assert.Equal("Ship Wreck", World<IslandInfo>("WreckInfo").IslandDatas.Single().DisplayName);
+        Transform generator = GameObject.Find("ShipWreck").transform;
+        return generator.Cast<Transform>().Where(w => w.name.StartsWith("Wreck") && w.gameObject.activeInHierarchy).Select(w => w.position).ToArray();
+    }
+
+    [Fact]
+    public void ShipWrecksStandOnANewGameAndAreThereAgainInTheNextRun()
+    {
+        var run = InGame();
+        Vector3[] placed = Wrecks();
         Assert.Equal(3, placed.Length);
-        Assert.All(placed, p => Assert.InRange(Vector3.Distance(p, wrecks.transform.position), 0f, 10f));
-        wrecks.Save();
-        wrecks.Despawn();
-        Assert.True(wrecks.Load());
-        Assert.Equal(placed, wrecks.spawned.Select(w => w.transform.position).ToArray());
+        Assert.All(placed, p => Assert.InRange(Vector3.Distance(p, new Vector3(-60, 0, -60)), 0f, 10f));
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => !Player.Loaded("GameScene")));
+        InGame(run);
+        Assert.Equal(placed, Wrecks());
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the Android native plugin's GoogleCloudMessageService: push messages. Registering the
-// device succeeds with a local token on the next frame; a push message arrives only when the host or a
-// test delivers one (Deliver), and it is the last message until the game removes it.
+// device succeeds with a local token on the next frame. A push server sends a message to the device
+// through the game server stand-in (POST /push/<token>, the message as "key=value, key=value"); loading
+// the last message, when there is none, takes the next one sent there, and it is the last message until
+// the game removes it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,14 +49,20 @@ public class GoogleCloudMessageService : Singleton<GoogleCloudMessageService>
         ActionCMDRegistrationResult?.Invoke(new GP_GCM_RegistrationResult(true, "Registered", LocalRegistrationId));
     }
 
-    /// <summary>Host/tests: a push message arrives, as "key=value, key=value".</summary>
-    public static void Deliver(string message)
-    {
-        Instance.lastMessage = message;
-    }
-
     public void LoadLastMessage()
     {
+        StartCoroutine(LoadLast());
+    }
+
+    IEnumerator LoadLast()
+    {
+        if (lastMessage == null)
+        {
+            WWW push = new WWW(ServerManager.ActiveServer + "/push/" + LocalRegistrationId);
+            yield return push;
+            if (!string.IsNullOrEmpty(push.text))
+                lastMessage = push.text;
+        }
         ActionCouldMessageLoaded?.Invoke(lastMessage);
     }
 

@@ -18,9 +18,10 @@ namespace GALMEZA.Portable.CrossPromo
             _closeButton = transform.Find("CloseButton").gameObject;
         }
 
-        public void Start()
+        public System.Collections.IEnumerator Start()
         {
             Init();
+            yield return new WaitUntil(() => BannerManager.Instance.GetBanner() != null);
             StartCoroutine(Show(BannerManager.Instance.GetBanner()));
         }
 

@@ -22,6 +22,7 @@ namespace GALMEZA.Plugins.AndroidNative.Push
             }
         }
         private IRemotePushService remoteBehavior;
+        private INotificationHandler _handler = new GALMEZA.Services.Push.Additional.NotificationHandlers.GoldHandler();
 
         private void Start()
         {
@@ -35,6 +36,10 @@ namespace GALMEZA.Plugins.AndroidNative.Push
         private void OnRemoteMsgRecieved(List<RemoteData> data)
         {
             Debug.Log("invoke callback in push controller");
+            foreach (RemoteData message in data)
+            {
+                _handler.HandleNotification(message);
+            }
             OnRemoteMessageRecievedEvent?.Invoke(data);
         }
     }
