@@ -127,10 +127,10 @@ namespace GameServer
             string query = context.Request.Query["file"];
             string[] parts = path.Trim('/').Split('/');
             string file = null;
-            if ((host == "127.0.0.1" || host == "localhost") && parts.Length == 2 && parts[0] == "push")
-                return Push(context, s_Pushes.GetOrAdd(parts[1], _ => new ConcurrentQueue<string>()));
             if (host == "127.0.0.1" || host == "localhost")
             {
+                if (parts.Length == 2 && parts[0] == "push")
+                    return Push(context, s_Pushes.GetOrAdd(parts[1], _ => new ConcurrentQueue<string>()));
                 // /Android/<package>/<Balance|Bundles>/<version>/<file>
                 if (parts.Length == 5 && parts[0] == "Android" && parts[2] == "Balance")
                     file = parts[4] == "BalanceUltimate.db" ? balance : Path.Combine(data, parts[4]);

@@ -25,6 +25,7 @@ namespace UnityEngine
         [SerializeField]
         RuntimeAnimatorController m_Controller;
         // time in the state's clip per layer
+        [SerializeField]
         float[] m_LayerTimes = new float[0];
 
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
@@ -132,9 +133,10 @@ namespace UnityEngine
             if (layer < 0)
                 layer = 0;
             if (m_LayerStates.Length <= layer)
+            {
                 Array.Resize(ref m_LayerStates, layer + 1);
-            if (m_LayerTimes.Length <= layer)
                 Array.Resize(ref m_LayerTimes, layer + 1);
+            }
             m_LayerStates[layer] = stateName;
             m_LayerTimes[layer] = 0f;
             RuntimeAnimatorController.State state = m_Controller ? m_Controller.Find(layer, stateName) : null;
@@ -147,8 +149,6 @@ namespace UnityEngine
 
         void Step(float deltaTime)
         {
-            if (m_LayerTimes.Length < m_LayerStates.Length)
-                Array.Resize(ref m_LayerTimes, m_LayerStates.Length);
             for (int layer = 0; layer < m_LayerStates.Length; layer++)
             {
                 string name = m_LayerStates[layer];
