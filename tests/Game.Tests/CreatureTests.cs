@@ -137,6 +137,28 @@ public class CreatureTests
     }
 
     [Fact]
+    public void WhenThePlayerKillsTheLeaderTheOtherWolfLivesOnAndLeadsThePack()
+    {
+        var run = GameplayTests.InGame();
+        run.Do("tap OpenAdmin", "tap Immortal");
+        GatheringTests.Equip(("StoneAxe", 1));
+        SmartAI[] wolves = Named("Wolf");
+        SmartAIGroup pack = wolves[0].Group;
+        // struck from beyond the other wolf, the swing reaches the leader last
+        for (int i = 0; i < 30 && wolves[0].Health.CurrentValue > 0; i++)
+        {
+            GatheringTests.Stand(run, wolves[0].transform.position + new Vector3(0, 0, 1.2f), 0, 180);
+            GatheringTests.Tap(run);
+            GatheringTests.Swing(run);
+        }
+        Assert.Equal(States.Die, State(wolves[0]));
+        run.Do("wait 60");
+        Assert.Equal(100, wolves[1].Health.CurrentValue);
+        Assert.Same(wolves[1].transform, pack.Leader);
+        Assert.Equal(SmartAI.SmartAiState.GroupLeader, wolves[1].State);
+    }
+
+    [Fact]
     public void AWolfHitFromAfarCallsItsLeaderAndThePackHuntsThePlayerUntilItForgetsAfterFifteenSeconds()
     {
         var run = GameplayTests.InGame();

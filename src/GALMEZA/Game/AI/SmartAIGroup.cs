@@ -158,6 +158,7 @@ namespace GALMEZA.Game.AI
         public void RemoveMember ( SmartAI ai )
         {
             ActiveAIs.Remove( ai );
+            if ( _leader == ai.transform ) Leader = null;
             ai.Group = null;
         }
         public bool HasMember ( SmartAI ai )
