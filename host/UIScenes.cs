@@ -54,7 +54,7 @@ namespace Host
             Transform enabled = Widgets.Panel("Info", info);
             info.Set("_enabledContent", enabled.gameObject).Set("_disabledContent", Widgets.Panel("NoQuest", info).gameObject)
                 .Set("_questName", Widgets.Label("Name", enabled)).Set("_questInfo", Widgets.Label("Phrase", enabled))
-                .Set("_conditionSlots", InfoSlots("Condition", enabled, 3)).Set("_rewardSlots", InfoSlots("Reward", enabled, 3))
+                .Set("_conditionSlots", InfoSlots("Condition", enabled, 5)).Set("_rewardSlots", InfoSlots("Reward", enabled, 3))
                 .Set("_rewardButton", Widgets.Button("TakeReward", enabled, "Take the reward", info.BtnApplyReward));
             binding.Components = new Component[] { info };
             window.gameObject.SetActive(false);

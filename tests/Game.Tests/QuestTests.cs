@@ -80,6 +80,10 @@ public class QuestTests
         Quests.AddQuest(Resolve<QuestTracker>().GetQuest(2));
         QuestUnit quest = Quests.ActiveQuests.Single();
         Assert.Equal(new[] { "", "0/2", "0/1", "0/1", "1/1" }, Progress(quest));
+        // the journal shows all five, tame and feed too
+        run.Do("tap Quests");
+        Assert.Equal(new[] { "0/1", "1/1" }, new[] { 4, 5 }.Select(i => Text("QuestInfo/Info/Condition#" + i + "/Count")));
+        run.Do("tap CloseQuests");
 
         GatheringTests.Equip(("StoneAxe", 1));
         GatheringTests.Face(run, "Tree");
