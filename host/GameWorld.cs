@@ -244,6 +244,7 @@ namespace Host
             info.DriftButton = Widgets.Button("Drift", info._swimPanel.transform, "Drift", () => info.SwimButton(true)).gameObject;
             info._tipPanel = Widgets.Label("BoatTip", info, "Go to the boat to sail.").gameObject;
             Widgets.Button("CloseInfo", info, "Close", info.Close);
+            info.gameObject.SetActive(false);
             ui.UIControllers = ui.UIControllers.Append(mapUi).ToArray();
 
             GlobalMapController map = Objects.Make<GlobalMapController>("GlobalMapController");
@@ -290,7 +291,7 @@ namespace Host
             wrecks.radius = 10;
             wrecks.saveModule = wrecks.gameObject.AddComponent<InstanceSave>();
             wrecks.saveModule._handlerId = 16;
-            wrecks.info = Objects.Make<IslandInfo>("WreckInfo");
+            wrecks.info = GlobalMapScene.Island("WreckInfo", wrecks.transform.position, wrecks.radius * 2);
             wrecks.data = new[] { new WreckData { obj = Engine.BuildAsset(() => Objects.Make("Wreck", null, typeof(BoxCollider))), chance = 1, count = 3 } };
         }
 

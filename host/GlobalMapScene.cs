@@ -11,13 +11,19 @@ namespace Host
 
         public static void Build()
         {
-            GameObject island = Objects.Make("PalmIsland", null, typeof(BoxCollider));
+            Island("PalmIsland", new Vector3(300, 0, 300), 100).IslandDatas = new[] { new IslandInfo.IslandData { DisplayName = "Palm Island", Resources = "Wood" } };
+        }
+
+        // a place the map shows and picks: on the map's layer, with its collider and extent
+        public static IslandInfo Island(string name, Vector3 position, float size)
+        {
+            GameObject island = Objects.Make(name, null, typeof(BoxCollider));
             island.layer = 28;
-            island.transform.position = new Vector3(300, 0, 300);
-            island.GetComponent<BoxCollider>().size = new Vector3(100, 10, 100);
+            island.transform.position = position;
+            island.GetComponent<BoxCollider>().size = new Vector3(size, 10, size);
             IslandInfo info = island.AddComponent<IslandInfo>();
-            info.size = new Vector3(100, 0, 100);
-            info.IslandDatas = new[] { new IslandInfo.IslandData { DisplayName = "Palm Island", Resources = "Wood" } };
+            info.size = new Vector3(size, 0, size);
+            return info;
         }
     }
 }

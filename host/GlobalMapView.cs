@@ -24,6 +24,8 @@ namespace Host
             follow.RotationSyncSpeed = Vector3.zero;
             map._LookController = map.camera.gameObject.AddComponent<GlobalMapLook>();
             map._LookController.LookRoot = root;
+            // the pan reaches the sea south of the start too, where the ship wrecks lie
+            map._LookController.ClampRoot = new Vector3(-200, 0, -200);
             map._LookController.FollowTarget = follow;
 
             GlobalMapPointers pointers = Objects.Make<GlobalMapPointers>("GlobalMapPointers");
