@@ -68,6 +68,17 @@ public class HelperTests
     }
 
     [Fact]
+    public void CraftingHintsTheStartOnceARecipeIsChosenAndTheTakeOnceTheItemIsDone()
+    {
+        var run = Played();
+        Drop(("Wood", 3), ("Stone", 2));
+        run.Do("tap Craft", "tap List/Recipe#1");
+        Assert.Equal("Tap Start to craft the item.", Hint(run));
+        run.Do("tap CloseHint", "tap Start", "wait 4");
+        Assert.Equal("Your item is ready: take it.", Hint(run));
+    }
+
+    [Fact]
     public void ASecondGameInOneRunHasTheScenesHelperWithItsListener()
     {
         var run = GameplayTests.InGame();
@@ -98,7 +109,8 @@ public class HelperTests
         run.Do("hold UseStick 0 30", "wait 1", "release UseStick");
 
         Assert.True(run.WaitFor(() => NewGameCutscene.IsDone && PlayerStats.Instance != null));
-        Assert.Null(Hint(run));
+        // the Hud's menu is back: its goal is crafting
+        Assert.Equal("Open the crafting menu to make tools.", Hint(run));
         Assert.Null(GameObject.Find("Character"));
         Assert.Equal("Player(Clone)", PersonInput.Instance.name);
         Assert.InRange(PersonInput.Instance.transform.position.z, -0.4f, 0.4f);
