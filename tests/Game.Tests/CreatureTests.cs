@@ -201,9 +201,8 @@ public class CreatureTests
         SmartAI deer = Named("Deer")[0];
         Me.transform.position = deer.transform.position + new Vector3(3, 0, 0);
         Hit(deer);
-        run.Do("wait 2");
-        Assert.Equal(States.Escape, State(deer));
-        Assert.True(Distance(deer, Me) > 8);
+        // the flight goes to a random point: one that lies at the deer's feet idles it a while before it flees again
+        Assert.True(run.WaitFor(() => State(deer) == States.Escape && Distance(deer, Me) > 8, 12));
         TameState tame = deer.GetComponent<TameState>();
         Hit(deer, 5);
         GameplayTests.Drop(("AnimalFeed", 2));
