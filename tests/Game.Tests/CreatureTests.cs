@@ -24,10 +24,10 @@ public class CreatureTests
         get { return PlayerStats.Instance; }
     }
 
-    // the player steps up to the creature, facing it, and swings the equipped weapon
-    static void Strike(Player run, SmartAI creature)
+    // the player steps up to the creature from the south (from the north for a positive side), facing it, and swings the equipped weapon
+    static void Strike(Player run, SmartAI creature, float side = -1.2f)
     {
-        GatheringTests.Stand(run, creature.transform.position - new Vector3(0, 0, 1.2f));
+        GatheringTests.Stand(run, creature.transform.position + new Vector3(0, 0, side), 0, side > 0 ? 180 : 0);
         GatheringTests.Tap(run);
         GatheringTests.Swing(run);
     }
@@ -146,11 +146,7 @@ public class CreatureTests
         SmartAIGroup pack = wolves[0].Group;
         // struck from beyond the other wolf, the swing reaches the leader last
         for (int i = 0; i < 30 && wolves[0].Health.CurrentValue > 0; i++)
-        {
-            GatheringTests.Stand(run, wolves[0].transform.position + new Vector3(0, 0, 1.2f), 0, 180);
-            GatheringTests.Tap(run);
-            GatheringTests.Swing(run);
-        }
+            Strike(run, wolves[0], 1.2f);
         Assert.Equal(States.Die, State(wolves[0]));
         run.Do("wait 60");
         Assert.Equal(100, wolves[1].Health.CurrentValue);

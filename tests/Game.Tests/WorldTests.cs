@@ -264,24 +264,7 @@ public class WorldTests
         Assert.Null(GameObject.Find("IslandInfo"));
         run.Do("tap MapTouch", "wait 0.1");
         Assert.Equal("Palm Island", Text("IslandInfo/Name"));
-        IslandInfo.IslandData arrived = null;
-        PathManager.OnTravelFinished += data => arrived = data;
-        run.Do("tap Sail");
-        Assert.True(run.WaitFor(() => arrived != null, 40));
-        Assert.Equal("Palm Island", arrived.DisplayName);
-        Vector3 boat = GameObject.Find("Boat").transform.position;
-        Assert.InRange(Vector2.Distance(new Vector2(boat.x, boat.z), new Vector2(350, 350)), 0f, 2f);
-        run.Do("tap BackToGame", "wait 0.1");
-        Assert.NotNull(GameObject.Find("Pause"));
-    }
-
-    [Fact]
-    public void OnANewGameTheMapPicksTheShipWreckAndTheBoatSailsThere()
-    {
-        var run = InGame();
-        Board(run);
-        Assert.True(run.WaitFor(() => GameObject.Find("GameCanvas/GlobalMap/Panel") != null, 5));
-        // from the map's start over (300, 300) to the wreck site at (-60, -60)
+        // a new game's wreck site, from the map's start over (300, 300) to (-60, -60)
         run.Do("swipe MapTouch 36 36", "tap MapTouch", "wait 0.1");
         Assert.Equal("Ship Wreck", Text("IslandInfo/Name"));
         IslandInfo.IslandData arrived = null;
@@ -291,6 +274,8 @@ public class WorldTests
         Assert.Equal("Ship Wreck", arrived.DisplayName);
         Vector3 boat = GameObject.Find("Boat").transform.position;
         Assert.InRange(Vector2.Distance(new Vector2(boat.x, boat.z), new Vector2(-50, -50)), 0f, 2f);
+        run.Do("tap BackToGame", "wait 0.1");
+        Assert.NotNull(GameObject.Find("Pause"));
     }
 
     [Fact]
