@@ -150,6 +150,9 @@ namespace Host
             bonus.TotalExperience = 100f;
             bonus.ExperiencePercents = 0.5f;
             Objects.Make<DailyExperienceController>("DailyExperience").Set("_effect", bonus);
+            // the running effects kept with the game; the premium account comes back from the shop history
+            bonus.Set("_saveKey", "ExperienceBonus");
+            Objects.Make<EffectsSavesManager>("EffectsSaves").Set("_possibleEffects", new List<SimpleContiniousEffect> { bonus });
             Objects.Make<RateUsManager>("RateUs");
 
             AdminPanelUIContoller admin = Objects.Make<AdminPanelUIContoller>("Admin", canvas);
@@ -214,7 +217,7 @@ namespace Host
     
 
         // ---- Gameplay: inventory, survival stats, equipment, quick slots, crafting ----
-        // The ground, the level and inventory managers, the Hud's menu buttons, quick slots, tips and item log, and
+        // The ground, the inventory manager, the Hud's menu buttons, quick slots, tips and item log, and
         // the player menu the Hud opens: the inventory with its item info, equipment and quick slots,
         // and crafting; a cooking fire to craft at.
 
@@ -224,7 +227,6 @@ namespace Host
             ground.transform.position = new Vector3(0, -0.5f, 0);
             ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
             ground.tag = "Terrain";
-            Objects.Make<PlayerLevelManager>("PlayerLevelManager");
             Objects.Make<InventoryManager>("InventoryManager");
             var atlas = new SpriteAtlas();
             atlas.AddSprites(DataBaseManager.BalanceDataBase.GetRecords<UltimateData, UltimateData>(x => x.PropertyName == "Name").Select(x => x.Value).ToArray());
@@ -278,12 +280,13 @@ namespace Host
             fire.AddComponent<GameWorkbench>();
         }
 
-        // the player prefab: the body with its equipment, the use trigger, the attacks and the game-over body
+        // the player prefab: the body with its equipment, its level, the use trigger, the attacks and the game-over body
         static PlayerStats BuildPlayer()
         {
             PlayerStats player = Objects.Make<PlayerStats>("Player");
             BuildPerson(player.gameObject);
             player.gameObject.AddComponent<PlayerEquipManager>();
+            player.gameObject.AddComponent<PlayerLevelManager>();
             player.gameObject.AddComponent<InteractionTrigger>();
             BuildAttack(player);
             Objects.Make("Body", player, typeof(Animator));

@@ -29,7 +29,6 @@ public class Player
         GALMEZA.Game.DataBase.DataBaseManager.DropDataServiceCache();
         typeof(GameDialog).GetField("_loading", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GALMEZA.Game.GameOver.GameOverManager.DisableGameOver = false;
-        typeof(GALMEZA.Game.Person.Level.PlayerLevelManager).GetField("OnExperienceChanged", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GALMEZA.Game.Craft.CraftManager.TestMode = false;
         TimeManager.setTime = 0;
         TimeManager.IsInited = false;

@@ -79,10 +79,10 @@ public class QuestTests
         // quest 1's reward gives it
         Quests.AddQuest(Resolve<QuestTracker>().GetQuest(2));
         QuestUnit quest = Quests.ActiveQuests.Single();
-        Assert.Equal(new[] { "", "0/2", "0/1", "0/1", "1/1" }, Progress(quest));
+        Assert.Equal(new[] { "", "0/2", "0/1", "0/1", "0/1" }, Progress(quest));
         // the journal shows all five, tame and feed too
         run.Do("tap Quests");
-        Assert.Equal(new[] { "0/1", "1/1" }, new[] { 4, 5 }.Select(i => Text("QuestInfo/Info/Condition#" + i + "/Count")));
+        Assert.Equal(new[] { "0/1", "0/1" }, new[] { 4, 5 }.Select(i => Text("QuestInfo/Info/Condition#" + i + "/Count")));
         run.Do("tap CloseQuests");
 
         GatheringTests.Equip(("StoneAxe", 1));
@@ -91,15 +91,17 @@ public class QuestTests
         GatheringTests.Swing(run);
         Drop("Wood", 8);
         GatheringTests.Build(run, 1);
-        Assert.Equal(new[] { "done", "1/2", "0/1", "0/1", "1/1" }, Progress(quest));
+        Assert.Equal(new[] { "done", "1/2", "0/1", "0/1", "0/1" }, Progress(quest));
         GatheringTests.Build(run, 2);
         Object.FindObjectOfType<SleepingPlaceInteractable>().Use();
         run.Do("wait 3");
-        Assert.Equal(new[] { "done", "done", "done", "0/1", "1/1" }, Progress(quest));
+        Assert.Equal(new[] { "done", "done", "done", "0/1", "0/1" }, Progress(quest));
 
         GALMEZA.Game.AI.SmartAI deer = CreatureTests.TameTheDeer(run);
         Assert.Equal(QuestState.InProgress, quest.State);
+        Assert.Equal("0/1", quest.Conditions[4].GetProgress());
         deer.GetComponent<GALMEZA.Game.AI.Tame.FeedTameState>().Use();
+        Assert.Equal("1/1", quest.Conditions[4].GetProgress());
         Assert.Equal(QuestState.Complete, quest.State);
     }
 

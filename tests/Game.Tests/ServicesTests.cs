@@ -151,6 +151,42 @@ public class ServicesTests
     }
 
     [Fact]
+    public void TheDailyExperienceBonusIsKeptWithTheGameAndCountsOnceOnTheGameBeingPlayed()
+    {
+        int levelUps = 0;
+        Action<float> count = _ => levelUps++;
+        GALMEZA.Game.Person.Level.PlayerLevelManager.OnLevelUp += count;
+        Player run = ToGame();
+        for (int i = 0; i < 25; i++)
+            GameplayTests.Drop(("Wood", 1));
+        Assert.Equal("1 LVL", GameplayTests.Text("Level/Text"));
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+        run.Do("tap Play");
+        Assert.True(run.WaitFor(() => Player.Loaded("GameScene")));
+        for (int i = 0; i < 3; i++)
+            GameplayTests.Drop(("Wood", 1));
+        // 25 and 3 drops with half again, and the first game's effect raises no second level-up
+        Assert.Equal(42f, GALMEZA.Game.Person.Level.PlayerLevelManager.Instance.Experience);
+        Assert.Equal("2 LVL", GameplayTests.Text("Level/Text"));
+        Assert.Equal(1, levelUps);
+        GALMEZA.Game.Person.Level.PlayerLevelManager.OnLevelUp -= count;
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+
+        // the next run the same day, then a later day's start, whose new bonus joins the kept one once
+        run = ToGame(run.Folder);
+        GameplayTests.Drop(("Wood", 1));
+        Assert.Equal(43.5f, GALMEZA.Game.Person.Level.PlayerLevelManager.Instance.Experience);
+        run.Do("tap OpenAdmin", "type Minutes 2880", "tap AddTime", "tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+        run.Do("tap Play");
+        Assert.True(run.WaitFor(() => Player.Loaded("GameScene")));
+        GameplayTests.Drop(("Wood", 1));
+        Assert.Equal(45f, GALMEZA.Game.Person.Level.PlayerLevelManager.Instance.Experience);
+    }
+
+    [Fact]
     public void PremiumAccountAddsHalfTheExperienceAgainAlsoInTheNextRun()
     {
         Player run = ToCoinsTab();
@@ -169,7 +205,7 @@ public class ServicesTests
         level = GALMEZA.Game.Person.Level.PlayerLevelManager.Instance;
         float before = level.Experience;
         level.AddExperience(10);
-        Assert.Equal(before + 15f, level.Experience);
+        Assert.Equal(before + 20f, level.Experience);   // the kept daily bonus adds its half too
     }
 
     [Fact]
@@ -370,10 +406,14 @@ public class ServicesTests
         Assert.Null(GameObject.Find("Admin"));
         run.Do("tap OpenAdmin", "tap Fog", "tap Immortal", "tap CraftTest");
         Assert.True(RenderSettings.fog);
-        Assert.True(GALMEZA.Game.GameOver.GameOverManager.DisableGameOver);
+        GALMEZA.Game.Person.PlayerStats.Instance.GetDamage(10000);
+        run.Do("wait 1");
+        Assert.Null(GameObject.Find("GameOver"));
         Assert.True(GALMEZA.Game.Craft.CraftManager.TestMode);
         run.Do("tap Immortal", "tap CraftTest");
-        Assert.False(GALMEZA.Game.GameOver.GameOverManager.DisableGameOver);
+        GALMEZA.Game.Person.PlayerStats.Instance.GetDamage(10000);
+        run.Do("wait 1");
+        Assert.NotNull(GameObject.Find("GameOver"));
         Assert.False(GALMEZA.Game.Craft.CraftManager.TestMode);
     }
 

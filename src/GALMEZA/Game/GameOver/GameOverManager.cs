@@ -80,6 +80,8 @@ namespace GALMEZA.Game.GameOver
         [ContextMenu("GameOver")]
         public void GameOver()
         {
+            if (DisableGameOver)
+                return;
             GameUIManager.Instance.SetActiveController(GameOverUIConroller);
             if (!IsExist(SaveController.GlobalSaveId))
             {

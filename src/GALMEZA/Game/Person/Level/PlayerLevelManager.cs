@@ -80,6 +80,7 @@ namespace GALMEZA.Game.Person.Level
             SaveController.OnLoad -= Deserialize;
             SaveController.OnLoadFinished -= UpdateUI;
             InventoryManager.OnGotDrop -= OnGotDrop;
+            OnExperienceChanged = delegate { };
         }
 
         private void OnGotDrop(List<InventoryRecord> list)

@@ -35,14 +35,15 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		protected override void SetInitialProgress()
 		{
 			base.SetInitialProgress();
-			WriteProgress(string.Format("{0}/{1}", 1, 1));
-			WriteProgressPercent(1f);
 		}
 
 		protected override void UpdateQuestState()
 		{
 			if (IsQuestCompleted() || IsConditionCompleted())
 				return;
+
+			WriteProgress(string.Format("{0}/{1}", 1, 1));
+			WriteProgressPercent(1f);
 
 			WritePair("c_complete", "1");
 			

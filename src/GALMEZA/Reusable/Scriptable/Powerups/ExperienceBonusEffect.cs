@@ -31,6 +31,7 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
             Load();
             _effected = go.GetComponent<PlayerLevelManager>();
             _effected.UpdateUI();
+            PlayerLevelManager.OnExperienceChanged -= ListenReciveExperience;
             PlayerLevelManager.OnExperienceChanged += ListenReciveExperience;
         }
 
