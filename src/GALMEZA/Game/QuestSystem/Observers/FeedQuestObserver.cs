@@ -32,11 +32,6 @@ namespace GALMEZA.Game.QuestSystem.Observers
 			UpdateQuestState();
 		}
 
-		protected override void SetInitialProgress()
-		{
-			base.SetInitialProgress();
-		}
-
 		protected override void UpdateQuestState()
 		{
 			if (IsQuestCompleted() || IsConditionCompleted())
