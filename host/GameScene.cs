@@ -90,7 +90,7 @@ namespace Host
             ui.UIControllers = new UIController[] { hud, pause, settings };
 
             BuildGameplay(quickSlots, canvas, hud, ui);
-            BuildServices(canvas, hud);
+            BuildServices(canvas, hud, ui);
             BuildWorld(canvas, hud, ui);
             BuildGathering(canvas, hud);
             Creatures.Build(ui);
@@ -141,7 +141,7 @@ namespace Host
 
         // The premium account and the daily experience bonus, the rate-us manager, the admin panel and
         // its tools (the shop with its coin tab and sale countdown is built in BuildShop).
-        static void BuildServices(Transform canvas, GameCanvasUIController hud)
+        static void BuildServices(Transform canvas, GameCanvasUIController hud, GameUIManager ui)
         {
             PremiumAccountEffect premium = ScriptableObject.CreateInstance<PremiumAccountEffect>();
             premium.ExperiencePercents = 0.5f;
@@ -158,6 +158,11 @@ namespace Host
             AdminPanelUIContoller admin = Objects.Make<AdminPanelUIContoller>("Admin", canvas);
             Objects.Make<GameAdminManager>("AdminManager").Set("_uiController", admin);
             Widgets.Button("OpenAdmin", hud, "Admin", admin.Enable);
+            Widgets.Button("CloseAdmin", admin, "Close", admin.Disable);
+            // one tab a sub-panel, laid out at load; a plain sub-panel has a SimpleUIController for its tab
+            admin._root = Widgets.Panel("Tabs", admin);
+            admin._slotPrefab = SlotPrefab("Tab");
+            ui.UIControllers = ui.UIControllers.Append(admin).ToArray();
             Widgets.Button("SignIn", admin, "Google Play", admin.Connect);
             Widgets.Button("Accounts", admin, "Accounts", admin.LoadAvalible);
             Widgets.Button("Friends", admin, "Friends", admin.OpenGoogleSocial);
@@ -174,7 +179,6 @@ namespace Host
             Widgets.Button("Save", saves, "Save", saves.Save);
             Widgets.Button("Clear", saves, "Clear saves", saves.Clear);
             GameAdminUIController game = Objects.Make<GameAdminUIController>("GameAdmin", admin);
-            admin.UIControllers = new UIController[] { game };
             Toggle fog = Widgets.Toggle("Fog", game, "Fog");
             fog.onValueChanged.AddListener(_ => game.SetFog(fog));
             Toggle immortal = Widgets.Toggle("Immortal", game, "Immortal");
@@ -212,6 +216,8 @@ namespace Host
             spawner._UiContoller = spawning;
             spawner._spawnZone = Objects.Make<GameZone>("SpawnZone");
             spawner._possiblePrefabs = new[] { Engine.BuildAsset(() => new GameObject("Crate")), Engine.BuildAsset(() => new GameObject("Barrel")) };
+            admin.UIControllers = new Component[] { saves, game, items, time, craft, notifications, spawning }
+                .Select(panel => panel.GetComponent<UIController>() ?? panel.gameObject.AddComponent<SimpleUIController>()).ToArray();
 
         }
     

@@ -351,13 +351,14 @@ public class ServicesTests
     [Fact]
     public void StoreSaleConfigIsKeptAndTheSaleCountdownEndsADayAfterTheFirstLaunch()
     {
-        Player run = ToGame().Do("tap OpenAdmin", "tap Shop");
+        Player run = ToGame().Do("tap Shop");
         Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hosts", "203.0.113.10", "actionConfig")), PlayerPrefs.GetString("SALE_CFG"));
         Assert.Equal("-30%", Text("GameCanvas/ShopCanvas/ShopMenu/Sale/Percents"));
         Assert.StartsWith("23:59:", Text("GameCanvas/ShopCanvas/ShopMenu/Sale/Timer"));
-        run.Do("type Minutes 1439", "tap AddTime");
+        // the shop closes the admin panel as it closes the Hud
+        run.Do("tap CloseShop", "tap OpenAdmin", "type Minutes 1439", "tap AddTime", "tap Shop");
         Assert.StartsWith("00:00:", Text("GameCanvas/ShopCanvas/ShopMenu/Sale/Timer"));
-        run.Do("type Minutes 1", "tap AddTime", "wait 0.1");
+        run.Do("tap CloseShop", "tap OpenAdmin", "type Minutes 1", "tap AddTime", "tap Shop", "wait 0.1");
         Assert.Null(GameObject.Find("Sale"));
     }
 
@@ -415,6 +416,29 @@ public class ServicesTests
         run.Do("wait 1");
         Assert.NotNull(GameObject.Find("GameOver"));
         Assert.False(GALMEZA.Game.Craft.CraftManager.TestMode);
+    }
+
+    [Fact]
+    public void AdminTabsShowTheirSubPanelAloneAndCloseAdminHidesThePanel()
+    {
+        // the tabs are laid out when a kept game is loaded
+        Player run = ToGame().Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+        run.Do("tap Play");
+        Assert.True(run.WaitFor(() => Player.Loaded("GameScene")));
+        run.Do("tap OpenAdmin");
+        Assert.Equal(7, GameObject.Find("Tabs").transform.childCount);
+        Assert.Equal("GameAdminUIController", GameplayTests.Text("Tabs/Tab#2/Text"));
+        run.Do("tap Tabs/Tab#3");
+        Assert.NotNull(GameObject.Find("ItemAdmin"));
+        Assert.Null(GameObject.Find("GameAdmin"));
+        Assert.Null(GameObject.Find("SaveAdmin"));
+        run.Do("tap CloseAdmin");
+        Assert.Null(GameObject.Find("Admin"));
+        run.Do("tap OpenAdmin", "tap Tabs/Tab#2", "tap Immortal");
+        Assert.Null(GameObject.Find("ItemAdmin"));
+        run.Do("tap Pause", "tap Resume");
+        Assert.Null(GameObject.Find("Admin"));
     }
 
     [Fact]
