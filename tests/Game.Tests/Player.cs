@@ -74,14 +74,20 @@ public class Player
         return this;
     }
 
-    // Waits up to seconds of game time for the condition, a second at a time.
+    // Waits up to seconds of game time for the condition, a second at a time. A download runs in real
+    // time: each frame first waits for those under way, up to ten real seconds in all, so the game
+    // takes a result on the frame after the download began whatever the load.
     public bool WaitFor(Func<bool> condition, int seconds = 30)
     {
+        var real = System.Diagnostics.Stopwatch.StartNew();
+        int frames = (int)Math.Round(1f / Commands.FrameTime);
         for (int i = 0; i < seconds && !condition(); i++)
-        {
-            Do("wait 1");
-            System.Threading.Thread.Sleep(20);
-        }
+            for (int frame = 0; frame < frames; frame++)
+            {
+                while (Engine.Downloading && real.Elapsed.TotalSeconds < 10)
+                    System.Threading.Thread.Sleep(1);
+                Engine.Step(Commands.FrameTime);
+            }
         return condition();
     }
 

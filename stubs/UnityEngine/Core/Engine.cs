@@ -33,6 +33,12 @@ namespace UnityEngine
             get { return s_GameObjects.Where(g => g.IsAlive).ToArray(); }
         }
 
+        /// <summary>Whether an http(s) transfer is under way, in the background and in real time.</summary>
+        public static bool Downloading
+        {
+            get { return WebTransfer.InFlight > 0; }
+        }
+
         /// <summary>Set by Application.Quit: the host stops its loop.</summary>
         public static bool QuitRequested { get; internal set; }
 

@@ -18,6 +18,8 @@ namespace UnityEngine
             Timeout = Timeout.InfiniteTimeSpan
         };
 
+        static int s_InFlight;
+
         readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
         volatile bool m_Done;
         byte[] m_Data = new byte[0];
@@ -35,6 +37,11 @@ namespace UnityEngine
         WebTransfer(string url)
         {
             this.url = url;
+        }
+
+        internal static int InFlight
+        {
+            get { return Volatile.Read(ref s_InFlight); }
         }
 
         internal bool isDone
@@ -115,7 +122,8 @@ namespace UnityEngine
                 Fail("Unsupported Protocol");
                 return;
             }
-            Task.Run(() => Download(uri));
+            Interlocked.Increment(ref s_InFlight);
+            Task.Run(() => Download(uri)).ContinueWith(_ => Interlocked.Decrement(ref s_InFlight));
         }
 
         void ReadFile(string u)
