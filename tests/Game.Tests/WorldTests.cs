@@ -211,7 +211,7 @@ public class WorldTests
         InteractableStateMachine bed = World<InteractableStateMachine>("FarmPlot");
         Assert.True(bed.IsActive);
         bed.Use();
-        run.Do("drag Slots/Slot#1 ReceiverSlots/ReceiverSlot#1");
+        run.Do("drag Slots/Slot#1 ReceiverSlots/ReceiverSlot#1", "tap Slots/Slot#1", "tap Place");
         Assert.Equal(2, Item("Wood").Count);
         run.Do("drag Slots/Slot#2 ReceiverSlots/ReceiverSlot#1", "tap Close", "tap OpenAdmin", "type Minutes 59", "tap AddTime", "wait 1");
         Assert.Equal(0, Item("Seeds").Count);

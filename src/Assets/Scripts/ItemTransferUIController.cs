@@ -66,6 +66,9 @@ namespace GALMEZA.Game.Farm.UI
 				Debug.LogError("Cant Add All Record.");
 				return;
 			}
+			if (ActiveItemReciver == null || !ActiveItemReciver.CheckName(ir.Name) || !ActiveItemReciver.IsReciverActive()) {
+				return;
+			}
 			ir.Count--;
 			InventoryManager.CallInventoryTableChanged();
 			ActiveItemReciver.ItemMoved();
