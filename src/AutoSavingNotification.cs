@@ -47,5 +47,6 @@ public class AutoSavingNotification
         }
 
         PlayerPrefs.DeleteKey(SaveKey);
+        _notificationId = 0;
     }
 }
