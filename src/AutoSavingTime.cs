@@ -36,6 +36,7 @@ public class AutoSavingTime
     {
         Debug.LogError("[TimeEvent] Timer Delete " + SaveKey);
         PlayerPrefs.DeleteKey(SaveKey);
+        _startTime = default(DateTime);
     }
 
     public bool IsStarted =>
