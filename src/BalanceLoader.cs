@@ -126,6 +126,7 @@ public class BalanceLoader : MonoBehaviour
 
         if (Connected && _balanceConfig.version != CachedVersion)
         {
+            bool downloadFailed = false;
             for (int i = 0; i < _balanceConfig.BalanceFiles.Length; i++)
             {
                 string key = _balanceConfig.BalanceFiles[i];
@@ -147,10 +148,11 @@ public class BalanceLoader : MonoBehaviour
                 yield return Base.WWWLoad(FINAL_BALANCE_PATH + key,
                     (progress) =>
                     {
-                        _uiController.UpdateProgress((i / _balanceConfig.BalanceFiles.Length) + progress);
+                        _uiController.UpdateProgress(((float)i + progress) / _balanceConfig.BalanceFiles.Length);
                     },
                     (error) =>
                     {
+                        downloadFailed = true;
                         _uiController.SetErrorMessage(error);
                         Debug.LogError("[BalanceLoader] -> LoadingBundleError: " + key + " Error: " + error);
                     },
@@ -160,9 +162,12 @@ public class BalanceLoader : MonoBehaviour
                         Base.SaveFile(data, savePath, Base.SaveMode.Rewrite);
                     });
             }
-            // Stored after the loop, so the files are not fetched again until the server's version
-            // number changes.
-            CachedVersion = _balanceConfig.version;
+            // Stored after the loop only when every download succeeded, so the files are not
+            // fetched again until the server's version number changes.
+            if (!downloadFailed)
+            {
+                CachedVersion = _balanceConfig.version;
+            }
         }
         _uiController.SetTitle(Connected ? "Data Recived!" : "Unable to connect to the internet");
         // The panel stays visible only when no config could be obtained, which leaves its title
