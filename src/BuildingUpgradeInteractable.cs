@@ -74,7 +74,8 @@ public class BuildingUpgradeInteractable : InteractableBase
     [ContextMenu("Initialize")]
     public override void Initialize()
     {
-        SourceObjectId = DataBaseManager.BalanceDataBase.GetTable<UltimateData, UltimateData>().Where(x => x.PropertyName == "Name").FirstOrDefault(x => x.Value == SourceName).Id;
+        var sourceRow = DataBaseManager.BalanceDataBase.GetTable<UltimateData, UltimateData>().Where(x => x.PropertyName == "Name").FirstOrDefault(x => x.Value == SourceName);
+        if (sourceRow != null) SourceObjectId = sourceRow.Id;
     }
 
     void OnEnable()
