@@ -7,7 +7,7 @@ public class CameraSphereController : MonoBehaviour
 
     void Update()
     {
-        transform.position = _target.InverseTransformPoint(transform.position).normalized * Radius;
+        transform.position = _target.position + (transform.position - _target.position).normalized * Radius;
     }
 
 }
