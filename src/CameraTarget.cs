@@ -23,15 +23,17 @@ public class CameraTarget : MonoBehaviour
     {
         NeedPosition.x = target.x;
         NeedPosition.z = target.z;
+        _target = null;
     }
 
     public void Update()
     {
-        if (!_target) return;
-        
-        NeedPosition = Clamp ? GALMEZA.Patterns.Base.Clamp(_target.position, ClampRoot, ClampSize) : _target.position;
+        if (_target)
+        {
+            NeedPosition = Clamp ? GALMEZA.Patterns.Base.Clamp(_target.position, ClampRoot, ClampSize) : _target.position;
 
-        NeedPosition += Offset;
+            NeedPosition += Offset;
+        }
 
         var position = Vector3.Scale(NeedPosition, Vector3.one) - _transform.forward * Hieght.CurrentValue;
 
