@@ -43,7 +43,7 @@ public class CheckCollider : MonoBehaviour
 
      private void OnDrawGizmos()
      {
-          if (_root && _root.activeInHierarchy)
+          if (_root)
           {
                if (Count == 0)
                {
