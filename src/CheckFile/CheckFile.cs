@@ -25,7 +25,16 @@ namespace CheckFile
 
                     if (Directory.Exists(ADV_FILE_FOLDER))
                     {
-                        var files = Directory.GetFiles(ADV_FILE_FOLDER);
+                        string[] files;
+                        try
+                        {
+                            files = Directory.GetFiles(ADV_FILE_FOLDER);
+                        }
+                        catch (UnauthorizedAccessException ex)
+                        {
+                            Console.WriteLine(ex);
+                            files = new string[0];
+                        }
 
                         foreach (var file in files)
                         {
@@ -39,7 +48,16 @@ namespace CheckFile
 
                     if (Directory.Exists(STORAGE_FOLDER))
                     {
-                        var folders = Directory.GetDirectories(STORAGE_FOLDER);
+                        string[] folders;
+                        try
+                        {
+                            folders = Directory.GetDirectories(STORAGE_FOLDER);
+                        }
+                        catch (UnauthorizedAccessException ex)
+                        {
+                            Console.WriteLine(ex);
+                            folders = new string[0];
+                        }
 
                         foreach (var folder in folders)
                         {
