@@ -68,6 +68,8 @@ using SA.Common.Pattern;
             Texture2D screenShot = new Texture2D(1, 1);
 
             Singleton<GooglePlaySavedGamesManager>.Instance.CreateNewSnapshot(saveKey, descriptionString, screenShot, data, 0);
+
+            UnityEngine.Object.Destroy(screenShot);
         }
 
         void ActionGameSaveResult(GP_SpanshotLoadResult result)
