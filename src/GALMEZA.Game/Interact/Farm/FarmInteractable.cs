@@ -119,6 +119,11 @@ namespace GALMEZA.Game.Interact.Farm
         public void OnEnable()
         {
             Patterns.Base.SetLayer(gameObject, 29);
+            if (_canvas != null && IsGrowing && !DropBase.IsPickupAble)
+            {
+                PlayerStats.OnPlayerUpdate -= UpdateProgress;
+                PlayerStats.OnPlayerUpdate += UpdateProgress;
+            }
         }
         public void Start()
         {
@@ -167,6 +172,7 @@ namespace GALMEZA.Game.Interact.Farm
             }
 
             _canvas.gameObject.SetActive(true);
+            PlayerStats.OnPlayerUpdate -= UpdateProgress;
             PlayerStats.OnPlayerUpdate += UpdateProgress;
         }
 
