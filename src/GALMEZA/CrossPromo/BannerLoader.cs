@@ -141,10 +141,12 @@ namespace GALMEZA.CrossPromo
             if (www.isNetworkError || www.isHttpError) {
                 Debug.Log(string.Format("Banner {0} download failed: {1}", bannerID, www.error));
                 loadResult(false);
+                www.Dispose();
                 yield break;
             }
 
             var texture = DownloadHandlerTexture.GetContent(www);
+            www.Dispose();
 
             if (texture)
             {
