@@ -78,6 +78,7 @@ namespace GALMEZA.CrossPromo
 				}
 			}
 
+			www.Dispose();
 			SendCallback(isSuccess);
 		}
 		//Send callback after loading promo
