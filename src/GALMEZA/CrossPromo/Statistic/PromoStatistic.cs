@@ -10,6 +10,7 @@ namespace GALMEZA.CrossPromo.Statistic
 	{
 		Socket _socket;
 		IPEndPoint _serverEndPoint;
+		volatile bool _connecting;
         public PromoStatistic(string IPAdress, int port)
 		{
             CreateConnection(IPAdress,port);
@@ -33,13 +34,29 @@ namespace GALMEZA.CrossPromo.Statistic
 
         public void Connect(String IPAdress, int port)
         {
+            if (_connecting || _socket == null)
+                return;
+            Socket socket = _socket;
+            _connecting = true;
             try
             {
-                _socket.Connect(_serverEndPoint);
-                Debug.Log("Socket connected " + _socket.Connected);
+                socket.BeginConnect(_serverEndPoint, new AsyncCallback((a) =>
+                {
+                    try
+                    {
+                        socket.EndConnect(a);
+                        Debug.Log("Socket connected " + socket.Connected);
+                    }
+                    catch (Exception ex)
+                    {
+                        Debug.Log(ex.Message);
+                    }
+                    _connecting = false;
+                }), null);
             }
             catch (Exception ex)
             {
+                _connecting = false;
                 Debug.Log(ex.Message);
             }
         }
@@ -71,9 +88,15 @@ namespace GALMEZA.CrossPromo.Statistic
         public void Send(int versionNum, int applicationID, string bannerID, byte cmdType)
         {
             Debug.Log("Try send for " + bannerID + " " + cmdType);
-            if (!_socket.Connected)
+            if (_socket == null || !_socket.Connected)
             {
                 Debug.Log("Failed to send for " + bannerID + " " + cmdType);
+                if (!_connecting)
+                {
+                    CloseConnetion();
+                    CreateConnection(_serverEndPoint.Address.ToString(), _serverEndPoint.Port);
+                    Connect(null, 0);
+                }
                 return;
             }
             CrossPromoRequestStruct request = new CrossPromoRequestStruct() { VersionNum = versionNum, CmdType = cmdType, ApplicationID = applicationID, BannerID = bannerID };
@@ -87,7 +110,19 @@ namespace GALMEZA.CrossPromo.Statistic
             {
                 try
                 {
-                    _socket.BeginSend(bytes, 0, bytes.Length, 0, new AsyncCallback((a) => { Debug.Log("<color=#800000ff>Send is </color> " + a.IsCompleted); }), null);
+                    Socket socket = _socket;
+                    socket.BeginSend(bytes, 0, bytes.Length, 0, new AsyncCallback((a) =>
+                    {
+                        try
+                        {
+                            socket.EndSend(a);
+                            Debug.Log("<color=#800000ff>Send is </color> " + a.IsCompleted);
+                        }
+                        catch (Exception ex)
+                        {
+                            Debug.Log("<color=#800000ff>Sending fail : </color> " + ex.Message);
+                        }
+                    }), null);
                 }
                 catch (Exception e)
                 {
