@@ -33,7 +33,7 @@ namespace GALMEZA.Game.AI.Animals
 			return _isActive = Entity.TargetObject && !Entity.IsPowerGreater(Entity.TargetObject) && (!EscapeDestinationInited || SqrMagnitude > SqrStopingDistance);
 		}
 
-		public override bool IsEnded() => CurrentTarget != Entity.TargetObject || EscapeDestinationInited || (SqrMagnitude < SqrStopingDistance * SqrStopingDistance);
+		public override bool IsEnded() => CurrentTarget != Entity.TargetObject || !EscapeDestinationInited || (SqrMagnitude < SqrStopingDistance * SqrStopingDistance) || Entity.Health.Percents <= 0f;
 
 		public override void Enter()
 		{
