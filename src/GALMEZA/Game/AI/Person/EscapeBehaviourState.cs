@@ -40,7 +40,7 @@ namespace GALMEZA.Game.AI.Person
 
         public override bool IsEnded()
         {
-            return EscapeDestinationInited || SqrMagnitude < SqrStopingDistance * SqrStopingDistance;
+            return (EscapeDestinationInited && SqrMagnitude < SqrStopingDistance * SqrStopingDistance) || Entity.Health.Percents <= 0f;
         }
 
         public override void Enter()
