@@ -59,7 +59,7 @@ namespace GALMEZA.Game.AI
         }
         public void ChooseLeader()
         {
-            if ( _leader != null ) return;
+            if ( _leader != null && _leader.gameObject.activeInHierarchy ) return;
             _leaderAI = ActiveAIs.FirstOrDefault(x => x.IsHitable);
             if (_leaderAI == null) return;
             _leader = _leaderAI.transform;
