@@ -34,10 +34,10 @@ namespace GALMEZA.Game.AI
 
         public void Awake()
         {
-            _agent.speed = 0;
-            _animator.SetFloat("Speed", CalculateAnimatorSpeed(_agent.speed));
-
             _animator = GetComponentInChildren<Animator>();
+
+            NavAgent.speed = 0;
+            _animator.SetFloat("Speed", CalculateAnimatorSpeed(_agent.speed));
         }
 
         [ContextMenu("Initialize")]
@@ -118,6 +118,11 @@ namespace GALMEZA.Game.AI
         IEnumerator _lerpingSpeed;
         private float _targetSpeed = -1;
 
+        private void OnDisable()
+        {
+            _lerpingSpeed = null;
+        }
+
 
         public IEnumerator LerpingSpeed()
         {
@@ -151,8 +156,8 @@ namespace GALMEZA.Game.AI
                 return;
             }
 
-            if (Mathf.Abs(_agent.speed - targetSpeed) < 0.1) return;
             _targetSpeed = targetSpeed;
+            if (Mathf.Abs(_agent.speed - targetSpeed) < 0.1) return;
 
             if (_lerpingSpeed == null)
             {
