@@ -174,7 +174,7 @@ namespace GALMEZA.Game.AI
                 return;
             }
 
-            if (eo == this)
+            if (eo == Entity)
             {
                 return;
             }
