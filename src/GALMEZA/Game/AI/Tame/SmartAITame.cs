@@ -139,7 +139,7 @@ namespace GALMEZA.Game.AI.Tame
         {
             this.Entity = Entity;
             TameValue = new RangedFloatValue(0, MaxTame, MaxTame);
-            Hunger = new RangedFloatValue(0, MaxHunger, MaxTame);
+            Hunger = new RangedFloatValue(0, MaxHunger, MaxHunger);
         }
 
         public string DefautIconName()
