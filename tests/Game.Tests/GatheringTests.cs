@@ -241,6 +241,15 @@ public class GatheringTests
         run.Do("tap BuildPanel/Cancel");
         Assert.Equal(7, Item("Wood").Count);
         Assert.Null(Host.Commands.Find("BuildPanel"));
+
+        // a foundation built from the inventory while a piece is chosen gives the piece's resources back
+        Drop(("WoodenFoundation", 1));
+        run.Do("tap Build", "tap Pieces/Piece#1", "tap Inventory", "tap Slots/Slot#2", "tap Info/Actions/Use");
+        Assert.Equal(7, Item("Wood").Count);
+        Stand(run, new Vector3(0, 0, -10), 40);
+        run.Do("tap BuildPanel/Accept");
+        Assert.Equal(7, Item("Wood").Count);
+        Assert.Equal(0, Item("WoodenFoundation").Count);
     }
 
     [Fact]

@@ -127,6 +127,9 @@ namespace GALMEZA.Game.Build
             {
                 SplunkController.Instance.SendException("[BuildController] All Ref",
                     "BuildController \n BuildResources(CraftPivot pivot) " + pivot.ResultId);
+                CraftManager.DiscardResources(records, 1, true);
+                _currentPivot = new CraftPivot();
+                return;
             }
 
             TurnOn(item);
@@ -135,7 +138,7 @@ namespace GALMEZA.Game.Build
 
         public void Build(InventoryRecord record)
         {
-            TurnOff();
+            Cancel();
 
             _activeBuildRecord = record;
 
@@ -144,6 +147,8 @@ namespace GALMEZA.Game.Build
             {
                 SplunkController.Instance.SendException("[BuildController] All Ref",
                     "BuildController \n Build(InventoryRecord record) " + record.Name);
+                _activeBuildRecord = null;
+                return;
             }
 
             TurnOn(obj);
@@ -283,7 +288,11 @@ namespace GALMEZA.Game.Build
                 buildCollider = buildObject.GetComponentInChildren<BoxCollider>();
 
             if (buildCollider == null)
+            {
                 Debug.LogError("BoxCollider Not Found " + buildObject.name);
+                SetGood(BuildState.Error);
+                return false;
+            }
 
             hits = hits.Where(z => z.transform.parent != buildObject.transform && z.collider != buildCollider).ToArray();
 
