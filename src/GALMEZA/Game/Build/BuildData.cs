@@ -41,7 +41,7 @@ namespace GALMEZA.Game.Build
         {
             var matrix = MatrixManager.Instance.FindMatrixById(MatrixId).Elements;
             var index = matrix.FindIndexes(this)[0];
-            return matrix.GetElements(index, new Vector3(2, 0, 2)).Select(x => x as BuildData).ToArray();
+            return matrix.GetElements(index, size).Select(x => x as BuildData).ToArray();
         }
 
         [ContextMenu("SaveDots")]
