@@ -75,7 +75,7 @@ namespace GALMEZA.Game.Build
 
             if (matchCombines != null && matchCombines.first != null)
             {
-                matchCombines.first.SetActive(false);
+                matchCombines.first.SetActive(state);
             }
         }
 
@@ -113,7 +113,7 @@ namespace GALMEZA.Game.Build
                 GetComponent<InteractableStateMachine>()
             };
 
-            if (_activateBehaviours.Length == 0)
+            if (_activateBehaviours.Length == 0 || _activateBehaviours[0] == null)
             {
                 _activateBehaviours = GetComponents<InteractableBase>()
                     .Where(x => x != this).ToArray();
