@@ -26,7 +26,7 @@ namespace GALMEZA.Game.Build
 
             for (int i = 0; i < names.Length; i++)
             {
-                RotationSteps[i] = new CarcassRotationStep { BuildType = (BuildType)(byte)i, Name = names[i], };
+                RotationSteps[i] = new CarcassRotationStep { BuildType = (BuildType)System.Enum.Parse(typeof(BuildType), names[i]), Name = names[i], };
             }
         }
 
