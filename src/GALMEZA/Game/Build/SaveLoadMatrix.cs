@@ -23,15 +23,15 @@ namespace GALMEZA.Game.Build
         private static readonly string filename = "matrix.txt";
 
         /// <summary>
-        /// Equals uses ==, which for MatrixData (it defines no operator) compares references, so
-        /// two distinct rows with the same ids are unequal. They still share a hash, because the
+        /// Equals treats two rows as equal when their ObjectId and MatrixId match, even if they
+        /// are distinct instances. They also share a hash, because the
         /// hash is built from ObjectId concatenated with MatrixId: "wall" and 3 give "wall3".
         /// </summary>
         public class SameMatrix : IEqualityComparer<MatrixData>
         {
             public bool Equals(MatrixData b1, MatrixData b2)
             {
-                return b1 == b2;
+                return b1 == b2 || (b1 != null && b2 != null && b1.ObjectId == b2.ObjectId && b1.MatrixId == b2.MatrixId);
             }
 
             public int GetHashCode(MatrixData bx)
