@@ -50,6 +50,10 @@ namespace GALMEZA.Game.Craft {
                     PanelUiController.SetCraftInfo (ActiveCraftingData.CraftingPivots);
                     StartCraftCoroutine (ActiveCraftingData);
                 } else {
+                    if (_crafting != null) {
+                        StopCoroutine (_crafting);
+                        _crafting = null;
+                    }
                     CurrentMultiplier = 1;
                     PanelUiController.SetCraftInfo (null);
                 }
