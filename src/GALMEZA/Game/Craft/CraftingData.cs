@@ -97,6 +97,7 @@ namespace GALMEZA.Game.Craft
         {
             InstanceId = instanceId;
             PivotRecepieId = recepieId;
+            SingleCraftTime = singleCraftTime;
             Multiplier = multiplier;
             StartTime = currenTime;
             EndTime = currenTime.AddSeconds(singleCraftTime * multiplier);
