@@ -26,7 +26,7 @@ namespace GALMEZA.Game.Craft {
             get {
                 if (string.IsNullOrEmpty (_sourceName)) {
                     _sourceName = gameObject.name.Split (' ') [0];
-                    _sourceName = name.Split ('(') [0];
+                    _sourceName = _sourceName.Split ('(') [0];
                 }
 
                 return _sourceName;
