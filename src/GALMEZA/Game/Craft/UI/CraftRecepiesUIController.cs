@@ -26,8 +26,6 @@ namespace GALMEZA.Game.Craft.UI
         
         public void CreateSlots()
         {
-            Debug.Log("[CraftRecepies] -> CreateSlots Level " + (int) SingletonMonoBehaviour<PlayerLevelManager>.Instance.GetLevel());
-            
             _spawner.Clear();
             _group.Clear();
             
@@ -37,6 +35,7 @@ namespace GALMEZA.Game.Craft.UI
             }
             
             int playerLevel = (int) SingletonMonoBehaviour<PlayerLevelManager>.Instance.GetLevel();
+            Debug.Log("[CraftRecepies] -> CreateSlots Level " + playerLevel);
             
             List<Game.DataBase.CraftPivot> avalible = Singleton<CraftManager>.Instance
                 .GetAvalibleRecepies((int) (Singleton<CraftManager>.Instance.ActiveWorkbench != null 
