@@ -91,6 +91,7 @@ namespace GALMEZA.Game.CrossHair
                 switch (_currentState)
                 {
                     case CrossHairState.Empty:
+                    case CrossHairState.CanAim:
                         _image.color = def;
                         _damageIndicator.color = Color.white;
                         break;
