@@ -126,6 +126,8 @@ namespace GALMEZA.Game.DataBase
 
         public void OnEnable()
         {
+            SaveController.OnSave -= OnSaveHandler;
+            SaveController.OnSaveIdChange -= OnChangeId;
             SaveController.OnSave += OnSaveHandler;
             SaveController.OnSaveIdChange += OnChangeId;
         }
