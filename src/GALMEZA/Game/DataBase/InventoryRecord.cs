@@ -71,6 +71,7 @@ namespace GALMEZA.Game.DataBase {
             Name = Name,
             RecoveryTime = RecoveryTime,
             Pickuped = Pickuped,
+            EquipedCount = EquipedCount,
         };
 
         public static InventoryRecord operator + (InventoryRecord rec1, InventoryRecord rec2) {
