@@ -10,7 +10,7 @@ namespace GALMEZA.Game.DataBase {
         public string DropName { get; set; }
         public int Count { get; set; }
         public string DropChance { get; set; }
-        public float DropChanceFloat => float.Parse (DropChance.Replace (',', '.'));
+        public float DropChanceFloat => float.Parse (DropChance.Replace (',', '.'), System.Globalization.CultureInfo.InvariantCulture);
         public static implicit operator InventoryRecord (SourceDrop drops) => new InventoryRecord {
             Name = drops.DropName,
                 Count = drops.Count,
