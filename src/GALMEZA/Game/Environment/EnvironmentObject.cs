@@ -89,7 +89,10 @@ namespace GALMEZA.Game.Environment
         private void Reset()
         {
             Init();
-            RespawnModule.InitializeRespawn(-1f);
+            if (RespawnModule)
+            {
+                RespawnModule.InitializeRespawn(-1f);
+            }
         }
 
         public virtual void Start()
@@ -175,7 +178,7 @@ namespace GALMEZA.Game.Environment
 
             float alpha = Mathf.Floor(armourPenetration / 100f);
             float betta = alpha * 100f;
-            float damageFactorPercent = (armourPenetration - betta) / (Balance.Defence - betta);
+            float damageFactorPercent = armourPenetration == betta ? 0f : (armourPenetration - betta) / (Balance.Defence - betta);
 
             return Mathf.Clamp(Mathf.Clamp01(damageFactorPercent) * damage - Balance.DamageAbsorption, 0, damage);
         }
@@ -232,7 +235,11 @@ namespace GALMEZA.Game.Environment
                     return _drop;
                 }
 
-                _drop = GetComponent<DropBase>() ?? gameObject.AddComponent<DropBase>();
+                _drop = GetComponent<DropBase>();
+                if (_drop == null)
+                {
+                    _drop = gameObject.AddComponent<DropBase>();
+                }
                 _drop.Initialize(null, false, null, null);
 
                 if (_drop.items == null)
