@@ -167,7 +167,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void CancelledFishingCatchesNothingAndAMinuteEndsItWithAFish()
+    public void CancelledFishingCatchesNothingAndAMinuteEndsItWithoutAFish()
     {
         var run = InGame();
         GatheringTests.Equip(("FishingRod", 1), ("Bait", 2));
@@ -178,7 +178,8 @@ public class WorldTests
         run.Do("wait 1", "tap TouchPad", "wait 2");
         Assert.True(FishingSystem.Instance.IsActive);
         run.Do("wait 61");
-        Assert.Equal(1, Item("Fish").Count);
+        Assert.False(FishingSystem.Instance.IsActive);
+        Assert.Null(Item("Fish"));
     }
 
     [Fact]

@@ -93,7 +93,7 @@ namespace GALMEZA.Game.Fishing
 				pullRandom -= Time.deltaTime;
 			}
 
-			EndFishing(true);
+			EndFishing(false);
 		}
 
 		private IEnumerator Pull()
