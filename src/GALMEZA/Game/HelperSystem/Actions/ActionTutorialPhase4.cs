@@ -12,7 +12,7 @@ namespace GALMEZA.Game.HelperSystem.Actions
         public ActionTutorialPhase4(System.Action<HelperMessageType> callback)
         {
             OnCompleteAction = callback;
-            _messageType = HelperMessageType.TutorialPhase3;
+            _messageType = HelperMessageType.TutorialPhase4;
         }
 
         public override void Execute()
@@ -25,6 +25,7 @@ namespace GALMEZA.Game.HelperSystem.Actions
 
         private IEnumerator WaitCoroutine()
         {
+            _isUseClicked = false;
             SmartUseController.OnUseInput += OnUseInputInputCallback;
             HelperMessageData data = GetData();
             GALMEZA.Portable.Singletons.AutoSingletonMonoBehaviour<HelperController>.Instance.UIController.ShowMessage(data, false);
