@@ -24,7 +24,8 @@ namespace GALMEZA.Game.HelperSystem.Data
             }
             if(!_cachedResources.TryGetValue(col.GetInstanceID(), out _tempRes))
             {
-                _tempRes = col.GetComponent<T>() ?? col.GetComponentInParent<T>();
+                _tempRes = col.GetComponent<T>();
+                if (_tempRes == null) _tempRes = col.GetComponentInParent<T>();
                 if (_tempRes == null)
                 {
                     _ignored.Add(col.GetInstanceID());
