@@ -226,9 +226,9 @@ namespace GALMEZA.Game.HelperSystem
         [ContextMenu("CompleteTutorial")]
         public void CompleteTutorial()
         {
-            _showedMessages.Add(HelperMessageType.TutorialPhase1);
-            _showedMessages.Add(HelperMessageType.TutorialPhase2);
-            _showedMessages.Add(HelperMessageType.TutorialPhase3);
+            if (!IsComplete(HelperMessageType.TutorialPhase1)) _showedMessages.Add(HelperMessageType.TutorialPhase1);
+            if (!IsComplete(HelperMessageType.TutorialPhase2)) _showedMessages.Add(HelperMessageType.TutorialPhase2);
+            if (!IsComplete(HelperMessageType.TutorialPhase3)) _showedMessages.Add(HelperMessageType.TutorialPhase3);
         }
 
         private void CheckLinkedMessages(HelperMessageType message)
@@ -432,7 +432,7 @@ namespace GALMEZA.Game.HelperSystem
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.PlayerLevelUp),
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.PlayerUnderwater),
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.StatsLowFood),
-                new ActionBasic(RaiseOnCompleteAction, HelperMessageType.StatsLowWarm),
+                new ActionBasic(RaiseOnCompleteAction, HelperMessageType.StatsLowEnergy),
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.StatsLowWater),
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.InventoryOpenEat),
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.InventoryOpenWeapons),
