@@ -16,7 +16,7 @@ namespace GALMEZA.Game.HelperSystem.Utils
 
         public static int GetSide(Vector3 viewPosition)
         {
-            return (viewPosition.x > HALF_SCREEN_WIDTH) ? -1 : 1;
+            return (viewPosition.x > Screen.width / 2) ? -1 : 1;
         }
 
         public static List<int> GetCanEquipItemsID()
