@@ -77,7 +77,7 @@ namespace GALMEZA.Game.Interact {
             }
 
 
-            for (int i = 0; i < _spawned.Count; i++) {
+            for (int i = _spawned.Count - 1; i >= 0; i--) {
 
                 if (IsNear(_spawned[i]) == false || _spawned[i].IsActive == false || _spawned[i].gameObject.activeInHierarchy == false)
                     Disable(_spawned[i]);
