@@ -55,8 +55,9 @@ namespace GALMEZA.Game.Interact {
 
         public void Interact(InteractableBase obj) {
             if (_pickup != null) {
-                Debug.Log($"Interaction StopCoroutine pickup {obj.gameObject}");
+                Debug.Log($"Interaction StopCoroutine pickup {obj}");
                 StopCoroutine(_pickup);
+                _pickup = null;
             }
 
             if (obj == null) {
