@@ -160,7 +160,7 @@ namespace GALMEZA.Game.Interact
 
         public void CheckSavedData()
         {
-            if (_instanceSave && IsGrowing)
+            if (InstanceSave && IsGrowing)
             {
                 Lerp(10);
                 InitializePlant();
