@@ -29,6 +29,7 @@ namespace GALMEZA.Game.Inventory
 
         public void OnEnable()
         {
+            PlayerEquipManager.OnArmourEquiped -= OnArmourEquipedHandler;
             PlayerEquipManager.OnArmourEquiped += OnArmourEquipedHandler;
         }
 
@@ -147,6 +148,7 @@ namespace GALMEZA.Game.Inventory
                     if (currentSlots > INVENTORY_LIMIT)
                     {
                         destroyList.Add(inventoryRecord);
+                        currentSlots--;
                     }
                 }
             }
@@ -190,7 +192,7 @@ namespace GALMEZA.Game.Inventory
                 if (difference > 0)
                     recodToAdd.Count = InventoryManager.SLOT_STACK_LIMIT;
 
-                DataBaseManager.GameDataBase.InsertOrReplaceCache(recodToAdd);
+                DataBaseManager.GameDataBase.InsertOrReplaceCache(recodToAdd.Copy());
             }
             else // InventoryRecord exists
             {
