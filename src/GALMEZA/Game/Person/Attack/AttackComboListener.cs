@@ -31,6 +31,7 @@ namespace GALMEZA.Game.Person.Attack
         private void OnDisable()
         {
             AnimatorEvents.AttackAnimatorEvents.OnDefaultStateEnter -= Revert;
+            UserControl.OnClicked -= AttackComboListen;
         }
 
         public void Revert()
