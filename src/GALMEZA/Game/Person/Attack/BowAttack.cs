@@ -68,12 +68,36 @@ namespace GALMEZA.Game.Person.Attack
             Debug.Log($"point{point}");
 
             var supply = PlayerAttack.GetSupply(PlayerAttack.EquipedWeapon);
+            var damage = PlayerAttack.EquipedWeapon.Damage + PlayerAttack.BaseDamage;
+            var dp = PlayerAttack.EquipedWeapon.DefensePenetration;
+
+            if (supply != null)
+            {
+                dp += supply.DefensePenetration;
+                damage += supply.Damage;
+            }
             
             PlayerEquipManager.Instance.DiscardSupply(supply);
 
             PlayerEquipManager.Instance.Disdurable(PlayerAttack.EquipedWeaponDurability, PlayerAttack.EquipedWeapon);
             
-            activeArrow.LaunchTo(env, point, ArrowSendDamage);
+            activeArrow.LaunchTo(env, point, tr =>
+            {
+                if (tr == null) return;
+
+                var eo = tr.GetComponentInParent<EnvironmentObject>();
+
+                if (eo == null)
+                {
+                    Debug.LogError($"EO == 0 | {tr.gameObject.name}");
+
+                    return;
+                }
+
+                eo.GetDamage(damage, dp, PlayerAttack.transform);
+
+                TargetInfoUIController.Instance.SetInto(eo.Health.Percents, eo.Balance.DisplayName);
+            });
         }
 
         public void ArrowSendDamage(Transform tr)
