@@ -72,12 +72,33 @@ namespace GALMEZA.Game.Person.Attack
                 activeArrow.transform.SetParent(null);
                 var point = env == null ? Vector3.zero : env.transform.InverseTransformPoint(hit.point);
                 var supply = PlayerAttack.GetSupply(PlayerAttack.EquipedWeapon);
+                var damage = PlayerAttack.EquipedWeapon.Damage + PlayerAttack.BaseDamage;
+                var dp = PlayerAttack.EquipedWeapon.DefensePenetration;
+
+                if (supply != null)
+                {
+                    dp += supply.DefensePenetration;
+                    damage += supply.Damage;
+                }
             
                 PlayerEquipManager.Instance.DiscardSupply(supply);
             
                 PlayerEquipManager.Instance.Disdurable(PlayerAttack.EquipedWeaponDurability, PlayerAttack.EquipedWeapon);
             
-                activeArrow.LaunchTo(env, point, ArrowSendDamage);
+                activeArrow.LaunchTo(env, point, tr =>
+                {
+                    var eo = tr == null ? null : tr.GetComponentInParent<EnvironmentObject>();
+
+                    if (eo == null)
+                    {
+                        ArrowSendDamage(tr);
+                        return;
+                    }
+
+                    eo.GetDamage(damage, dp, PlayerAttack.transform);
+
+                    TargetInfoUIController.Instance.SetInto(eo.Health.Percents, eo.Balance.DisplayName);
+                });
                 activeArrow = null;
             }
 
