@@ -177,10 +177,12 @@ namespace GALMEZA.Game.Person.Attack
                 return;
             }
 
+            var bone = _bendTransform;
+
             for (var i = 0; i < _bendBones; i++)
             {
-                _bendTransform.localEulerAngles = Vector3.forward * bendForce;
-                _bendTransform = _bendTransform.parent;
+                bone.localEulerAngles = Vector3.forward * bendForce;
+                bone = bone.parent;
             }
         }
     }
