@@ -90,7 +90,7 @@ namespace GALMEZA.Game.Person.Attack
             if (EquipedWeapon == null)
                 return default;
 
-            foreach (var item in Physics.SphereCastAll(ray, raduis, EquipedWeapon.AttackRange, ~0, qi))
+            foreach (var item in Physics.SphereCastAll(ray, raduis, EquipedWeapon.AttackRange, ~0, qi).OrderBy(x => x.distance))
             {
                 if (item.transform.root == transform.root)
                     continue;
@@ -100,6 +100,7 @@ namespace GALMEZA.Game.Person.Attack
                     continue;
                 hit = item;
                 target = result;
+                break;
             }           
 
             return target;
