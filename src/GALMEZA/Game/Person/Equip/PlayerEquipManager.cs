@@ -102,15 +102,15 @@ namespace GALMEZA.Game.Person.Equip
             if (foundEquipedSupply == null) return;
             var foundInventoryRecord = EquipedItems[foundEquipedSupply];
            
-            foundInventoryRecord.EquipedCount --;
-            foundInventoryRecord.Count --;
+            foundInventoryRecord.EquipedCount -= count;
+            foundInventoryRecord.Count -= count;
             if (OnEquipedRecord != null) {
                 OnEquipedRecord((Supply)supply, EquipedItems[(Supply)supply]);
             }
 
            
 
-            if (foundInventoryRecord.Count == 0) {
+            if (foundInventoryRecord.Count <= 0) {
                 UnequipItem(supply.EquipReference);
             }
 
@@ -258,6 +258,7 @@ namespace GALMEZA.Game.Person.Equip
                 case ItemTypes.Armour:
                     var armour = DataBaseManager.BalanceDataBase.GetUltimateRecord<Armour, UltimateData>(record.Id, x => x.Id == record.Id);
                     equipReference = armour;
+                    if (armour == null) break;
 
                     UnequipItem(armour.EquipReference);
 
@@ -277,6 +278,7 @@ namespace GALMEZA.Game.Person.Equip
                 case ItemTypes.Weapon:
                     var weapon = DataBaseManager.BalanceDataBase.GetUltimateRecord<Weapon, UltimateData>(record.Id, x => x.Id == record.Id);
                     equipReference = weapon;
+                    if (weapon == null) break;
 
                     UnequipItem(weapon.EquipReference);
                     EquipedItems.Add(weapon, record);
@@ -307,6 +309,7 @@ namespace GALMEZA.Game.Person.Equip
                 case ItemTypes.Supply:
                     var supply = DataBaseManager.BalanceDataBase.GetUltimateRecord<Supply, UltimateData>(record.Id, x => x.Id == record.Id);
                     equipReference = supply;
+                    if (supply == null) break;
 
                     UnequipItem(supply.EquipReference);
                     EquipedItems.Add(supply, record);
