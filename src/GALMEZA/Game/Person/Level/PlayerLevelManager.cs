@@ -103,6 +103,7 @@ namespace GALMEZA.Game.Person.Level
 
         private void Deserialize(int id)
         {
+            _experience = 0;
             if (SafePlayerPrefs.HasKey(EXPERIENCE_KEY + id))
             {
                 _experience = SafePlayerPrefs.GetFloat(EXPERIENCE_KEY + id, 0);
@@ -121,7 +122,7 @@ namespace GALMEZA.Game.Person.Level
 
         public float GetExpToNextLevel(int experience)
         {
-            var level = GetLevel(_experience);
+            var level = Mathf.Floor(GetLevel(_experience));
             return (experience - ExpToLevel(level)) / (ExpToLevel(level + 1) - ExpToLevel(level));
         }
 
