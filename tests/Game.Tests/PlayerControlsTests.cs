@@ -35,7 +35,7 @@ public class PlayerControlsTests
         Assert.Equal(PersonInput.PersonMoveState.Crouch, PersonInput.Instance._moveState);
         Assert.True(PostProcessManager.Instance._stealthVolume.enabled);
         run.Do("tap Crouch");
-        Assert.NotEqual(PersonInput.PersonMoveState.Crouch, PersonInput.Instance._moveState);
+        Assert.Equal(PersonInput.PersonMoveState.Walk, PersonInput.Instance._moveState);
         Assert.False(PostProcessManager.Instance._stealthVolume.enabled);
     }
 }

@@ -123,7 +123,7 @@ namespace GALMEZA.Game.Person
                 _moveState == PersonMoveState.Run ||
                 _moveState == PersonMoveState.Crouch)
             {
-                _moveState = state ? PersonMoveState.Crouch : PersonMoveState.Run;
+                _moveState = state ? PersonMoveState.Crouch : PersonMoveState.Walk;
             }
         }
         
