@@ -272,6 +272,7 @@ namespace GALMEZA.Game.Person
                 Debug.LogError("[PlayerStats] BROKEN SAVE FILE " + id);
                 SetDefaultStats();
             }
+            UpdateBars();
         }
 
         private void Eat(InventoryRecord record)
@@ -287,6 +288,7 @@ namespace GALMEZA.Game.Person
             Health.CurrentValue += food.HealthRegen;
             Energy.CurrentValue += food.EnergyRegen;
             record.Count--;
+            UpdateBars();
         }
 
         public override float ReduceDamage(float damage, float armourPenetration)
