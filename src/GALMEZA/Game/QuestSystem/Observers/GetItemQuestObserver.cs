@@ -19,6 +19,12 @@ namespace GALMEZA.Game.QuestSystem.Observers
             _invSignal.Listen(OnInventoryHandler);
         }
 
+        private void OnDestroy()
+        {
+            if (_invSignal != null)
+                _invSignal.Unlisten(OnInventoryHandler);
+        }
+
         public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
         {
             base.SetObservableQuest(quest, condition);
