@@ -133,7 +133,7 @@ public class QuestTests
     }
 
     [Fact]
-    public void AnAttackCountsOnlyWithItsWeaponListedAndHavingAnItemAddsWhatIsHeldAtEachPickup()
+    public void AnAttackCountsOnlyWithItsWeaponListedAndHavingAnItemCountsWhatIsHeld()
     {
         var run = GameplayTests.InGame();
         Drop("Fish", 2);
@@ -148,8 +148,8 @@ public class QuestTests
         GatheringTests.Swing(run);
         Assert.False(quest.IsComplete(quest.Conditions[0]));
 
-        // 3 fish held: 2 counted before and 3 now
+        // 3 fish held
         Drop("Fish", 1);
-        Assert.Equal("5/6", quest.Conditions[1].GetProgress());
+        Assert.Equal("3/6", quest.Conditions[1].GetProgress());
     }
 }

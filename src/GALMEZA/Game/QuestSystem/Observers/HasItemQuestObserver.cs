@@ -49,7 +49,7 @@ namespace GALMEZA.Game.QuestSystem.Observers
 				realCount += val.Count;
 			}
 
-			qHaveItemCount = Mathf.Clamp(qHaveItemCount + realCount, 0, _targetCount);
+			qHaveItemCount = Mathf.Clamp(realCount, 0, _targetCount);
 			WritePair(key, qHaveItemCount.ToString());
 			
 			WriteProgress(string.Format("{0}/{1}", qHaveItemCount, _targetCount));
