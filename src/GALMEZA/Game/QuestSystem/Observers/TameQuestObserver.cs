@@ -8,17 +8,33 @@ namespace GALMEZA.Game.QuestSystem.Observers
 	{
 		List<int> _beastTargetID;
 		PlayerSignal _playerSignal;
+		bool _isListening;
 
 		[Inject]
 		void Construct(PlayerSignal signal)
 		{
 			_playerSignal = signal;
-			_playerSignal.Listen(OnPlayerSignalRecieved);
+			StartListening();
+		}
+
+		void OnEnable()
+		{
+			if (_playerSignal != null)
+				StartListening();
 		}
 
 		void OnDisable()
 		{
+			if (!_isListening) return;
 			_playerSignal.Unlisten(OnPlayerSignalRecieved);
+			_isListening = false;
+		}
+
+		private void StartListening()
+		{
+			if (_isListening) return;
+			_playerSignal.Listen(OnPlayerSignalRecieved);
+			_isListening = true;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
