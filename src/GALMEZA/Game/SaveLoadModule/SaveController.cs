@@ -68,7 +68,7 @@ namespace GALMEZA.Game.SaveLoadModule
 
         private void OnApplicationPause(bool state)
         {
-            if (!state)
+            if (state)
             {
                 if (IsSessionSaved)
                 {
@@ -382,7 +382,7 @@ namespace GALMEZA.Game.SaveLoadModule
 
                 if (component == null)
                 {
-                    return;
+                    continue;
                 }
 
                 InstanceSave instanceSave =  component.InstanceSave;
