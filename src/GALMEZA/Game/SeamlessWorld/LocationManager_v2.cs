@@ -88,14 +88,14 @@ namespace GALMEZA.Game.SeamlessWorld
 
         private void UnloadScenes()
         {
-            for (int i = 0; i < _scenesToRemove.Count; i++)
+            for (int i = _scenesToRemove.Count - 1; i >= 0; i--)
             {
                 var scene = SceneManager.GetSceneByName(_scenesToRemove[i]);
                 if (scene.isLoaded)
                 {
                     SceneManager.UnloadSceneAsync(_scenesToRemove[i]);
+                    OnSceneUnloaded?.Invoke(_scenesToRemove[i]);
                 }
-                OnSceneUnloaded?.Invoke(_scenesToRemove[i]);
                 _scenesToRemove.Remove(_scenesToRemove[i]);
             }
         }
