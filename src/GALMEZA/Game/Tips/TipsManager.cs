@@ -27,6 +27,7 @@ namespace GALMEZA.Game.Tips
         private GameTip CalculateActiveTip()
         {
             var i = 0;
+            GameTip best = null;
             while(i < _tips.Count)
             {
                 var t = _tips[i];
@@ -36,17 +37,19 @@ namespace GALMEZA.Game.Tips
                     continue;
                 }
 
-                if(_currentTip != null &&
-                    t.Priority < _currentTip.Priority)
+                if((_currentTip != null &&
+                    t.Priority < _currentTip.Priority) ||
+                    (best != null && t.Priority <= best.Priority))
                 {
                     i++;
                     continue;
                 }
                 
-                return t;
+                best = t;
+                i++;
             }
 
-            return null;
+            return best;
         }
         
         private void Start()
