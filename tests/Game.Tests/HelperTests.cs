@@ -57,14 +57,17 @@ public class HelperTests
         Drop(("Fish", 1), ("StoneAxe", 1));
         run.Do("tap Inventory");
         Assert.Equal("Tap the item to equip it.", Hint(run));
-        GameObject fish = Host.Commands.Find("Slots/Slot#1"), axe = Host.Commands.Find("Slots/Slot#2");
+        // the weapon's slot stands above the hint, on the helper's canvas, until it is tapped
+        GameObject fish = Host.Commands.Find("Slots/Slot#1"), axe = Host.Commands.Find("External/Slot");
+        Transform slots = fish.transform.parent;
         Assert.Equal("StoneAxe", ((GALMEZA.Game.DataBase.InventoryRecord)axe.GetComponent<GALMEZA.Portable.UI.SimpleUISlot>().OnClickData).Name);
         Assert.NotNull(axe.GetComponent<UnityEngine.EventSystems.EventTrigger>());
         Assert.Null(fish.GetComponent<UnityEngine.EventSystems.EventTrigger>());
         Assert.Equal(axe.transform.position, GameObject.Find("Highlight").transform.position);
-        run.Do("tap Slots/Slot#2");
+        run.Do("tap External/Slot");
         Assert.Null(Hint(run));
         Assert.Null(axe.GetComponent<UnityEngine.EventSystems.EventTrigger>());
+        Assert.Equal(slots, axe.transform.parent);
     }
 
     [Fact]

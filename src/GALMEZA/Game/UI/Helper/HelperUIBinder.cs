@@ -67,6 +67,7 @@ namespace GALMEZA.Game.UI.Helper {
             // Caching comes before triggers so the original state is recorded first. CorrectHole
             // runs now so the first frame is already aligned.
             CacheDataValues(t_data);
+            MoveObjectsToHelperCanvas(t_data);
             CreateTriggers(t_data);
             CorrectHole(t_data);
         }
