@@ -28,12 +28,12 @@ namespace GALMEZA.Game.UI.Misc {
 
         public void CenterAt(Vector2 pos, float speed = 1f, bool immidiate = false) {
             // Jumps straight to pos with no clamping or animation.
+            if (_moveCoroutine != null) {
+                StopCoroutine(_moveCoroutine);
+            }
             if (immidiate) {
                 SetContentAnchoredPosition(pos);
                 return;
-            }
-            if (_moveCoroutine != null) {
-                StopCoroutine(_moveCoroutine);
             }
             var newPos = pos;
             if (!this.horizontal)
@@ -63,6 +63,7 @@ namespace GALMEZA.Game.UI.Misc {
             base.OnBeginDrag(eventData);
             if (_moveCoroutine != null) {
                 StopCoroutine(_moveCoroutine);
+                _targetTransform = null;
             }
         }
 
