@@ -28,6 +28,10 @@ namespace GALMEZA.Game.UI.Quest
 
         public void SetQuest(QuestUnit quest)
         {
+            if (TrackedQuest != null)
+            {
+                TrackedQuest.OnValuesUpdate -= OnQuestUpdate;
+            }
             TrackedQuest = quest;
             TrackedQuest.OnValuesUpdate += OnQuestUpdate;
             UpdateView();
