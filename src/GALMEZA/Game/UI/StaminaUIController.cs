@@ -18,6 +18,7 @@ namespace GALMEZA.Game.UI
         public Image tintImage;
 
         private IEnumerator _drowFailIndication;
+        private Color _tintColorBeforeFail;
         public Color _lowColor = (Color.red + Color.black) / 2f;
         private float timer = float.MinValue;
         private float cooldownTime = 3;
@@ -43,6 +44,15 @@ namespace GALMEZA.Game.UI
             PlayerStats.OnPlayerUpdate -= PlayerUpdate;
             PlayerStaminaManager.OnStaminaPercentsChange -= UpdatePercents;
             PlayerStaminaManager.OnStaminaDrowFailed -= StartDrowFailIndication;
+            if (_drowFailIndication != null)
+            {
+                StopCoroutine(_drowFailIndication);
+                if (tintImage)
+                {
+                    tintImage.color = _tintColorBeforeFail;
+                }
+                _drowFailIndication = null;
+            }
         }
 
         private void StartDrowFailIndication()
@@ -61,6 +71,7 @@ namespace GALMEZA.Game.UI
         private IEnumerator DrowFailIndication()
         {
             var temp = tintImage.color;
+            _tintColorBeforeFail = temp;
             tintImage.color = _lowColor;
             yield return Patterns.Base.ColorFade(tintImage, temp, 1f);
             _drowFailIndication = null;
