@@ -114,6 +114,7 @@ namespace GALMEZA.Patterns
 				yield return null;
 
 			fileCallback(www.text);
+			www.Dispose();
 			yield return null;
 		}
 
@@ -141,6 +142,7 @@ namespace GALMEZA.Patterns
 				yield return null;
 
 			fileCallback(www.bytes);
+			www.Dispose();
 			yield return null;
 		}
 		
@@ -250,8 +252,9 @@ namespace GALMEZA.Patterns
 			/// </summary>
 			public static float GetPing(string adress)
 			{
-				System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
-				System.Net.NetworkInformation.PingReply reply = ping.Send(adress);
+				System.Net.NetworkInformation.PingReply reply;
+				using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
+					reply = ping.Send(adress);
 
 				System.Net.NetworkInformation.IPStatus status = reply.Status;
 				System.Net.IPAddress address = reply.Address;
