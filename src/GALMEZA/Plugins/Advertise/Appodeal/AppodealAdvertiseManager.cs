@@ -31,6 +31,8 @@ namespace GALMEZA.Plugins.Advertise.Appodeal
 
 		private int _avalibleTypes = 131;
 
+		private Action _rewardCallback;
+
 		public override bool DontDestroy { get { return true; } }
 
 
@@ -64,6 +66,8 @@ namespace GALMEZA.Plugins.Advertise.Appodeal
 
 		public override void SetRewardCallback(Action onSucceed)
 		{
+			RewardedAdListener.OnRewardSuccess -= _rewardCallback;
+			_rewardCallback = onSucceed;
 			RewardedAdListener.OnRewardSuccess += onSucceed;
 		}
 
