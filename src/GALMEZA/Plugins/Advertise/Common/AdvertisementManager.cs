@@ -26,7 +26,7 @@ namespace GALMEZA.Plugins.Advertise.Common
 			}
 			set
 			{
-				if (value != _isAdsDisabled) OnAdsDisableChange(value);
+				if (value != IsAdsDisabled) OnAdsDisableChange(value);
 
 				SafePlayerPrefs.SetInt(IS_ADS_DISABLED_KEY, value ? 1 : 0);
 				_isAdsDisabled = value;
