@@ -72,6 +72,11 @@ namespace GALMEZA.Portable.Pool
                 return;
             }
 
+            if (despawned.Contains(prefab))
+            {
+                return;
+            }
+
             // Deactivating and reparenting under the pool root hides the object and keeps it out
             // of later DespawnAll(parent) matches.
             prefab.SetActive(false);
