@@ -131,6 +131,10 @@ namespace GALMEZA.Portable.Pool
             // briefly active at its old pose.
             var spawned = Spawn(prefab).transform;
             spawned.position = position;
+            if (rotation.Equals(new Quaternion()))
+            {
+                rotation = Quaternion.identity;
+            }
             spawned.rotation = rotation;
             return spawned.gameObject;
         }
