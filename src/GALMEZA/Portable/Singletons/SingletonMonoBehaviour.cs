@@ -48,10 +48,17 @@ namespace GALMEZA.Portable.Singletons
                 if (Singleton)
                 {
                     Debug.LogWarning("[" + typeof(T).Name + "] Singleton: Set New!");
-                    // Only the old component is destroyed, not its GameObject, and OnAwake is not
-                    // called on this replacing path.
+                    // Only the old component is destroyed, not its GameObject.
                     Destroy(_instance);
                     _instance = this as T;
+                    if (Application.isPlaying)
+                    {
+                        if (DontDestroy)
+                        {
+                            DontDestroyOnLoad(this.gameObject);
+                        }
+                    }
+                    this.OnAwake();
                 }
                 else
                 {
@@ -78,10 +85,13 @@ namespace GALMEZA.Portable.Singletons
 
         public virtual void OnDestroy()
         {
-            // Any instance being destroyed clears the shared reference, so the next Instance read
+            // The registered instance being destroyed clears the shared reference, so the next Instance read
             // searches the scene again.
             _isDestroyed = true;
-            _instance = null;
+            if (_instance == this)
+            {
+                _instance = null;
+            }
 
             OnReleaseResource();
         }
