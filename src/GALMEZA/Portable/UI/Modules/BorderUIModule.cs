@@ -32,7 +32,7 @@ namespace GALMEZA.Portable.UI.Modules
             Color.grey + Color.green, // 1
             Color.grey + Color.yellow, // 2
             Color.grey + Color.cyan, // 3
-            Color.blue + Color.cyan /2, // 4
+            Color.grey + Color.blue + Color.cyan /2, // 4
             Color.grey + Color.blue, // 5
             Color.grey + Color.magenta, // 6
             Color.grey + Color.red + Color.grey / 3, // 7
