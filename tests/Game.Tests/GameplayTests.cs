@@ -104,7 +104,8 @@ public class GameplayTests
         Assert.Equal(1, Item("StoneAxe").EquipedCount);
         Assert.True(Host.Commands.Find("WeaponSlot/Icon").GetComponent<Image>().enabled);
 
-        run.Do("wait 1", "tap Slots/Slot#2", "tap Slots/Slot#2");
+        // a third tap within the double tap's time uses no more
+        run.Do("wait 1", "tap Slots/Slot#2", "tap Slots/Slot#2", "tap Slots/Slot#2");
         Assert.Equal(1, Item("Fish").Count);
     }
 

@@ -23,6 +23,8 @@ namespace GALMEZA.Portable.UI.Modules
             if ((OnDoubleClick != null) && Time.time - ClickTime < DoubleClickInterval)
             {
                 OnDoubleClick();
+                ClickTime = -1;
+                return;
             }
             ClickTime = Time.time;
         }
