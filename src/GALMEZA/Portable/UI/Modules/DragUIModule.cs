@@ -8,6 +8,7 @@ namespace GALMEZA.Portable.UI.Modules
         public Vector3 _beginPosition;
         public Canvas _sortingCanvas;
         public GameObject _dragGameObject;
+        private bool _isDragging;
 
 
 
@@ -15,7 +16,8 @@ namespace GALMEZA.Portable.UI.Modules
 
         private void OnDisable()
         {
-            OnEndDrag(null);
+            if (_isDragging)
+                OnEndDrag(null);
         }
 
         public void OnBeginDrag(PointerEventData eventData)
@@ -31,6 +33,7 @@ namespace GALMEZA.Portable.UI.Modules
             _sortingCanvas.overrideSorting = true;
             _sortingCanvas.sortingOrder = 100;
             _beginPosition = _dragGameObject.transform.localPosition;
+            _isDragging = true;
         }
 
         public void OnDrag(PointerEventData eventData)
@@ -40,6 +43,7 @@ namespace GALMEZA.Portable.UI.Modules
 
         public void OnEndDrag(PointerEventData eventData)
         {
+            _isDragging = false;
             if (_dragGameObject == null)
                 _dragGameObject = Entity.SlotImage.gameObject;
 
