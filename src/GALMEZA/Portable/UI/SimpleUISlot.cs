@@ -164,7 +164,10 @@ namespace GALMEZA.Portable.UI
         {
             IsEmpty = true;
             SetText(string.Empty);
-            SetTextColor(_defaultTextColor);
+            if (_defaultTextColor != Color.clear)
+            {
+                SetTextColor(_defaultTextColor);
+            }
             SetIcon(null);
             SetIconColor(Color.white);
             SetInteractable(true);
