@@ -53,7 +53,7 @@ namespace GALMEZA.Portable.UI
                 {
                     if (item is UIControllerParent)
                     {
-                        output = (item as UIControllerParent).GetController<T>();
+                        output = (item as UIControllerParent).GetControllerRecursive<T>();
                         if (output != null)
                         {
                             break;
@@ -76,7 +76,7 @@ namespace GALMEZA.Portable.UI
                 {
                     controller = UIControllers[i] as T;
                 }
-                UIControllers[i].SetActive(b);
+                if (value || b) UIControllers[i].SetActive(b && value);
 
             }
             return controller;
