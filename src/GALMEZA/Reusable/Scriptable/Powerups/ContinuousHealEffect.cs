@@ -42,7 +42,7 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
 
         public override void Execute()
         {
-            _effected.Health.CurrentValue += (_totalHeal * Time.deltaTime / ExecutionTime);
+            _effected.Health.CurrentValue += _time > 0 ? _totalHeal * Mathf.Min(Time.deltaTime, ExecutionTime) / _time : _totalHeal;
             ExecutionTime -= Time.deltaTime;
         }
     }
