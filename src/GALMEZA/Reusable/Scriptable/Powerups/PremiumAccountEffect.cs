@@ -27,6 +27,7 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
             Load();
             _effected = go.GetComponent<PlayerLevelManager>();
             _effected.UpdateUI();
+            PlayerLevelManager.OnExperienceChanged -= ListenReciveExperience;
             PlayerLevelManager.OnExperienceChanged += ListenReciveExperience;
             
         }
@@ -63,7 +64,7 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
 
         public string Description
         {
-            get => string.Empty;
+            get => _description;
             set => _description = value;
         } 
     }
