@@ -14,6 +14,8 @@ namespace GALMEZA.Services.PlayServices.UI
     {
         [SerializeField] Image _playerImage;
 
+        private GooglePlayerTemplate _listenedTemplate;
+
         private void OnEnable()
         {
             SetActive(!GooglePlayConnection.Instance.IsConnected);
@@ -24,6 +26,7 @@ namespace GALMEZA.Services.PlayServices.UI
         private void OnDisable()
         {
             GooglePlayManager.OnPlayerDataRecived -= ListenPlayer;
+            StopListeningPhoto();
         }
 
         void ListenPlayer(GooglePlayerTemplate googlePlayerTemplate)
@@ -42,7 +45,9 @@ namespace GALMEZA.Services.PlayServices.UI
                 }
                 else
                 {
-                    googlePlayerTemplate.SmallPhotoLoaded += SetIcon;
+                    StopListeningPhoto();
+                    _listenedTemplate = googlePlayerTemplate;
+                    _listenedTemplate.SmallPhotoLoaded += SetIcon;
                 }
             }
         }
@@ -56,9 +61,18 @@ namespace GALMEZA.Services.PlayServices.UI
                 return;
             }
 
-            GooglePlayManager.Instance.player.SmallPhotoLoaded -= SetIcon;
+            StopListeningPhoto();
             _playerImage.sprite = icon.ToSprite();
             _playerImage.enabled = true;
+        }
+
+        private void StopListeningPhoto()
+        {
+            if (_listenedTemplate != null)
+            {
+                _listenedTemplate.SmallPhotoLoaded -= SetIcon;
+                _listenedTemplate = null;
+            }
         }
     }
 }
