@@ -300,10 +300,10 @@ public class ServicesTests
         Player run = ToMenu().Do("tap TakeBonus", "tap CloseBonus");
         List<RemoteData> received = null;
         FirebasePushUpdater.OnRemoteMessageRecievedEvent += data => received = data;
-        Push("gcm.notification.title=Gift, gcm.notification.body=Come back, from=123, day=1");
+        Push("gcm.notification.title=Gift, gcm.notification.body=Come back, friend, from=123, day=1");
         Assert.True(run.WaitFor(() => received != null, 11));
         Assert.Equal("Gift", received.Single().Title);
-        Assert.Equal("Come back", received.Single().Message);
+        Assert.Equal("Come back, friend", received.Single().Message);
         Assert.Equal(new Dictionary<string, string> { { "day", "1" } }, received.Single().recievedData);
 
         // the day after next's bonus at once, in the next run

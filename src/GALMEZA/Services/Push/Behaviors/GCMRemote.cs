@@ -82,6 +82,15 @@ namespace GALMEZA.Services.Push.Behaviors
         private RemoteData HandleMessage(string msg)
         {
             string[] arr = msg.Split(',');
+            List<string> parts = new List<string>();
+            foreach (string piece in arr)
+            {
+                if (parts.Count > 0 && !piece.Contains("="))
+                    parts[parts.Count - 1] += "," + piece;
+                else
+                    parts.Add(piece);
+            }
+            arr = parts.ToArray();
 
             Dictionary<string, string> data = new Dictionary<string, string>();
 
@@ -123,13 +132,13 @@ namespace GALMEZA.Services.Push.Behaviors
 
         private KeyValuePair<string, string> GetFromMessage(string pattern)
         {
-            string[] arr = pattern.Split('=');
+            string[] arr = pattern.Split(new[] { '=' }, 2);
             for (int i = 0; i < arr.Length; i++)
             {
                 arr[i] = arr[i].Trim();
             }
 
-            KeyValuePair<string, string> pair = new KeyValuePair<string, string>(arr[0], arr[1]);
+            KeyValuePair<string, string> pair = new KeyValuePair<string, string>(arr[0], arr.Length > 1 ? arr[1] : string.Empty);
             return pair;
         }
 
