@@ -7,8 +7,9 @@ namespace GALMEZA.Services.Push.Behaviors
     {
         public static void SetSilent(ref DateTime fireTime)
         {
-            DateTime remindMorningMIN = DateTime.Today.AddHours(23);
-            DateTime remindMorningMAX = DateTime.Today.AddHours(10);
+            DateTime fireDay = fireTime.ToLocalTime().Date;
+            DateTime remindMorningMIN = fireDay.AddHours(23);
+            DateTime remindMorningMAX = fireDay.AddHours(10);
             DateTime remindMorningNext = remindMorningMAX.AddDays(1);
 
             fireTime = fireTime.ToLocalTime();
