@@ -106,12 +106,14 @@ namespace GALMEZA.StoreSale
         }
     }
 
+    [Serializable]
     public sealed class SaleConfigStorage
     {
         public SaleConfig[] ActionSurvival;
     }
 
 
+    [Serializable]
     public sealed class SaleConfig
     {
         public string SKU;
