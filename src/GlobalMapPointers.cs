@@ -84,6 +84,7 @@ public class GlobalMapPointers : Singleton<GlobalMapPointers>
         var wasSpawned = SpawnedPointers.ContainsKey(tracking);
         if (wasSpawned)
         {
+            AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(SpawnedPointers[tracking]);
             SpawnedPointers.Remove(tracking);
             SpawnedInfos.Remove(tracking);
         }
