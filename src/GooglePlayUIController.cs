@@ -10,6 +10,8 @@ public class GooglePlayUIController : MonoBehaviour
 {
     public Image image;
 
+    private GooglePlayerTemplate listenedPlayer;
+
     public void Initialize()
     {
 
@@ -24,6 +26,11 @@ public class GooglePlayUIController : MonoBehaviour
     void OnDisable()
     {
         GooglePlayManager.OnPlayerDataRecived -= ListenPlayer;
+        if (listenedPlayer != null)
+        {
+            listenedPlayer.SmallPhotoLoaded -= SetIcon;
+            listenedPlayer = null;
+        }
     }
 
     void ListenPlayer(GooglePlayerTemplate googlePlayerTemplate)
@@ -42,6 +49,11 @@ public class GooglePlayUIController : MonoBehaviour
             }
             else
             {
+                if (listenedPlayer != null)
+                {
+                    listenedPlayer.SmallPhotoLoaded -= SetIcon;
+                }
+                listenedPlayer = googlePlayerTemplate;
                 googlePlayerTemplate.SmallPhotoLoaded += SetIcon;
             }
         }
