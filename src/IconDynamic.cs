@@ -102,7 +102,7 @@ internal class IconDynamic : MonoBehaviour
         var rect = transform as RectTransform;
         var speed = _speed.Evaluate(_time / _duration);
         var scale = Mathf.LerpUnclamped(1, _scaleFinish, speed);
-        rect.anchoredPosition = Vector2.Lerp(_start, _finish, _time);
+        rect.anchoredPosition = Vector2.Lerp(_start, _finish, speed);
         rect.localScale = Vector3.one * scale;
 
         _time += Time.deltaTime;
