@@ -29,7 +29,11 @@ public class InventoryAdminUIController : MonoBehaviour
 			return;
 		}
 		
-		int count = int.Parse(Count.text);
+		int count;
+		if (!int.TryParse(Count.text, out count))
+		{
+			return;
+		}
 		InventoryRecord record = new InventoryRecord() {Id = id, Name = Name.text, Count = count};
 		InventoryManager.AddInventoryRecordNoLimit(record);
 	}
