@@ -141,15 +141,23 @@ public class LoginManager : SingletonMonoBehaviour<LoginManager>
             if (_loginConfig != null)
             {
                 var json = JsonUtility.ToJson(_loginConfig);
-                Base.SaveFile(json.Select(c => (byte) c).ToArray(),
+                Base.SaveFile(System.Text.Encoding.UTF8.GetBytes(json),
                     Application.persistentDataPath + DirectorySeparatorChar + LOGIN_CONFIG, Base.SaveMode.Rewrite);
             }
 
             if (_loginConfig == null)
             {
-                var json = Base.LoadFile((Application.persistentDataPath + DirectorySeparatorChar + LOGIN_CONFIG));
+                try
+                {
+                    var json = Base.LoadFile((Application.persistentDataPath + DirectorySeparatorChar + LOGIN_CONFIG));
 
-                _loginConfig = JsonUtility.FromJson<LoginData>(json);
+                    _loginConfig = JsonUtility.FromJson<LoginData>(json);
+                }
+                catch (System.Exception e)
+                {
+                    _loginConfig = null;
+                    Debug.LogError($"[BundlesLoader] -> Cached config damaged! \n{e.Message}");
+                }
             }
 
             if (_loginConfig == null)
