@@ -114,8 +114,8 @@ public class MatrixManager : Singleton<MatrixManager>
         }
 
         var matrix = FindMatrixById(rootItem.MatrixId);
-        InitialzeElement(matrix, placeItem, rootItem);
         matrix.ExpandMatrixWithElement((int)dot.MatrixLocalDelta.x, (int)dot.MatrixLocalDelta.y, (int)dot.MatrixLocalDelta.z, placeItem, rootItem);
+        InitialzeElement(matrix, placeItem, rootItem);
     }
 
     public void InitialzeElement(Matrix<BuildObject> matrix, BuildObject element, BuildData root)
@@ -342,6 +342,7 @@ public class MatrixManager : Singleton<MatrixManager>
         Vector3[] notNullWallsPositions = new Vector3[notNullWalls.Count()];
         for (int i = 0; i < notNullWalls.Count(); i++)
         {
+            notNullWallsPositions[i] = notNullWalls[i].value;
             buildObject.SetActiveCombines(matrix.MatrixRotation * (matrixPosition - notNullWalls[i].value), false);
         }
 
