@@ -14,9 +14,21 @@ public static class NetworkConversions
     
     private static void RespectEndianness(Type type, Byte[] data)
     {
+        RespectEndianness(type, data, 0);
+    }
+
+    private static void RespectEndianness(Type type, Byte[] data, int startOffset)
+    {
         foreach (var field in type.GetFields())
         {
-            Array.Reverse(data, Marshal.OffsetOf(type, field.Name).ToInt32(), Marshal.SizeOf(field.FieldType));
+            if (field.IsStatic)
+                continue;
+            var fieldType = field.FieldType.IsEnum ? Enum.GetUnderlyingType(field.FieldType) : field.FieldType;
+            var offset = startOffset + Marshal.OffsetOf(type, field.Name).ToInt32();
+            if (fieldType.IsValueType && !fieldType.IsPrimitive)
+                RespectEndianness(fieldType, data, offset);
+            else
+                Array.Reverse(data, offset, Marshal.SizeOf(fieldType));
         }
     }
     
