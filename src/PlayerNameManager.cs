@@ -68,9 +68,9 @@ public class PlayerNameManager : MonoBehaviour
     public void Check(InputField inputField)
     {
         var resultString = inputField.text;
-        for (int i = 0; i < inputField.text.Length; i++)
+        for (int i = 0; i < Math.Max(inputField.text.Length, 1); i++)
         {
-            if (!char.IsLetterOrDigit(inputField.text, i) || resultString.Length > 12)
+            if (resultString.Length == 0 || !char.IsLetterOrDigit(inputField.text, i) || resultString.Length > 12)
             {
                 InputField.text = "WRONG INPUT";
                 Debug.Log("Wrong Name");
