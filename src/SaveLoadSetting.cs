@@ -15,8 +15,18 @@ internal static class SaveLoadSetting
 		Debug.Log("[SaveLoadSetting] Serialization..." + seriatlSettings);
 		XmlSerializer serializer = new XmlSerializer(typeof(SettingsSerializable));
 		var stream = new FileStream(fullPath, FileMode.Create);
-		serializer.Serialize(stream, seriatlSettings);
-		stream.Close();
+		try
+		{
+			using (stream)
+			{
+				serializer.Serialize(stream, seriatlSettings);
+			}
+		}
+		catch
+		{
+			File.Delete(fullPath);
+			throw;
+		}
 	}
 	
 
@@ -35,10 +45,11 @@ internal static class SaveLoadSetting
 			return default(SettingsSerializable);
 		}
 
-		var stream = new FileStream(fullPath, FileMode.Open);
-		SettingsSerializable settingsSerializable = (SettingsSerializable)serializer.Deserialize(stream);
-		stream.Close();
-		return settingsSerializable;
+		using (var stream = new FileStream(fullPath, FileMode.Open))
+		{
+			SettingsSerializable settingsSerializable = (SettingsSerializable)serializer.Deserialize(stream);
+			return settingsSerializable;
+		}
 	}
 
 	public static bool Load()
@@ -48,12 +59,21 @@ internal static class SaveLoadSetting
 			return false;
 		}
 
-		var stream = new FileStream(fullPath, FileMode.Open);
-		XmlSerializer serializer = new XmlSerializer(typeof(SettingsSerializable));
-		SettingsSerializable settingsSerializable = (SettingsSerializable)serializer.Deserialize(stream);
+		SettingsSerializable settingsSerializable;
+		using (var stream = new FileStream(fullPath, FileMode.Open))
+		{
+			XmlSerializer serializer = new XmlSerializer(typeof(SettingsSerializable));
+			try
+			{
+				settingsSerializable = (SettingsSerializable)serializer.Deserialize(stream);
+			}
+			catch (InvalidOperationException)
+			{
+				return false;
+			}
+		}
 		SettingsController.Instance.SetupSettings(settingsSerializable);
 		Debug.Log("[SaveLoadSetting] Deserialization..." + settingsSerializable);
-		stream.Close();
 
 		return true;
 	}
@@ -67,9 +87,10 @@ internal static class SaveLoadSetting
 			return default(SettingsSerializable);
 		}
 
-		var stream = new FileStream(fullPath, FileMode.Open);
-		SettingsSerializable settingsSerializable = (SettingsSerializable)serializer.Deserialize(stream);
-		stream.Close();
-		return settingsSerializable;
+		using (var stream = new FileStream(fullPath, FileMode.Open))
+		{
+			SettingsSerializable settingsSerializable = (SettingsSerializable)serializer.Deserialize(stream);
+			return settingsSerializable;
+		}
 	}
 }
