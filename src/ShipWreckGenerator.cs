@@ -109,12 +109,12 @@ public class ShipWreckGenerator : MonoBehaviour
 					obj.transform.rotation *= Quaternion.Euler(obj.transform.InverseTransformVector(wreckData.randomRotation * UnityEngine.Random.value));
 					if (wreckData.mat != null)
 					{
-						var materials = obj.GetComponent<Renderer>().materials;
+						var materials = obj.GetComponent<Renderer>().sharedMaterials;
 						for (int i1 = 0; i1 < materials.Length; i1++)
 						{
 							materials[i1] = wreckData.mat;
 						}
-						obj.GetComponent<Renderer>().materials = materials;
+						obj.GetComponent<Renderer>().sharedMaterials = materials;
 					}
 
 					var box = obj.GetComponent<BoxCollider>();
@@ -148,12 +148,12 @@ public class ShipWreckGenerator : MonoBehaviour
 			var obj = SmartPool.Instance.Spawn(data.obj, wreckData.Position, wreckData.Rotation);
 			if (data.mat != null)
 			{
-				var materials = obj.GetComponent<Renderer>().materials;
+				var materials = obj.GetComponent<Renderer>().sharedMaterials;
 				for (int i1 = 0; i1 < materials.Length; i1++)
 				{
 					materials[i1] = data.mat;
 				}
-				obj.GetComponent<Renderer>().materials = materials;
+				obj.GetComponent<Renderer>().sharedMaterials = materials;
 			}
 			obj.transform.parent = transform;
 
