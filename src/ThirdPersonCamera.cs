@@ -28,6 +28,7 @@ public class ThirdPersonCamera
         _newRotation.x = Mathf.Clamp(_newRotation.x, _minLimit, _maxLimit);
         _newRotation.y = _camTrans.eulerAngles.y + mouseXInput * _camSens * deltaTime;
 
+        _camTrans.eulerAngles = _newRotation;
         _camTrans.position = _camTrans.rotation * _camOffset + _targetTrans.position;
     }
 }
