@@ -88,11 +88,26 @@ public class TimeManager :  AutoSingletonMonoBehaviour<TimeManager>
     {
         var myHttpWebRequest = (HttpWebRequest) WebRequest.Create("http://www.microsoft.com");
         
-        yield return myHttpWebRequest;
+        IAsyncResult asyncResult;
+        try
+        {
+            asyncResult = myHttpWebRequest.BeginGetResponse(null, null);
+        }
+        catch (Exception e)
+        {
+            _getTime = null;
+            Debug.LogWarning("[TimeManager] Cant connect to time server; Message:" + e.Message);
+            yield break;
+        }
+        var startTime = Time.realtimeSinceStartup;
+        while (!asyncResult.IsCompleted && Time.realtimeSinceStartup - startTime < myHttpWebRequest.Timeout / 1000f)
+            yield return null;
+        if (!asyncResult.IsCompleted)
+            myHttpWebRequest.Abort();
         WebResponse response=null;
         try
         {
-            response = myHttpWebRequest.GetResponse();
+            response = myHttpWebRequest.EndGetResponse(asyncResult);
         }
         catch (Exception e)
         {
@@ -101,6 +116,7 @@ public class TimeManager :  AutoSingletonMonoBehaviour<TimeManager>
             yield break;
         }
         var todaysDates = response.Headers["date"];
+        response.Close();
         _currentDateTime = DateTime.ParseExact(todaysDates,
             "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
             System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat,
