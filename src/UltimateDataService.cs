@@ -171,7 +171,7 @@ public class UltimateDataService
             if (sourceRecord == null)
                 recordApplication.Add(targetRecord);
             else
-                howToChange(sourceRecord, targetRecord);
+                recordApplication[recordApplication.IndexOf(sourceRecord)] = howToChange(sourceRecord, targetRecord);
         }
 
         InsertOrReplaceCaches(recordApplication);
@@ -195,7 +195,11 @@ public class UltimateDataService
         if ( foundRecord == null )
             foundRecord = record;
         else
-            foundRecord = predicate ( foundRecord, record );
+        {
+            var merged = predicate ( foundRecord, record );
+            cachedTable.Remove ( foundRecord );
+            foundRecord = merged;
+        }
 
         if ( deleteTable?.Contains ( foundRecord ) == true )
             deleteTable.Remove ( foundRecord );
@@ -398,7 +402,7 @@ public class UltimateDataService
 
     public List<T> UltimateDataToCache<T, TName> ( int id ) where T : new ()
     {
-        var group = GetRecords<UltimateData, TName> ( x => x.Id / ID_TO_GROUP_DIVIDER == id / ID_TO_GROUP_DIVIDER )
+        var group = ( GetRecords<UltimateData, TName> ( x => x.Id / ID_TO_GROUP_DIVIDER == id / ID_TO_GROUP_DIVIDER ) ?? new UltimateData[0] )
             .OrderBy ( x => x.Id ).ToArray ();
 
         var idList = group.GroupBy ( x => x.Id ).Select ( x => x.First () ).ToArray ();
@@ -514,7 +518,7 @@ public static class UltimateExtensions
             {
                 Id = id,
                 PropertyName = properties[i].Name,
-                Value = properties[i].GetValue(data).ToString(),
+                Value = properties[i].GetValue(data)?.ToString(),
             };
 
         return datas;
