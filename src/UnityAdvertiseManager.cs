@@ -60,7 +60,8 @@ public class UnityAdvertiseManager : AdvertisementManager
 				break;
 		}
 
-		Advertisement.Show(placementId, options);
+		if (type == AdvertiseTypes.REWARDED_VIDEO || type == AdvertiseTypes.INTERSTITIAL)
+			Advertisement.Show(placementId, options);
 	}
 
 	void HandleShowResult(ShowResult result)
