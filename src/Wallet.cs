@@ -59,15 +59,8 @@ public static class Wallet
 
     public static void Save()
     {
-        if (GetCurrency(GOLD_PREFS_NAME) != 0)
-        {
-            CloudServicesManager.Instance.SaveData(GOLD_PREFS_NAME, GetCurrency(GOLD_PREFS_NAME));
-        }
-
-        if (GetCurrency(SOFT_PREFS_NAME) != 0)
-        {
-            CloudServicesManager.Instance.SaveData(SOFT_PREFS_NAME, GetCurrency(SOFT_PREFS_NAME));
-        }
+        CloudServicesManager.Instance.SaveData(GOLD_PREFS_NAME, GetCurrency(GOLD_PREFS_NAME));
+        CloudServicesManager.Instance.SaveData(SOFT_PREFS_NAME, GetCurrency(SOFT_PREFS_NAME));
     }
 
     public static void Load()

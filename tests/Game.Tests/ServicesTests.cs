@@ -107,6 +107,15 @@ public class ServicesTests
         next.Do("tap Confirm", "wait 0.1");
         Assert.True(File.Exists(Path.Combine(device, "persistent", "SaveSlot2")));
         Assert.Equal(50, Wallet.GetCurrency(Wallet.GOLD_PREFS_NAME));
+
+        // gold spent to nothing is backed up as nothing, and not given back by the cloud
+        next.Do("tap Play");
+        Assert.True(next.WaitFor(() => Player.Loaded("GameScene")));
+        Assert.True(Wallet.Spend(Wallet.GOLD_PREFS_NAME, 50));
+        next.Do("tap Pause", "tap Exit");
+        Assert.True(next.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
+        ToMenu(device).Do("tap Confirm", "wait 0.1");
+        Assert.Equal(0, Wallet.GetCurrency(Wallet.GOLD_PREFS_NAME));
     }
 
     // Taps the Buy button of the coin tab's slot of a store product.
