@@ -108,14 +108,13 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
         // Points the package manager at the package folder before any manifest or package request.
         AssetBundleManager.SetSourceAssetBundleURL(FINAL_BUNDLES_PATH);
 
-        // Reuses an unfinished Initialize run; Initialize clears _initialize when it completes, so
+        // Leaves an unfinished Initialize run to continue; Initialize clears _initialize when it completes, so
         // a later call starts a fresh run.
         if(_initialize == null)
         {
             _initialize = Initialize();
+            StartCoroutine(_initialize);
         }
-
-        StartCoroutine(_initialize);
     }
 
 
@@ -316,6 +315,7 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
         if(assetBundle == null)
         {
             Debug.LogError("[BundlesLoader] -> AssetBundle Not Found!" + fullURL);
+            readCache.Dispose();
             _initManifest = null;
             yield break;
         }
@@ -429,7 +429,7 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
             // Saves the re-serialized configuration rather than the raw response, overwriting the
             // fallback copy.
             var jsonData = JsonUtility.ToJson(_bundlesConfig);
-            GALMEZA.Patterns.Base.SaveFile(jsonData.Select(c => (byte)c).ToArray(), Application.persistentDataPath + "/BundlesConfig.txt", GALMEZA.Patterns.Base.SaveMode.Rewrite);
+            GALMEZA.Patterns.Base.SaveFile(System.Text.Encoding.UTF8.GetBytes(jsonData), Application.persistentDataPath + "/BundlesConfig.txt", GALMEZA.Patterns.Base.SaveMode.Rewrite);
             _uiController.SetSizeText(_bundlesConfig.Size);
 
         }
