@@ -58,8 +58,13 @@ public class LookAt : MonoBehaviour
 
         var final = Vector3.Scale(_targetTransform.position - transform.position, Plane);
 
-        // Builds a rotation with _lookAxis as up and applies it to _lookAxis; with the default
-        // forward axis the result is the masked direction itself.
-        transform.forward = Quaternion.LookRotation(final, _lookAxis) * _lookAxis;
+        if(final == Vector3.zero)
+        {
+            return;
+        }
+
+        // Builds a rotation with _lookAxis as up and applies it to the forward axis; the result
+        // is the masked direction itself.
+        transform.forward = Quaternion.LookRotation(final, _lookAxis) * Vector3.forward;
     }
 }
