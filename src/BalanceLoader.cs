@@ -90,16 +90,15 @@ public class BalanceLoader : MonoBehaviour
     private IEnumerator _initialize;
 
     /// <summary>
-    /// Reuses one enumerator, so a call made after Initialize has finished resumes a completed
-    /// iterator and does nothing.
+    /// Reuses one enumerator, so a call made after Initialize has started does nothing.
     /// </summary>
     public void CallInitialize()
     {
         if (_initialize == null)
         {
             _initialize = Initialize();
+            StartCoroutine(_initialize);
         }
-        StartCoroutine(_initialize);
     }
     /// <summary>
     /// Also true when the config was read back from the saved local copy.
@@ -243,16 +242,23 @@ public class BalanceLoader : MonoBehaviour
             if (_balanceConfig != null)
             {
                 string json = JsonUtility.ToJson(_balanceConfig);
-                // Casting each char to byte keeps only its low 8 bits.
-                Base.SaveFile(json.Select(c => (byte)c).ToArray(), Application.persistentDataPath + "/BalanceConfig.txt", Base.SaveMode.Rewrite);
+                Base.SaveFile(System.Text.Encoding.UTF8.GetBytes(json), Application.persistentDataPath + "/BalanceConfig.txt", Base.SaveMode.Rewrite);
             }
         }
 
         // Falls back to the last config saved by a successful download.
         if (_balanceConfig == null)
         {
-            string local = Base.LoadFile(Application.persistentDataPath + "/BalanceConfig.txt");
-            _balanceConfig = JsonUtility.FromJson<BalanceConfig>(local);
+            try
+            {
+                string local = Base.LoadFile(Application.persistentDataPath + "/BalanceConfig.txt");
+                _balanceConfig = JsonUtility.FromJson<BalanceConfig>(local);
+            }
+            catch (System.Exception e)
+            {
+                _balanceConfig = null;
+                Debug.LogError($"[BalanceLoader] -> Cached config damaged! \n{e.Message}");
+            }
         }
 
         if (_balanceConfig == null)
