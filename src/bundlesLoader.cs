@@ -437,7 +437,15 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
         if(_bundlesConfig == null)
         {
             // Falls back to the last saved copy when the download or parse produced nothing.
-            _bundlesConfig = JsonUtility.FromJson<BundlesConfig>(GALMEZA.Patterns.Base.LoadFile(Application.persistentDataPath + "/BundlesConfig.txt"));
+            try
+            {
+                _bundlesConfig = JsonUtility.FromJson<BundlesConfig>(GALMEZA.Patterns.Base.LoadFile(Application.persistentDataPath + "/BundlesConfig.txt"));
+            }
+            catch (Exception e)
+            {
+                _bundlesConfig = null;
+                Debug.LogError($"[BundlesLoader] -> Cached config damaged! \n{e.Message}");
+            }
         }
         if(_bundlesConfig == null)
         {
