@@ -80,8 +80,8 @@ public class LoginManager : SingletonMonoBehaviour<LoginManager>
         if (_initialize == null)
         {
             _initialize = Initialize();
+            StartCoroutine(_initialize);
         }
-        StartCoroutine(_initialize);
     }
 
     public bool IsUpdateRequared => false;
