@@ -8,7 +8,11 @@ public class TimeAdminUIController : MonoBehaviour
 
 	public void Add()
 	{
-		int count = int.Parse(Count.text);
+		int count;
+		if (!int.TryParse(Count.text, out count))
+		{
+			return;
+		}
 		TimeManager.Instance.AddMinutes(count);
 	}
 }
