@@ -155,7 +155,7 @@ namespace GALMEZA.Game.Interact.Farm
 
         public void CheckSavedData()
         {
-            if (_instanceSave && IsGrowing)
+            if (InstanceSave && IsGrowing)
             {
                 InitializePlant();
             }
