@@ -12,11 +12,14 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		private List<int> _targetID; //ID of target objects
 		private List<int> _weaponID; //ID of using weapons
 
+		bool _isListening;
+
 		[Inject]
 		void Construct(AttackSignal signal)
 		{
 			_attackSignal = signal;
 			_attackSignal.Listen(OnAttackRecieved);
+			_isListening = true;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
@@ -26,9 +29,17 @@ namespace GALMEZA.Game.QuestSystem.Observers
 			_weaponID = condition.ObjectIDs;
 		}
 
+		void OnEnable()
+		{
+			if (_attackSignal == null || _isListening) return;
+			_attackSignal.Listen(OnAttackRecieved);
+			_isListening = true;
+		}
+
 		private void OnDisable()
 		{
 			_attackSignal.Unlisten(OnAttackRecieved);
+			_isListening = false;
 		}
 
 		protected override void UpdateQuestState()

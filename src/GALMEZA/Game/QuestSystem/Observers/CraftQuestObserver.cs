@@ -15,16 +15,27 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		private ItemTypes _targetCategory; // instead ID use category name
 		private TrackState _trackState;
 
+		bool _isListening;
+
 		[Inject]
 		void Construct(CraftSignal signal)
 		{
 			_craftSignal = signal;
 			_craftSignal.Listen(OnCraftHandler);
+			_isListening = true;
+		}
+
+		void OnEnable()
+		{
+			if (_craftSignal == null || _isListening) return;
+			_craftSignal.Listen(OnCraftHandler);
+			_isListening = true;
 		}
 
 		private void OnDisable()
 		{
 			_craftSignal.Unlisten(OnCraftHandler);
+			_isListening = false;
 		}
 
 		enum TrackState

@@ -11,16 +11,27 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		private List<int> _targetObjectID;
 		private int _eatTargetCount;
 
+		bool _isListening;
+
 		[Inject]
 		void Construct(PlayerSignal signal)
 		{
 			_playerSignal = signal;
 			_playerSignal.Listen(OnPlayerActionHandler);
+			_isListening = true;
 		}
 		
+		void OnEnable()
+		{
+			if (_playerSignal == null || _isListening) return;
+			_playerSignal.Listen(OnPlayerActionHandler);
+			_isListening = true;
+		}
+
 		private void OnDisable()
 		{
 			_playerSignal.Unlisten(OnPlayerActionHandler);
+			_isListening = false;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)

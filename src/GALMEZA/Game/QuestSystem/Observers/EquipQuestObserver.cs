@@ -8,11 +8,14 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		private InventorySignal _invSignal;
 		private System.Collections.Generic.List<int> _targetID;
 
+		bool _isListening;
+
 		[Inject]
 		void Construct(InventorySignal signal)
 		{
 			_invSignal = signal;
 			_invSignal.Listen(OnInventoryHandler);
+			_isListening = true;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
@@ -23,9 +26,17 @@ namespace GALMEZA.Game.QuestSystem.Observers
 			SetInitialProgress();
 		}
 
+		void OnEnable()
+		{
+			if (_invSignal == null || _isListening) return;
+			_invSignal.Listen(OnInventoryHandler);
+			_isListening = true;
+		}
+
 		private void OnDisable()
 		{
 			_invSignal.Unlisten(OnInventoryHandler);
+			_isListening = false;
 		}
 
 		protected override void UpdateQuestState()

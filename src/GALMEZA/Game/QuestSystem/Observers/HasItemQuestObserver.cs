@@ -14,16 +14,27 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		private int _targetCount;
 		private InventorySignal _signal;
 		
+		bool _isListening;
+
 		[Inject]
 		void Construct(InventorySignal signal)
 		{
 			_signal = signal;
 			_signal.Listen(OnInventoryHandler);
+			_isListening = true;
 		}
 		
+		void OnEnable()
+		{
+			if (_signal == null || _isListening) return;
+			_signal.Listen(OnInventoryHandler);
+			_isListening = true;
+		}
+
 		private void OnDisable()
 		{
 			_signal.Unlisten(OnInventoryHandler);
+			_isListening = false;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)

@@ -15,12 +15,15 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		private int _workbenchLevel;
 		private string _targetEvent;
 
+		bool _isListening;
+
 		[Inject]
 		void Construct(EventAggregatorSignal signal, EventAggregator eventAggr)
 		{
 			_signal = signal;
 			_eventAggregator = eventAggr;
 			_signal.Listen(OnEventRecieved);
+			_isListening = true;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
@@ -41,9 +44,17 @@ namespace GALMEZA.Game.QuestSystem.Observers
 			}
 		}
 
+		void OnEnable()
+		{
+			if (_signal == null || _isListening) return;
+			_signal.Listen(OnEventRecieved);
+			_isListening = true;
+		}
+
 		private void OnDisable()
 		{
 			_signal.Unlisten(OnEventRecieved);
+			_isListening = false;
 		}
 
 		protected override void UpdateQuestState()

@@ -10,6 +10,8 @@ namespace GALMEZA.Game.QuestSystem.Observers
 
 		string _menuName;
 
+		bool _isListening;
+
 		[Inject]
 		void Construct(EventAggregatorSignal signal, EventAggregator aggregator)
 		{
@@ -17,11 +19,20 @@ namespace GALMEZA.Game.QuestSystem.Observers
 			_aggregator = aggregator;
 
 			_signal.Listen(OnEventRecieved);
+			_isListening = true;
+		}
+
+		void OnEnable()
+		{
+			if (_signal == null || _isListening) return;
+			_signal.Listen(OnEventRecieved);
+			_isListening = true;
 		}
 
 		void OnDisable()
 		{
 			_signal.Unlisten(OnEventRecieved);
+			_isListening = false;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)

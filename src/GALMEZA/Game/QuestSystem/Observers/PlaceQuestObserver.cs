@@ -12,16 +12,27 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		List<int> _targetObjectID;
 		int _placeTargetCount;
 
+		bool _isListening;
+
 		[Inject]
 		void Construct(PlayerSignal signal)
 		{
 			_playerSignal = signal;
 			_playerSignal.Listen(OnPlayerActionHandler);
+			_isListening = true;
+		}
+
+		void OnEnable()
+		{
+			if (_playerSignal == null || _isListening) return;
+			_playerSignal.Listen(OnPlayerActionHandler);
+			_isListening = true;
 		}
 
 		void OnDisable()
 		{
 			_playerSignal.Unlisten(OnPlayerActionHandler);
+			_isListening = false;
 		}
 
 		public override void SetObservableQuest(QuestUnit quest, QuestCondition condition)
