@@ -25,7 +25,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    // ---- Gameplay III: the shop and wallet, chest and packs, fishing, farm, seasonal tree and bed, the
+    // ---- Gameplay: the shop and wallet, chest and packs, fishing, farm, seasonal tree and bed, the
     // boat and the global map, day and night, level, sound zones, the player's spawn and the decor ----
     public static partial class GameScene
     {

@@ -18,7 +18,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameplayTests;
 
-// Gameplay III in the game scene: shop and wallet, chest, packs, fishing, farm, tree, sleep, boat and
+// In the game scene: shop and wallet, chest, packs, fishing, farm, tree, sleep, boat and
 // global map, day and night, level, sound zones, item log, spawn and decor.
 public class WorldTests
 {

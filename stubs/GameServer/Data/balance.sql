@@ -146,7 +146,7 @@ INSERT INTO "ShopBalance" ("ShopId", "ItemName", "ItemCount", "Chance", "ShopKey
     (2001, 'Gold', 100, 1, 'BUY_GOLD'),
     (2002, 'NoAds', 1, 1, 'NO_ADS');
 
--- Gameplay III: a pack sold in the shop's Consumable tab (one per player), a pack weighted 3:1
+-- A pack sold in the shop's Consumable tab (one per player), a pack weighted 3:1
 -- towards wood, and what the seasonal tree gives.
 INSERT INTO "UltimateData" ("Id", "PropertyName", "Value") VALUES
     (19000002, 'Name', 'WoodPack'),
