@@ -84,7 +84,7 @@ namespace Host
                 PatrolRadius = 10, GroupPatrolRadius = 15, Hunger = 100
             });
             // on the interactable layer: beaten down, it is tapped to be tamed
-            deer.gameObject.layer = 29;
+            deer.gameObject.layer = (int)Layers.PhysicLayers.Interactable;
             SmartAITame tame = deer.SmartAiTame = deer.gameObject.AddComponent<SmartAITame>();
             tame._entity = deer;
             // the tame, feed and order interactables, as the editor's "Initialize Tame States" left them

@@ -26,7 +26,7 @@ namespace Host
             cutscene.characterRoot.position = new Vector3(0, 0, -3);
 
             DropBase chest = Objects.Make("LootChest", null, typeof(BoxCollider)).AddComponent<DropBase>();
-            chest.gameObject.layer = 29;
+            chest.gameObject.layer = (int)Layers.PhysicLayers.Interactable;
             chest.transform.position = new Vector3(0, 0, 1);
             chest.DontDestroyOnUse = true;
             chest.items = new[] { new PairInvenyoryRecordRate { rate = 1, record = new InventoryRecord { Id = DataBaseManager.ToId("Wood"), Name = "Wood", Count = 3 } } };

@@ -117,7 +117,7 @@ namespace Host
             Objects.Make<ChestController>("ChestController").Set("_uiController", panel);
             GameObject chest = Objects.Make("WoodenChest", null, typeof(InstanceSave), typeof(BoxCollider));
             chest.transform.position = new Vector3(3, 0, 3);
-            chest.layer = 29;
+            chest.layer = (int)Layers.PhysicLayers.Interactable;
             chest.GetComponent<InstanceSave>()._handlerId = 11;
             chest.AddComponent<ChestBase>().Set("_canInteract", true).capacity = 2;
 
@@ -157,7 +157,7 @@ namespace Host
 
             GameObject water = Objects.Make("Water", null, typeof(BoxCollider));
             water.tag = "Water";
-            water.layer = 4;
+            water.layer = (int)Layers.PhysicLayers.Water;
             water.transform.position = new Vector3(0, -1, 150);
             water.GetComponent<BoxCollider>().size = new Vector3(300, 1, 100);
             water.AddComponent<DropBase>();
@@ -221,7 +221,7 @@ namespace Host
         {
             GameObject boat = Objects.Make("Boat", null, typeof(Rigidbody), typeof(BoxCollider), typeof(NavMeshAgent));
             boat.transform.position = new Vector3(30, 0, 30);
-            boat.layer = 29;
+            boat.layer = (int)Layers.PhysicLayers.Interactable;
             BoxCollider hull = boat.GetComponent<BoxCollider>();
             hull.size = new Vector3(2, 1, 4);
             boat.AddComponent<BoatController>().Set("_boxCollider", hull)._agent = boat.GetComponent<NavMeshAgent>();

@@ -180,9 +180,8 @@ namespace Host
         // the use is their own parts'
         static void BuildInteractables()
         {
-            Vector3 size = new Vector3(1, 2, 1);
-            ChestBase chest = WorldPiece("Chest", 0, size, 20).AddComponent<ChestBase>().Set("_canInteract", true);
-            chest.gameObject.layer = 29;
+            ChestBase chest = WorldPiece("Chest", 0, new Vector3(1, 2, 1), 20).AddComponent<ChestBase>().Set("_canInteract", true);
+            chest.gameObject.layer = (int)Layers.PhysicLayers.Interactable;
             chest.InstanceSave._handlerId = 1320;
         }
 

@@ -18,7 +18,7 @@ namespace Host
         public static IslandInfo Island(string name, Vector3 position, float size)
         {
             GameObject island = Objects.Make(name, null, typeof(BoxCollider));
-            island.layer = 28;
+            island.layer = (int)Layers.PhysicLayers.GlobalMap;
             island.transform.position = position;
             island.GetComponent<BoxCollider>().size = new Vector3(size, 10, size);
             IslandInfo info = island.AddComponent<IslandInfo>();

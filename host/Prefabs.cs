@@ -10,7 +10,7 @@ namespace Host
     // (Items/...), and the building pieces (BuildPrimitives/<Tier>/<Name>) with their nav mesh pieces.
     public static class Prefabs
     {
-        const int Interactable = 29;
+        const int Interactable = (int)Layers.PhysicLayers.Interactable;
 
         public static void Register()
         {

@@ -102,8 +102,7 @@ namespace GameServer
                 ReadOnlySequence<byte> buffer = read.Buffer;
                 while (buffer.Length >= 2)
                 {
-                    byte[] head = buffer.Slice(0, 2).ToArray();
-                    int length = BinaryPrimitives.ReadInt16BigEndian(head);
+                    int length = BinaryPrimitives.ReadInt16BigEndian(buffer.Slice(0, 2).ToArray());
                     if (length < 7 || buffer.Length < length)
                         break;
                     byte[] packet = buffer.Slice(0, length).ToArray();

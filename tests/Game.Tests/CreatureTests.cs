@@ -113,7 +113,7 @@ public class CreatureTests
         SmartAI wolf = Assert.Single(wolves, w => State(w) == States.Die);
         int id = wolf.InstanceSave.HandlerId;
         Assert.True(wolf.Animator.GetBool("IsDead"));
-        Assert.Equal(29, wolf.gameObject.layer);
+        Assert.Equal((int)Layers.PhysicLayers.Interactable, wolf.gameObject.layer);
         Assert.Null(wolf.Group);
         SmartAISaveData record = DataBaseManager.GameDataBase.GetRecords<SmartAISaveData, SmartAISaveData>(x => x.HandlerId == id).Last();
         Assert.InRange((System.DateTime.Parse(record.RespawnTime) - TimeManager.CurrentDateTime).TotalSeconds, 290, 300);

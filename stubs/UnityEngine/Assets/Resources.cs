@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Func<Object>> s_Factories = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, Object> s_Made = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-        static readonly Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, Object> s_TextsAndPlaceholders = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Host-facing: the asset at this path is made by factory on first load (a GameObject
         /// is built as a prefab, outside the scenes) and kept for later loads.</summary>
@@ -101,13 +101,13 @@ namespace UnityEngine
         {
             string cacheKey = typeof(TextAsset).FullName + ":" + key;
             Object cached;
-            if (s_Placeholders.TryGetValue(cacheKey, out cached) && cached)
+            if (s_TextsAndPlaceholders.TryGetValue(cacheKey, out cached) && cached)
                 return (TextAsset)cached;
             string file = FindFile(key);
             if (file == null)
                 return null;
             TextAsset text = new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
-            s_Placeholders[cacheKey] = text;
+            s_TextsAndPlaceholders[cacheKey] = text;
             return text;
         }
 
@@ -147,7 +147,7 @@ namespace UnityEngine
                 return null;
             string cacheKey = type.FullName + ":" + key;
             Object cached;
-            if (s_Placeholders.TryGetValue(cacheKey, out cached) && cached)
+            if (s_TextsAndPlaceholders.TryGetValue(cacheKey, out cached) && cached)
                 return cached;
             Object blank;
             if (type == typeof(Sprite))
@@ -160,7 +160,7 @@ namespace UnityEngine
                 blank = (Object)ctor.Invoke(null);
                 blank.name = LastPart(key);
             }
-            s_Placeholders[cacheKey] = blank;
+            s_TextsAndPlaceholders[cacheKey] = blank;
             return blank;
         }
     }

@@ -65,8 +65,7 @@ namespace UnityEngine
             if (type.IsPrimitive || type.IsEnum || type == typeof(string) || SerializedFields.IsCollection(type) || type.IsAbstract || type.IsInterface)
                 throw new ArgumentException("JSON must represent an object type.");
             JObject root = Parse(json);
-            object result = Create(type);
-            return ReadObject(root, type, result, 0);
+            return ReadObject(root, type, Create(type), 0);
         }
 
         static JObject Parse(string json)
