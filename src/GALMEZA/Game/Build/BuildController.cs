@@ -570,15 +570,14 @@ namespace GALMEZA.Game.Build
         {
             if (ActiveBuildObject != null)
             {
-                var crrc = CarcassData.RotationSteps.FirstOrDefault(x => x.BuildType == ActiveBuildObject.BuildType);
-                if (crrc == null)
+                var rotationStep = CarcassData.RotationSteps.FirstOrDefault(x => x.BuildType == ActiveBuildObject.BuildType);
+                if (rotationStep == null)
                 {
                     UnityEngine.Debug.Log("Cant Rotate This. No Data! ");
                     return;
                 }
 
-                var RotationStep = crrc.RotationStep;
-                _additiveRotation *= RotationStep;
+                _additiveRotation *= rotationStep.RotationStep;
             }
         }
     }

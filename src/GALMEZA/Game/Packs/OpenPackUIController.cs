@@ -68,7 +68,7 @@ namespace GALMEZA.Game.Packs
             name.text = Patterns.Base.InsertSymbol(pack.Name, ' ');
             icon.sprite = DataBaseManager.ToSprite(pack.Id);
 
-            SmartPool.Instance.DespawnAll(root as Transform);
+            SmartPool.Instance.DespawnAll(root);
             _uiSlots.Clear();
             ActiveBalances = pack;
 

@@ -112,7 +112,7 @@ namespace GALMEZA.Game.QuickSlots
 
         public void RemoveSlot(InventoryRecord slot)
         {
-            SimpleUISlot remove_slot = _spawner.GetSlot(x => x.OnClickData == (object)slot);
+            SimpleUISlot remove_slot = _spawner.GetSlot(x => x.OnClickData == slot);
             if (remove_slot)
             {
                 remove_slot.Clear();

@@ -105,7 +105,7 @@ namespace GALMEZA.Game.Person.Equip
             foundInventoryRecord.EquipedCount -= count;
             foundInventoryRecord.Count -= count;
             if (OnEquipedRecord != null) {
-                OnEquipedRecord((Supply)supply, EquipedItems[(Supply)supply]);
+                OnEquipedRecord(supply, EquipedItems[supply]);
             }
 
            
@@ -123,7 +123,7 @@ namespace GALMEZA.Game.Person.Equip
                     var armour = item as Armour;
                     if (armour != null) {
                         // absolved Damage
-                        EquipedItems[armour].Durability -= (int)(armour as Armour).DamageAbsorption;
+                        EquipedItems[armour].Durability -= (int)armour.DamageAbsorption;
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace GALMEZA.Game.Person.Equip
             foreach (Armour armourItem in armours)
             {
                 if (inputDamage > 0 && armourItem.DamageAbsorption > 0) {
-                    Disdurable(EquipedItems[(IEquipable)armourItem], armourItem, (int)armourItem.DamageAbsorption);
+                    Disdurable(EquipedItems[armourItem], armourItem, (int)armourItem.DamageAbsorption);
                     inputDamage -= armourItem.DamageAbsorption;
                 }
                 
