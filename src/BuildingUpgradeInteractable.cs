@@ -80,7 +80,7 @@ public class BuildingUpgradeInteractable : InteractableBase
 
     void OnEnable()
     {
-        GALMEZA.Patterns.Base.SetLayerRecursive(gameObject, 29);
+        GALMEZA.Patterns.Base.SetLayerRecursive(gameObject, (int)Layers.PhysicLayers.Interactable);
     }
     
     public bool HasUpgrade

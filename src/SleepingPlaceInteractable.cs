@@ -55,7 +55,7 @@ public class SleepingPlaceInteractable : InteractableBase
 
     void OnEnable()
     {
-        Base.SetLayerRecursive(this.gameObject, 29);
+        Base.SetLayerRecursive(this.gameObject, (int)Layers.PhysicLayers.Interactable);
     }
 
     public void SetLaying()

@@ -118,7 +118,7 @@ namespace GALMEZA.Game.Interact.Farm
 
         public void OnEnable()
         {
-            Patterns.Base.SetLayer(gameObject, 29);
+            Patterns.Base.SetLayer(gameObject, (int)Layers.PhysicLayers.Interactable);
             if (_canvas != null && IsGrowing && !DropBase.IsPickupAble)
             {
                 PlayerStats.OnPlayerUpdate -= UpdateProgress;

@@ -100,7 +100,7 @@ namespace GALMEZA.Game.Chests
             capacity = DataBaseManager.BalanceDataBase.GetUltimateRecord<GALMEZA.Game.DataBase.Chest, UltimateData>(id, x => x.Id == id).Capasity;
             _canInteract = true;
 
-            Patterns.Base.SetLayer(gameObject, 29);
+            Patterns.Base.SetLayer(gameObject, (int)Layers.PhysicLayers.Interactable);
         }
 
 

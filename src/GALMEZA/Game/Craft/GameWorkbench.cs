@@ -58,7 +58,7 @@ namespace GALMEZA.Game.Craft {
             Init ();
 
             if (IsActive) {
-                gameObject.SetLayerRecursive(29);
+                gameObject.SetLayerRecursive((int)Layers.PhysicLayers.Interactable);
             }
 
         }

@@ -98,7 +98,7 @@ namespace GALMEZA.Game.Interact
         void OnEnable()
         {
             NavMeshHit closestHit;
-            bool hasHit = NavMesh.SamplePosition(transform.position, out closestHit, 10f, 1 << 3);
+            bool hasHit = NavMesh.SamplePosition(transform.position, out closestHit, 10f, 1 << (int)Layers.NavMeshLayers.Boating);
             if (hasHit)
             {
                 SetActiveAgent(true);

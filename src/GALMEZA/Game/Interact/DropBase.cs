@@ -219,7 +219,7 @@ namespace GALMEZA.Game.Interact
             _sourceName = sourceName;
             if (interactable)
             {
-                Collider.gameObject.layer = 29;
+                Collider.gameObject.layer = (int)Layers.PhysicLayers.Interactable;
             }
 
             if (balance == null)

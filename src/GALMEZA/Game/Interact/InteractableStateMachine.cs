@@ -15,7 +15,7 @@ namespace GALMEZA.Game.Interact {
         void OnEnable() {
 
             InitializeStateMachine();
-            GALMEZA.Patterns.Base.SetLayerRecursive(gameObject, 29);
+            GALMEZA.Patterns.Base.SetLayerRecursive(gameObject, (int)Layers.PhysicLayers.Interactable);
 
         }
         public void InitializeStateMachine() {

@@ -68,7 +68,7 @@ namespace GALMEZA.Game.Interact {
             for (int i = 0; i < _dirtyColliders.Length; i++)
                 _dirtyColliders[i] = null;
 
-            Physics.OverlapSphereNonAlloc(Center, Raduis, _dirtyColliders, 1 << 29, QueryTriggerInteraction.Collide);
+            Physics.OverlapSphereNonAlloc(Center, Raduis, _dirtyColliders, 1 << (int)Layers.PhysicLayers.Interactable, QueryTriggerInteraction.Collide);
             _dirtyInteractables.Clear();
             foreach (var item in _dirtyColliders) {
                 if (item == null) continue;

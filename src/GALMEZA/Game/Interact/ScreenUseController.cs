@@ -32,7 +32,7 @@ namespace GALMEZA.Game.Interact {
                 return;
             }
 
-            RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(pos), InteractionTrigger.Instance.InteractRange, 1 << 29);
+            RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(pos), InteractionTrigger.Instance.InteractRange, 1 << (int)Layers.PhysicLayers.Interactable);
 
             foreach (var hit in hits) {
                 var interactable = hit.collider.GetComponentInParent<InteractableBase>();
@@ -73,7 +73,7 @@ namespace GALMEZA.Game.Interact {
             if (!Camera.main) {
                 return null;
             }
-            RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(pos), InteractionTrigger.Instance.InteractRange, 1 << 29);
+            RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(pos), InteractionTrigger.Instance.InteractRange, 1 << (int)Layers.PhysicLayers.Interactable);
 
             foreach (var hit in hits) {
                 var interactable = hit.collider.GetComponentInParent<IInteractable>();

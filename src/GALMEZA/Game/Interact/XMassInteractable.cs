@@ -124,7 +124,7 @@ namespace GALMEZA.Game.Interact
         public void OnEnable()
         {
             PlayerStats.OnPlayerUpdate += UpdateProgress;
-            Patterns.Base.SetLayer(gameObject, 29);
+            Patterns.Base.SetLayer(gameObject, (int)Layers.PhysicLayers.Interactable);
         }
         public void Start()
         {

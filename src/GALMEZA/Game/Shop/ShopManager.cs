@@ -117,7 +117,7 @@ namespace GALMEZA.Game.Shop
         {
             GameUIManager.Instance.SetActiveController<ShopCanvasUIController>(true)
                 .SetActiveController<GALMEZA.Game.Shop.UI.ShopMenuUIController>(true).
-                CreateSlots(3);
+                CreateSlots((int)UI.ShopMenuUIController.ShopTabType.Consumable);
             GameDialog.Instance.SetActive(false);
         }
 

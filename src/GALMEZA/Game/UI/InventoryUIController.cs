@@ -211,7 +211,7 @@ namespace GALMEZA.Game.UI
 
 			lastEmpty.SetCallback((s, data) => {
 				GameUIManager.Instance.SetActiveController<ShopCanvasUIController>(true)
-				.SetActiveController<ShopMenuUIController>(true).CreateSlots(1);
+				.SetActiveController<ShopMenuUIController>(true).CreateSlots((int)ShopMenuUIController.ShopTabType.Popular);
 			}, null);
 		}
 

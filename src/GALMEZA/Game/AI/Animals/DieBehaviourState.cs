@@ -28,7 +28,7 @@ namespace GALMEZA.Game.AI.Animals
 		{
 			Entity.Move.SetSpeed(0);
 			Entity.Drop.IsPickupAble = state;
-			Entity.RigidCollider.gameObject.layer = state ? 29 : 0;
+			Entity.RigidCollider.gameObject.layer = state ? (int)Layers.PhysicLayers.Interactable : (int)Layers.PhysicLayers.Default;
 			Entity.Animator.SetBool("IsDead", state);
 		}
 	}

@@ -15,7 +15,7 @@ namespace GALMEZA.Game.AI.Animals
         public override void Enter()
         {
             Entity.Move.NavAgent.isStopped = true;
-            Entity.RigidCollider.gameObject.layer = 29;
+            Entity.RigidCollider.gameObject.layer = (int)Layers.PhysicLayers.Interactable;
             Entity.Animator.SetBool("IsDead", true);
         }
 

@@ -16,7 +16,7 @@ namespace GALMEZA.Game.AI.Person
         public override void Enter()
         {
             if (Entity.Drop != null) Entity.Drop.IsPickupAble = true;
-            Entity.RigidCollider.gameObject.layer = 29;
+            Entity.RigidCollider.gameObject.layer = (int)Layers.PhysicLayers.Interactable;
             Entity.Animator.SetBool("IsDead", true);
         }
 
@@ -35,7 +35,7 @@ namespace GALMEZA.Game.AI.Person
             Entity.Move.NavAgent.isStopped = state;
 
             Entity.Drop.IsPickupAble = state;
-            Entity.RigidCollider.gameObject.layer = state ? 29 : 0;
+            Entity.RigidCollider.gameObject.layer = state ? (int)Layers.PhysicLayers.Interactable : (int)Layers.PhysicLayers.Default;
             Entity.Animator.SetBool("IsDead", state);
         }
     }

@@ -60,7 +60,7 @@ namespace GALMEZA.Game.AI.Tame
 
 
             OnTameThis?.Invoke(this);
-            gameObject.SetLayerRecursive(29);
+            gameObject.SetLayerRecursive((int)Layers.PhysicLayers.Interactable);
         }
 
         public bool IsTamed =>

@@ -49,7 +49,7 @@ namespace GALMEZA.Game.Boating.GlobalMap
             Debug.Log("CastRange " + ray.origin);
             Debug.DrawRay(ray.origin, ray.direction * 100000, Color.white, 1);
             RaycastHit hit;
-            if (Physics.Raycast(ray, out hit, 100000, 1 << 28))
+            if (Physics.Raycast(ray, out hit, 100000, 1 << (int)Layers.PhysicLayers.GlobalMap))
             {
                 Debug.Log("Raycasted " + hit.transform.gameObject);
                 Transform island = hit.transform;

@@ -8,10 +8,7 @@ namespace GALMEZA.Game.HelperSystem.Utils
 {
     public static class HelperUtils
     {
-        private static readonly int HALF_SCREEN_WIDTH = Screen.width / 2;
-
-
-        private static List<int> _itemsCanEquip = new List<int>() { 3, 2 };
+        private static List<int> _itemsCanEquip = new List<int>() { (int)ItemTypes.Weapon, (int)ItemTypes.Armour };
 
 
         public static int GetSide(Vector3 viewPosition)

@@ -67,7 +67,7 @@ namespace GALMEZA.Game.Person.Attack
         {
             if (!_currentWeapon) return;
             
-            if (_playerAttack.Animator.IsInTransition(2))
+            if (_playerAttack.Animator.IsInTransition(Constants.AnimatorLayers.ATTACK_LAYER))
             {
                 Debug.Log("[AttackCombo]  IsInTransition");
                 return;

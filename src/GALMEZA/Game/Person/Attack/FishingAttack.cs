@@ -90,7 +90,7 @@ namespace GALMEZA.Game.Person.Attack
             BendFunc(1);
 
             _cork.Initialize(5);
-            _cork.StartThrow(PlayerAttack.transform.forward, (1 << 4) | (1 << 31), ProcessThrow);
+            _cork.StartThrow(PlayerAttack.transform.forward, (1 << (int)Layers.PhysicLayers.Water) | (1 << (int)Layers.PhysicLayers.Ground), ProcessThrow);
             
             BendFunc(0);
             

@@ -237,7 +237,7 @@ namespace GALMEZA.Game.Person.Attack
                 return false;
             if (!Animator)
                 return false;
-            if (!Animator.GetCurrentAnimatorStateInfo(2).IsName("Default"))
+            if (!Animator.GetCurrentAnimatorStateInfo(Constants.AnimatorLayers.ATTACK_LAYER).IsName("Default"))
                 return false;
             return true;
         }
