@@ -9,12 +9,12 @@ public class InventoryCamera : Singleton<InventoryCamera>
     private void OnEnable()
     {
         ListenSetActive(false);
-        EquipSystemUIController.OnSupermanSetActive += ListenSetActive;
+        EquipSystemUIController.OnEquipPanelSetActive += ListenSetActive;
     }
 
     private void OnDisable()
     {
-        EquipSystemUIController.OnSupermanSetActive -= ListenSetActive;
+        EquipSystemUIController.OnEquipPanelSetActive -= ListenSetActive;
     }
 
     public void ListenSetActive(bool state)

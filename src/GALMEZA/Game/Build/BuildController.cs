@@ -105,7 +105,7 @@ namespace GALMEZA.Game.Build
             ContextMenuUIController.OnBuild -= Build;
         }
 
-        public void SetGood(BuildState state)
+        public void SetBuildState(BuildState state)
         {
             buildState = state;
         }
@@ -234,15 +234,15 @@ namespace GALMEZA.Game.Build
                     continue;
                 }
 
-                var maxDistance = (r.CarcassTransform.position +
+                var dotDistance = (r.CarcassTransform.position +
                                    r.transform.TransformVector(dot.WorldLocalDelta) - nearVector).magnitude;
 
                 Debug.DrawRay(r.transform.position + r.CarcassTransform.TransformVector(dot.WorldLocalDelta),
-                    Vector3.up * maxDistance * 0.1f, Color.magenta);
+                    Vector3.up * dotDistance * 0.1f, Color.magenta);
 
-                if (maxDistance < smoll)
+                if (dotDistance < smoll)
                 {
-                    smoll = maxDistance;
+                    smoll = dotDistance;
 
                     _dot = dot;
 
@@ -290,7 +290,7 @@ namespace GALMEZA.Game.Build
             if (buildCollider == null)
             {
                 Debug.LogError("BoxCollider Not Found " + buildObject.name);
-                SetGood(BuildState.Error);
+                SetBuildState(BuildState.Error);
                 return false;
             }
 
@@ -299,7 +299,7 @@ namespace GALMEZA.Game.Build
             if (hits.Length == 0)
             {
                 buildObject.transform.position = camTransform.position + camTransform.forward * MaxLegth;
-                SetGood(BuildState.Error);
+                SetBuildState(BuildState.Error);
                 return false;
             }
 
@@ -317,7 +317,7 @@ namespace GALMEZA.Game.Build
 
             if (ConnectCheck(buildObjects, buildObject, nearHit.point))
             {
-                SetGood(BuildState.Active);
+                SetBuildState(BuildState.Active);
                 return true;
             }
 
@@ -325,7 +325,7 @@ namespace GALMEZA.Game.Build
 
             if (!hits.Contains(nearHit))
             {
-                SetGood(BuildState.Error);
+                SetBuildState(BuildState.Error);
                 buildObject.transform.position = nearHit.point;
                 buildObject.transform.rotation = needRotation;
                 return false;
@@ -338,17 +338,17 @@ namespace GALMEZA.Game.Build
                 buildObject.transform.rotation = needRotation;
                 if (buildObjects == null)
                 {
-                    SetGood(BuildState.Active);
+                    SetBuildState(BuildState.Active);
                     return true;
                 }
 
-                SetGood(BuildState.Active);
+                SetBuildState(BuildState.Active);
                 return buildObject.Tags.Contains(nearHit.transform.tag);
             }
 
             buildObject.transform.position = nearHit.point;
             buildObject.transform.rotation = needRotation;
-            SetGood(BuildState.Error);
+            SetBuildState(BuildState.Error);
             return false;
         }
 

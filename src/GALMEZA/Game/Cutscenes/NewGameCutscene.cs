@@ -324,9 +324,9 @@ namespace GALMEZA.Game.Cutscenes
             Debug.Log("[Cutscene] OpenTutorial Finshed");
         }
 
-        private void UserControl_onUse(bool state)
+        private void OnUseInputHandler(bool state)
         {
-            SmartUseController.OnUseInput -= UserControl_onUse;
+            SmartUseController.OnUseInput -= OnUseInputHandler;
 
             var drop = _fakeChestWithLoot.GetComponent<IInteractable>();
             if (drop != null)

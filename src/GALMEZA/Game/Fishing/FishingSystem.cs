@@ -73,11 +73,11 @@ namespace GALMEZA.Game.Fishing
 		{
 			GameUIManager.Instance.SetActiveController<FishingUIController>().SetTitle("Wait for the bite.");
 
-			float pullRandom = _waitRange.RandomValue;
-			while (pullRandom > 0 && IsActive)
+			float biteWait = _waitRange.RandomValue;
+			while (biteWait > 0 && IsActive)
 			{
 				yield return null;
-				pullRandom -= Time.deltaTime;
+				biteWait -= Time.deltaTime;
 			}
 		}
 
@@ -86,11 +86,11 @@ namespace GALMEZA.Game.Fishing
 			UiController.SetActiveController<FishingPullUIController>();
 			UiController.SetTitle("Fishing will end automatically in a minute.");
 
-			float pullRandom = _fishingMaxTime;
-			while (pullRandom > 0 && IsActive)
+			float timeLeft = _fishingMaxTime;
+			while (timeLeft > 0 && IsActive)
 			{
 				yield return null;
-				pullRandom -= Time.deltaTime;
+				timeLeft -= Time.deltaTime;
 			}
 
 			EndFishing(false);

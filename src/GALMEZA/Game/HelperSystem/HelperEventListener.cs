@@ -58,7 +58,7 @@ namespace GALMEZA.Game.HelperSystem
 
             GlobalMapUIController.OnMapOpen += OnMapOpened;
 
-            CraftCheckUIController.OnCraftInfoSet += Instance_onCraftItemInfoSet;
+            CraftCheckUIController.OnCraftInfoSet += OnCraftInfoSetHandler;
             CraftManager.OnCraftFinished += CraftFinished;
 
             PlayerEquipManager.OnWeaponEquiped += OnEquipHandler;
@@ -75,7 +75,7 @@ namespace GALMEZA.Game.HelperSystem
 
             GlobalMapUIController.OnMapOpen -= OnMapOpened;
 
-            CraftCheckUIController.OnCraftInfoSet -= Instance_onCraftItemInfoSet;
+            CraftCheckUIController.OnCraftInfoSet -= OnCraftInfoSetHandler;
             CraftManager.OnCraftFinished -= CraftFinished;
 
             PlayerEquipManager.OnWeaponEquiped -= OnEquipHandler;
@@ -244,7 +244,7 @@ namespace GALMEZA.Game.HelperSystem
         }
 
 
-        private void PickupTrigger_OnIconAdded()
+        private void OnIconAddedHandler()
         {
             AddEvent(HelperEventType.DetectResource);
         }
@@ -255,7 +255,7 @@ namespace GALMEZA.Game.HelperSystem
             AddEvent(HelperEventType.CraftFinished);
         }
 
-        private void Instance_onCraftItemInfoSet()
+        private void OnCraftInfoSetHandler()
         {
             AddEvent(HelperEventType.CraftItemSelected);
         }

@@ -105,18 +105,18 @@ namespace GALMEZA.Game.Interact
                 _agent.Warp(closestHit.position);
             }
 
-            UserControl.OnClicked += Init;
+            UserControl.OnClicked += Push;
         }
 
 
 
         void OnDisable()
         {
-            UserControl.OnClicked -= Init;
+            UserControl.OnClicked -= Push;
         }
 
 
-        void Init(Vector3 vector)
+        void Push(Vector3 vector)
         {
             if (!_nearTransforms.Contains(PersonInput.Instance.transform)) return;
 
@@ -153,16 +153,16 @@ namespace GALMEZA.Game.Interact
 
             for (int i = 0; i < _nearTransforms.Count; )
             {
-                Transform transform = _nearTransforms[i];
+                Transform nearTransform = _nearTransforms[i];
 
-                if (_nearTransformsDirty.Contains(transform))
+                if (_nearTransformsDirty.Contains(nearTransform))
                 {
                     i++;
                     continue;
                 }
 
-                transform.SetParent(null);
-                _nearTransforms.Remove(transform);
+                nearTransform.SetParent(null);
+                _nearTransforms.Remove(nearTransform);
             }
 
 

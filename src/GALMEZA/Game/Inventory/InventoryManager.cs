@@ -54,8 +54,8 @@ namespace GALMEZA.Game.Inventory
             }
 
             Debug.Log("[DatabaseManager] Addition InventoryRecord: " + recordToAdd);
-            var old = recordToAdd.Copy();
-            DataBaseManager.GameDataBase.AddRecord(old, rec => rec.Id == old.Id, (record, record1) => record + record1);
+            var copy = recordToAdd.Copy();
+            DataBaseManager.GameDataBase.AddRecord(copy, rec => rec.Id == copy.Id, (record, record1) => record + record1);
             if (OnGotDrop != null)
             {
                 OnGotDrop(new List<InventoryRecord>(){recordToAdd});

@@ -80,9 +80,9 @@ namespace GALMEZA.Game.Packs
                     var data = o.GetComponent<SimpleUISlot>();
                     _uiSlots.Add(data);
                     data.Clear();
-                    var name = DataBaseManager.ToName(pair.itemId);
-                    Debug.Log(name + pair.itemId);
-                    data.Init(string.Empty, DataBaseManager.ToSprite(name), Color.white);
+                    var itemName = DataBaseManager.ToName(pair.itemId);
+                    Debug.Log(itemName + pair.itemId);
+                    data.Init(string.Empty, DataBaseManager.ToSprite(itemName), Color.white);
                     data.SetCallback(null, pair);
                 }
 
@@ -92,8 +92,8 @@ namespace GALMEZA.Game.Packs
                     var data = o.GetComponent<SimpleUISlot>();
                     _uiSlots.Add(data);
                     data.Clear();
-                    var name = DataBaseManager.ToName(pair.itemId);
-                    data.Init(string.Empty, DataBaseManager.ToSprite(name), Color.white);
+                    var itemName = DataBaseManager.ToName(pair.itemId);
+                    data.Init(string.Empty, DataBaseManager.ToSprite(itemName), Color.white);
                     data.SetCallback(null, pair);
                 }
             }

@@ -195,11 +195,11 @@ namespace GALMEZA.Game.SeamlessWorld
         IEnumerator AddScene(SeamlessWorld[] scenesToLoad, bool isSave = false)
         {
             
-            foreach (var tuple in scenesToLoad)
+            foreach (var segment in scenesToLoad)
             {
-                if (SceneManager.GetSceneByName(tuple.SceneName).isLoaded)
+                if (SceneManager.GetSceneByName(segment.SceneName).isLoaded)
                 {
-                    ToLoadScenes.Remove(tuple);
+                    ToLoadScenes.Remove(segment);
                 }
                 else
                 {
@@ -207,7 +207,7 @@ namespace GALMEZA.Game.SeamlessWorld
                         yield return null;
                     while (!BundlesLoader.Instance)
                         yield return null;
-                    SceneLoader.Instance.LoadSceneAsync(tuple.SceneName, LoadSceneMode.Additive);
+                    SceneLoader.Instance.LoadSceneAsync(segment.SceneName, LoadSceneMode.Additive);
                     ToLoadCount = ToLoadScenes.Count;
                 }
             }

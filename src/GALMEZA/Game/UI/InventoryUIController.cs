@@ -75,7 +75,7 @@ namespace GALMEZA.Game.UI
 			_destroyButton.interactable = activeSlot != null;
 		}
 
-		private void ListenRecordDelete(InventoryRecord armour)
+		private void ListenRecordDelete(InventoryRecord record)
 		{
 			ActiveSlot = null;
 			UpdateSlots();

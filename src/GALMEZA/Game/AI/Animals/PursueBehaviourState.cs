@@ -43,7 +43,7 @@ namespace GALMEZA.Game.AI.Animals
 			return Entity.Move.NavAgent.remainingDistance > Entity.Data.AttackDistance;
 		}
 
-		public bool Distance()
+		public bool IsOutOfReach()
 		{
 			return (Entity.SelfTransform.position - Destination).magnitude >
 			       Entity.Data.AttackDistance + Entity.AttackDistanceBonus;

@@ -16,12 +16,12 @@ namespace GALMEZA.Game.Boating.UI
         public void OnEnable()
         {
             if (!SingletonMonoBehaviour<BoatManager>.Instance) return;
-            var ego = SingletonMonoBehaviour<BoatManager>.Instance.boatController;
+            var boat = SingletonMonoBehaviour<BoatManager>.Instance.boatController;
             
-            panel.SetActive(ego);
-            if (ego)
+            panel.SetActive(boat);
+            if (boat)
             {
-                slider.value = ego._durability.Percents;
+                slider.value = boat._durability.Percents;
             }
         }
 

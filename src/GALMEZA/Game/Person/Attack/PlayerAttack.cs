@@ -128,15 +128,15 @@ namespace GALMEZA.Game.Person.Attack
             return target;
         }
 
-        public Supply GetSupply(Weapon EquipedWeapon)
+        public Supply GetSupply(Weapon weapon)
         {
-            if (EquipedWeapon == null)
+            if (weapon == null)
                 return null;
             var supplySet = SingletonMonoBehaviour<PlayerEquipManager>.Instance.EquipedItems.FirstOrDefault(x => x.Key.EquipReference == EquipReference.Supply);
-            var supplyCount = supplySet.Value;
+            var supplyRecord = supplySet.Value;
             var supplySlotItem = supplySet.Key as Supply;
             
-            if(supplySlotItem != null && supplySlotItem.AttackType == EquipedWeapon.AttackType && supplyCount != null && supplyCount.Count > 0 && supplyCount.EquipedCount > 0)
+            if(supplySlotItem != null && supplySlotItem.AttackType == weapon.AttackType && supplyRecord != null && supplyRecord.Count > 0 && supplyRecord.EquipedCount > 0)
             {
                 return supplySlotItem;
             }
@@ -167,11 +167,11 @@ namespace GALMEZA.Game.Person.Attack
                 return false;
             }
 
-            var hit = Camera.main ? GetHittedAll<EnvironmentObject>(SingletonMonoBehaviour<CrossHairUIController>.Instance.attackRay, out RaycastHit h, 0.2f) : null;
-            if (hit && hit.IsHitable)
+            var target = Camera.main ? GetHittedAll<EnvironmentObject>(SingletonMonoBehaviour<CrossHairUIController>.Instance.attackRay, out RaycastHit hit, 0.2f) : null;
+            if (target && target.IsHitable)
             {
 
-                var smart = hit as Game.AI.SmartAI;
+                var smart = target as Game.AI.SmartAI;
                 if (smart)
                 {
                     SingletonMonoBehaviour<CrossHairUIController>.Instance.UpdateTarget(smart.RigidCollider.bounds.center);

@@ -27,31 +27,31 @@ namespace GALMEZA.Game.Person.Attack
         }
         public override bool PauseCondition() => CnInputManager.GetButton("Screen Touch");
         public override void OnPeak(Ray ray) {
-            var hit = this.PlayerAttack.GetHittedAll<EnvironmentObject>(SingletonMonoBehaviour<CrossHairUIController>.Instance.attackRay, out RaycastHit h, raduis: 1);
-            if (hit)
+            var target = this.PlayerAttack.GetHittedAll<EnvironmentObject>(SingletonMonoBehaviour<CrossHairUIController>.Instance.attackRay, out RaycastHit hit, raduis: 1);
+            if (target)
             {
                 var weapon = SingletonMonoBehaviour<PlayerEquipManager>.Instance.EquipVisualManager._weaponEquiped.GetComponent<ShootingWeapon>();
                 if (weapon)
                     StartCoroutine(weapon.Flicker());
 
-                hit.GetDamage(
+                target.GetDamage(
                     this.PlayerAttack.EquipedWeapon.Damage + this.PlayerAttack.BaseDamage,
                     this.PlayerAttack.EquipedWeapon.DefensePenetration,
                     transform,
-                    h.point,
-                    h.collider
+                    hit.point,
+                    hit.collider
                     );
                 var supply = PlayerAttack.GetSupply(this.PlayerAttack.EquipedWeapon);
                 SingletonMonoBehaviour<PlayerEquipManager>.Instance.DiscardSupply(supply);
                 SingletonMonoBehaviour<PlayerEquipManager>.Instance.Disdurable(this.PlayerAttack.EquipedWeaponDurability, this.PlayerAttack.EquipedWeapon);
 
-                if (hit.Effector)
+                if (target.Effector)
                 {
-                    hit.Effector.SpawnParticles(h);
+                    target.Effector.SpawnParticles(hit);
                 }
 
                 if (SingletonMonoBehaviour<TargetInfoUIController>.Instance)
-                    SingletonMonoBehaviour<TargetInfoUIController>.Instance.SetInto(hit.Health.Percents, hit.Balance.DisplayName);
+                    SingletonMonoBehaviour<TargetInfoUIController>.Instance.SetInto(target.Health.Percents, target.Balance.DisplayName);
                 else
                     Debug.LogWarning("NO TargetInfoUIController");
             }

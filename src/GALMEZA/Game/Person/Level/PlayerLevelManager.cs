@@ -130,14 +130,14 @@ namespace GALMEZA.Game.Person.Level
         {
             return level <= 1 ? 0 : 30 * (.3f * Mathf.Pow(level - 1, 2) + level) - 30;
         }
-        public float GetLevel(float _experience = -1)
+        public float GetLevel(float experience = -1)
         {
-            if (_experience == -1)
-                _experience = Experience;
+            if (experience == -1)
+                experience = Experience;
             var level = 0f;
-            while (_experience >= ExpToLevel(level + 1))
+            while (experience >= ExpToLevel(level + 1))
                 level++;
-            level += (_experience - ExpToLevel(level)) / (ExpToLevel(level + 1) - ExpToLevel(level));
+            level += (experience - ExpToLevel(level)) / (ExpToLevel(level + 1) - ExpToLevel(level));
             return level;
         }
     }

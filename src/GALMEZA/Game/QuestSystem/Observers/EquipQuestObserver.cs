@@ -59,8 +59,8 @@ namespace GALMEZA.Game.QuestSystem.Observers
 		{
 			if (action != EventConstants.Inventory.EQUIP_ITEM) { return; }
 
-			int craftedID = System.Int32.Parse(id);
-			if (!_targetID.Contains(craftedID)) { return; }
+			int equippedID = System.Int32.Parse(id);
+			if (!_targetID.Contains(equippedID)) { return; }
 
 			UpdateQuestState();
 		}

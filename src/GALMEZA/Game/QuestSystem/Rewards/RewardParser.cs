@@ -34,8 +34,8 @@ namespace GALMEZA.Game.QuestSystem.Rewards
 
 		RewardItem GetCoinsReward(object value)
 		{
-			int expValue = Convert.ToInt32(value);
-			CoinsReward reward = _container.Instantiate<CoinsReward>(new object[] { expValue });
+			int coins = Convert.ToInt32(value);
+			CoinsReward reward = _container.Instantiate<CoinsReward>(new object[] { coins });
 
 			return reward;
 		}

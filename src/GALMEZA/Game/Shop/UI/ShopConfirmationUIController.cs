@@ -63,18 +63,18 @@ namespace GALMEZA.Game.Shop.UI
                     var pack = DataBaseManager.BalanceDataBase.GetUltimateRecord<Packs.Pack, UltimateData>(itemid, x => x.Id == itemid);
                     foreach (var pair in pack.pairs.pairs)
                     {
-                        var state = spawner.Spawn();
-                        state.Clear();
-                        state.Init("%", pair.itemId.ToSprite(), Color.white);
+                        var slot = spawner.Spawn();
+                        slot.Clear();
+                        slot.Init("%", pair.itemId.ToSprite(), Color.white);
 
                     }
                     
                 }
                 else
                 {
-                    var state = spawner.Spawn();
-                    state.Clear();
-                    state.Init(string.Empty, balance.ItemName.ToSprite(), Color.white);
+                    var slot = spawner.Spawn();
+                    slot.Clear();
+                    slot.Init(string.Empty, balance.ItemName.ToSprite(), Color.white);
                 }
             }
             
@@ -83,8 +83,8 @@ namespace GALMEZA.Game.Shop.UI
             
             for (int i = spawner._spawned.Count; i < 15; i++)
             {
-                var state = spawner.Spawn();
-                state.Clear();
+                var slot = spawner.Spawn();
+                slot.Clear();
             }
         }
 

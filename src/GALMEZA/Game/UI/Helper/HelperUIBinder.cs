@@ -82,7 +82,7 @@ namespace GALMEZA.Game.UI.Helper {
                     var inventoryUI = GameUIManager.Instance.GetControllerRecursive<InventoryMenuUIController>()._InventoryUiController;
                     // Matches the first slot whose click data is an InventoryRecord for armour or
                     // a weapon; slots with any other data are rejected.
-                    var SimpleUISlot = inventoryUI.GetSlot((x) => {
+                    var slot = inventoryUI.GetSlot((x) => {
                         var data = x.OnClickData as DataBase.InventoryRecord;
                         if (data == null)
                             return false;
@@ -91,10 +91,10 @@ namespace GALMEZA.Game.UI.Helper {
                             return true;
                         return false;
                     });
-                    if (SimpleUISlot == null)
+                    if (slot == null)
                         return null;
                     else
-                        return new List<GameObject>() { SimpleUISlot.gameObject };
+                        return new List<GameObject>() { slot.gameObject };
                 case HelperMessageType.CraftSelectItem:
                     var craftController = GameUIManager.Instance.GetController<PlayerCanvasUIController>()
                             .GetController< Craft.UI.CraftingMenuUIController>()

@@ -13,7 +13,7 @@ namespace GALMEZA.Game.Person.Equip.UI
 
     public class EquipSystemUIController : UIController, ISlotDropHandler
     {
-        public static event Action<bool> OnSupermanSetActive;
+        public static event Action<bool> OnEquipPanelSetActive;
 
         #region Components
         [Serializable] public class PairSimpleUISlotEquipReference
@@ -67,12 +67,12 @@ namespace GALMEZA.Game.Person.Equip.UI
 
 		private void OnEnable()
 		{
-			OnSupermanSetActive?.Invoke(true);
+			OnEquipPanelSetActive?.Invoke(true);
 		}
 
 		private void OnDisable()
 		{
-			OnSupermanSetActive?.Invoke(false);
+			OnEquipPanelSetActive?.Invoke(false);
 		}
 
 		private void OnDestroy()
@@ -149,12 +149,12 @@ namespace GALMEZA.Game.Person.Equip.UI
 	        foreach (PairSimpleUISlotEquipReference pairSimpleUISlotEquipReference in _wearSlots)
 	        {
 		        {
-			        var equipable = PlayerEquipManager.Instance.EquipedItems.FirstOrDefault(x => x.Key.EquipReference == pairSimpleUISlotEquipReference.Reference).Value;
-			        if (equipable != null)
+			        var record = PlayerEquipManager.Instance.EquipedItems.FirstOrDefault(x => x.Key.EquipReference == pairSimpleUISlotEquipReference.Reference).Value;
+			        if (record != null)
 			        {
-				        var math = DataBaseManager.BalanceDataBase.GetUltimateRecord<Armour, UltimateData>(equipable.Id,
-					        x => x.Id == equipable.Id);
-				        var durabilityPercantage = (float)equipable.Durability / math.Durability;
+				        var armourBalance = DataBaseManager.BalanceDataBase.GetUltimateRecord<Armour, UltimateData>(record.Id,
+					        x => x.Id == record.Id);
+				        var durabilityPercantage = (float)record.Durability / armourBalance.Durability;
 
 				        var imageFill =
 					        pairSimpleUISlotEquipReference.Slot.GetModule<ImageFillUIModule>();

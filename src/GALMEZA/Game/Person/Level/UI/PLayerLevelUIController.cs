@@ -44,10 +44,10 @@ namespace GALMEZA.Game.Person.Level.UI
         {
             if (_bonusImage)
             {
-                var newValue = GameEffectsManager.Instance.GetEffect(x => x as ExperienceBonusEffect) as ExperienceBonusEffect;
-                if(newValue != null)
+                var bonusEffect = GameEffectsManager.Instance.GetEffect(x => x as ExperienceBonusEffect) as ExperienceBonusEffect;
+                if(bonusEffect != null)
                 {
-                    var last = PlayerLevelManager.Instance.GetLevel(PlayerLevelManager.Instance.Experience + newValue.LastExperience);
+                    var last = PlayerLevelManager.Instance.GetLevel(PlayerLevelManager.Instance.Experience + bonusEffect.LastExperience);
                     if (_bonusImage)
                     {
                         _bonusImage.fillAmount = (int)last - (int)value + last % 1;
