@@ -65,8 +65,7 @@ namespace GALMEZA.Game.Build
                 Vector3 combineWorld = transform.TransformVector(item.second * 2);
                 combineWorld = combineWorld.Round(0.1f);
 
-                bool match = combineWorld == worldSpaceCombines.Round(0.1f);
-                if (match == true)
+                if (combineWorld == worldSpaceCombines.Round(0.1f))
                 {
                     matchCombines = item;
                     break;

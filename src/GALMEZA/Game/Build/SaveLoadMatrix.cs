@@ -50,9 +50,7 @@ namespace GALMEZA.Game.Build
         {
             // The column check runs before any write so that rows carrying RootInstanceId are not
             // written into a table lacking that column.
-            var IsFormat = GameDataBase.IsColumnExist<MatrixData>(nameof(MatrixData.RootInstanceId));
-
-            if (!IsFormat)
+            if (!GameDataBase.IsColumnExist<MatrixData>(nameof(MatrixData.RootInstanceId)))
             {
                 Debug.LogError("MatrixData !IsColumnExist RootInstanceId");
                 GameDataBase.FormatTable<MatrixData>();

@@ -129,13 +129,11 @@ namespace GALMEZA.Game.Craft {
         public List<CraftPivot> GetAllRecepies () => DataBaseManager.BalanceDataBase.GetCachedTableOrCreate<CraftPivot>().ToList ();
 
         public List<CraftPivot> GetAvalibleRecepies (int wbType = 0) {
-            var d = DataBaseManager.BalanceDataBase.GetRecords<CraftPivot, CraftPivot> (x => x.WorkbenchType == wbType).ToList ();
-            return d;
+            return DataBaseManager.BalanceDataBase.GetRecords<CraftPivot, CraftPivot> (x => x.WorkbenchType == wbType).ToList ();
         }
 
         public static List<CraftPivot> GetAvalibleRecepiesByLevel (int playerLevel = 100) {
-            var d = DataBaseManager.BalanceDataBase.GetRecords<CraftPivot, CraftPivot> (x => x.PlayerLevel <= playerLevel).ToList ();
-            return d;
+            return DataBaseManager.BalanceDataBase.GetRecords<CraftPivot, CraftPivot> (x => x.PlayerLevel <= playerLevel).ToList ();
         }
 
         public int CurrentMultiplier {

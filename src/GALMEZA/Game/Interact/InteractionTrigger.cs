@@ -72,8 +72,7 @@ namespace GALMEZA.Game.Interact {
             _dirtyInteractables.Clear();
             foreach (var item in _dirtyColliders) {
                 if (item == null) continue;
-                var dirtyInteractables = item.GetComponentsInParent<InteractableBase>().Where(x => x != null && x.enabled && x.IsActive).ToArray();
-                _dirtyInteractables.AddRange(dirtyInteractables);
+                _dirtyInteractables.AddRange(item.GetComponentsInParent<InteractableBase>().Where(x => x != null && x.enabled && x.IsActive).ToArray());
             }
 
 

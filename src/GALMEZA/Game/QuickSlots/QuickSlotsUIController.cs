@@ -69,8 +69,7 @@ namespace GALMEZA.Game.QuickSlots
                     slot.Clear();
                 }
 
-                DropUIModule m = slot.GetModule<DropUIModule>();
-                m.SetHandler(QuickSlotsManager.Instance);
+                slot.GetModule<DropUIModule>().SetHandler(QuickSlotsManager.Instance);
             }
         }
 
