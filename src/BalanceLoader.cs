@@ -25,14 +25,14 @@ public class BalanceLoader : MonoBehaviour
     [ContextMenu("Create Test Config")]
     public void CreateConfig()
     {
-        var json = new BalanceConfig {
+        var sampleConfig = new BalanceConfig {
             version = 1,
             BalanceFiles = new string[]
             {
                 "BalanceUltimate.db"
             }
         };
-        var dataAsJson = JsonUtility.ToJson(json);
+        var dataAsJson = JsonUtility.ToJson(sampleConfig);
         var bytes = System.Text.Encoding.Default.GetBytes(dataAsJson);
         var configFilePath = Application.persistentDataPath + "/ContentManagerConfigTEST.txt";
         if (File.Exists(configFilePath))
@@ -48,7 +48,7 @@ public class BalanceLoader : MonoBehaviour
     }
     private BalanceConfig _balanceConfig;
 
-    public const string BUNDLE_FOLDER = "Balance";
+    public const string BALANCE_FOLDER = "Balance";
 
     public const string BALANCE_VERSION = "1";
 

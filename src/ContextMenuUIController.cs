@@ -47,63 +47,63 @@ public class ContextMenuUIController : Singleton<ContextMenuUIController>
 
     public Dictionary<ItemTypes, System.Action<InventoryRecord>> ActionDictionary = new Dictionary<ItemTypes, System.Action<InventoryRecord>>()
   {
-    { ItemTypes.Destroy, (id) =>
+    { ItemTypes.Destroy, (record) =>
       {
         return;
       } },
-    { ItemTypes.Armour, (id) =>
+    { ItemTypes.Armour, (record) =>
       {
         if(OnCallEquip != null)
         {
-          OnCallEquip(id);
+          OnCallEquip(record);
         }
-        Debug.Log("Use Armour " + id);
-      } },{ ItemTypes.Weapon, (id) =>
+        Debug.Log("Use Armour " + record);
+      } },{ ItemTypes.Weapon, (record) =>
       {
         if(OnCallEquip != null)
         {
-          OnCallEquip(id);
+          OnCallEquip(record);
         }
-        Debug.Log("Use Weapon " + id);
+        Debug.Log("Use Weapon " + record);
       } },
-    { ItemTypes.Consumable, (id) =>
+    { ItemTypes.Consumable, (record) =>
       {
         if(OnEat != null)
         {
-          OnEat(id);
+          OnEat(record);
         }
-        Debug.Log("Use Consumable " + id);
+        Debug.Log("Use Consumable " + record);
       } },
-    { ItemTypes.Constructions, (id) =>
+    { ItemTypes.Constructions, (record) =>
       {
         if(OnBuild != null)
         {
-          OnBuild(id);
+          OnBuild(record);
         }
         GameUIManager.Instance.SetActiveController<GameCanvasUIController>(true);
-        Debug.Log("Use Constructions " + id);
+        Debug.Log("Use Constructions " + record);
       } },
-    { ItemTypes.Supply, (id) =>
+    { ItemTypes.Supply, (record) =>
       {
         if(OnTakeSupply != null)
         {
-          OnTakeSupply(id);
+          OnTakeSupply(record);
         }
-        Debug.Log("Use Supply " + id);
+        Debug.Log("Use Supply " + record);
       } },
-    { ItemTypes.Chest, (id) =>
+    { ItemTypes.Chest, (record) =>
       {
-        SingletonMonoBehaviour<OpenPackManager>.Instance.Initialize(id);
-        Debug.Log("Use Chest " + id);
+        SingletonMonoBehaviour<OpenPackManager>.Instance.Initialize(record);
+        Debug.Log("Use Chest " + record);
       } },
-    { ItemTypes.Crystals, id => {
-        if(id.Count <= 0)
+    { ItemTypes.Crystals, record => {
+        if(record.Count <= 0)
         {
           return;
         }
-        id.Count--;
+        record.Count--;
         ShopManager.Activate(new ShopBalance(){Chance = 1f, ItemCount = 300, ShopKey = "ADS_CRYSTAL"});
-        Debug.Log($"Use Crystels {id}");
+        Debug.Log($"Use Crystels {record}");
       }
     },
     

@@ -117,12 +117,12 @@ static public class ConversionRules
 		// past the string, ready for the next field.
 		byte lenOfString = arrBytes [offset];
 		++offset;
-		byte[] bufUserName = new byte[lenOfString];
+		byte[] stringBytes = new byte[lenOfString];
 		for (int i = 0; i < lenOfString; ++i)
-			bufUserName [i] = arrBytes [i + offset];
+			stringBytes [i] = arrBytes [i + offset];
 		offset += lenOfString;
 
-		return Encoding.UTF8.GetString(bufUserName);
+		return Encoding.UTF8.GetString(stringBytes);
 	}
 
 

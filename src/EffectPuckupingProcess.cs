@@ -43,7 +43,7 @@ public class EffectPickupProgress : MonoBehaviour
         var viewPos = (Vector2) Camera.main.WorldToViewportPoint(_args.WorldPosition);
         var canvasPos = new Vector2(_canvRect.sizeDelta.x * viewPos.x * _canvRect.lossyScale.x,
             _canvRect.sizeDelta.y * viewPos.y * _canvRect.lossyScale.y);
-        pickupIndicator.transform.position = (Vector2) canvasPos;
+        pickupIndicator.transform.position = canvasPos;
         for (var i = 0f; i < 1f; i += Time.deltaTime / _args.Time)
         {
             pickupIndicator.fillAmount = i;

@@ -35,7 +35,7 @@ public class InventoryInfoUIController : MonoBehaviour
             return;
         var indexInInventory = activeInventory.transform.GetSiblingIndex();
 
-        indexInInventory = Mathf.CeilToInt(COLUMNS_IN_GRID * ((int)(indexInInventory / 5f) + 1));
+        indexInInventory = Mathf.CeilToInt(COLUMNS_IN_GRID * ((int)(indexInInventory / (float)COLUMNS_IN_GRID) + 1));
         while (_rootTransform.childCount <= indexInInventory)
         {
             var emptySlot = SmartPool.Instance.Spawn(this.emptySlot, _rootTransform, Vector3.one);
@@ -47,9 +47,9 @@ public class InventoryInfoUIController : MonoBehaviour
         {
             if (i == 2)
             {
-                var index = SmartPool.Instance.Spawn(this.infoSlot, _rootTransform, Vector3.one);
-                index.transform.SetSiblingIndex(indexInInventory + i);
-                var uiSlot = index.GetComponent<SimpleUISlot>();
+                var infoObject = SmartPool.Instance.Spawn(this.infoSlot, _rootTransform, Vector3.one);
+                infoObject.transform.SetSiblingIndex(indexInInventory + i);
+                var uiSlot = infoObject.GetComponent<SimpleUISlot>();
                 uiSlot.Clear();
                 var inventory = activeInventory.OnClickData as InventoryRecord;
                 uiSlot.Init(LocalizationManager.GetValueWithinCategory("Item.", DataBaseManager.ClearName(inventory.Name)), null, Color.clear);
@@ -59,7 +59,7 @@ public class InventoryInfoUIController : MonoBehaviour
                 }
                 , null);
                 uiSlot.GetModule<DescriptionUIModule>().SetDescription(LocalizationManager.GetValueWithinCategory("Description.", DataBaseManager.ClearName(inventory.Name)));
-                spawnedInfoSlot.Add(index);
+                spawnedInfoSlot.Add(infoObject);
                 var it = DataBaseManager.ToItemType(inventory.Id);
                 if (ContextMenuUIController.Instance.ActionDictionary.ContainsKey(it))
                 {

@@ -397,18 +397,16 @@ public class MatrixManager : Singleton<MatrixManager>
 
         MatrixList.Clear();
 
-        foreach (MatrixPivot matrix in savedPivot)
+        foreach (MatrixPivot pivot in savedPivot)
         {
-            MatrixData[] matrixData = savedMatrixData.Where(x => x.MatrixId == matrix.MatrixId).ToArray();
+            MatrixData[] matrixData = savedMatrixData.Where(x => x.MatrixId == pivot.MatrixId).ToArray();
             if (matrixData.Length == 0)
             {
-                Debug.LogError("[Matrix] No data loaded for " + matrix.MatrixId);
+                Debug.LogError("[Matrix] No data loaded for " + pivot.MatrixId);
                 continue;
             }
 
-            Matrix<BuildObject> matrix1 = new Matrix<BuildObject>(matrix, matrixData, matrix.MatrixId);
-
-            MatrixList.Add(matrix1);
+            MatrixList.Add(new Matrix<BuildObject>(pivot, matrixData, pivot.MatrixId));
         }
     }
 

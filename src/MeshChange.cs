@@ -12,7 +12,7 @@ public class MeshChange : MonoBehaviour
     [SerializeField] Renderer[] renderers;
     [SerializeField] Vector3 deltaCut = Vector3.zero;
     [SerializeField] GameObject cut_obj;
-    int i = 0;
+    int _currentCut = 0;
 
     public void UpdateMesh(float percents)
     {
@@ -34,15 +34,15 @@ public class MeshChange : MonoBehaviour
     [ContextMenu("Next")]
     public void Next()
     {
-        // i only moves forward and stays on the last stage once it gets there. UpdateMesh never
+        // _currentCut only moves forward and stays on the last stage once it gets there. UpdateMesh never
         // changes it, so GetCurrentCut reports only the stage reached through Next.
-        i++;
-        i = Mathf.Clamp(i, 0, renderers.Length - 1);
+        _currentCut++;
+        _currentCut = Mathf.Clamp(_currentCut, 0, renderers.Length - 1);
         foreach (Renderer _t in renderers)
         {
             if (_t == null)
                 continue;
-            _t.enabled = renderers[i] == _t;
+            _t.enabled = renderers[_currentCut] == _t;
         }
     }
 
@@ -53,7 +53,7 @@ public class MeshChange : MonoBehaviour
 
     public int GetCurrentCut()
     {
-        return i;
+        return _currentCut;
     }
 
     public Vector3 GetCutPosition()

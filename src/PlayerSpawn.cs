@@ -38,13 +38,13 @@ public class PlayerSpawn : GALMEZA.Portable.Singletons.SingletonMonoBehaviour<Pl
         }
         else
         {
-            var root = GALMEZA.Game.SaveLoadModule.SaveController.GetKey<string>("PlayerPosition",
+            var savedPosition = GALMEZA.Game.SaveLoadModule.SaveController.GetKey<string>("PlayerPosition",
                 GALMEZA.Game.SaveLoadModule.SaveController.GlobalSaveId).ToVector(Vector3.zero);
             // A parsed zero vector counts as "no saved position", so a player saved exactly at the
             // origin starts at this object's position instead.
-            if (root != Vector3.zero)
+            if (savedPosition != Vector3.zero)
             {
-                Spawn(root, transform.rotation);
+                Spawn(savedPosition, transform.rotation);
             }
             else {
                 Debug.LogWarning("[PlayerSpawn] Spawn Default Position");

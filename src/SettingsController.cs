@@ -42,8 +42,8 @@ public class SettingsController : AutoSingletonMonoBehaviour<SettingsController>
 {
     public const int AUTOSAVE_DEFAULT_PERIOD = 60;
 
-    public SettingsSerializable SettingsCurrent = new SettingsSerializable(true, 0.5f, 2, 60, 120);
-    private SettingsSerializable SettingsDefault = new SettingsSerializable(true, 0.5f, 2, 60, 120);
+    public SettingsSerializable SettingsCurrent = new SettingsSerializable(true, 0.5f, 2, AUTOSAVE_DEFAULT_PERIOD, 120);
+    private SettingsSerializable SettingsDefault = new SettingsSerializable(true, 0.5f, 2, AUTOSAVE_DEFAULT_PERIOD, 120);
     private SettingsSerializable SettingsLow = new SettingsSerializable(true, 0.5f, 0, 120, 240);
 
     public string[] lowDevicies = new[] {"BLADE A310"};

@@ -134,8 +134,8 @@ public class UltimateDataService
             return;
         }
         
-        var time = _connection.CreateTable<T>();
-        Debug.Log($"[UltimateDataBase] Create time {time}");
+        var addedSchemaEntries = _connection.CreateTable<T>();
+        Debug.Log($"[UltimateDataBase] Create time {addedSchemaEntries}");
 
         _connection.DeleteAll<T>();
         _connection.InsertAll(datas, "OR REPLACE");

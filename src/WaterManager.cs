@@ -27,10 +27,10 @@ public class WaterManager : MonoBehaviour
     [ContextMenu("Init")]
 	private void Init()
 	{
-		positionToSpawn = new PairVector3GameObject[raduis / (int)scale][];
+		positionToSpawn = new PairVector3GameObject[raduis / scale][];
 		for (int i = 0; i < positionToSpawn.Length; i++)
 		{
-			positionToSpawn[i] = new PairVector3GameObject[raduis / (int)scale];
+			positionToSpawn[i] = new PairVector3GameObject[raduis / scale];
 		}
 	}
 

@@ -254,10 +254,10 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
         }
 
         string bundle = string.Empty;
-        PairStringString fod = _bundlesConfig.PossibleScenes.FirstOrDefault(x => x.key == sceneName);
-        if(fod != null)
+        PairStringString scenePair = _bundlesConfig.PossibleScenes.FirstOrDefault(x => x.key == sceneName);
+        if(scenePair != null)
         {
-            bundle = fod.value;
+            bundle = scenePair.value;
         }
         else
         {

@@ -86,8 +86,8 @@ namespace GALMEZA.Game.Farm.UI
 
 		public void HandleDrop(SimpleUISlot dragObect, SimpleUISlot dropObject)
 		{
-			var get = dragObect ? dragObect.OnClickData as InventoryRecord : null;
-			if (get == null) {
+			var droppedRecord = dragObect ? dragObect.OnClickData as InventoryRecord : null;
+			if (droppedRecord == null) {
 				Debug.Log("[Item Reciever UI Controller] -> UpdateButtons All");
 			}
 
@@ -95,10 +95,10 @@ namespace GALMEZA.Game.Farm.UI
 				Debug.LogError("[ItemRecieverUIController] -> No Active Reciever");
 				return;
 			}
-			var isAdded = (get != null) && ActiveItemReciver.CheckName(get.Name) && ActiveItemReciver.IsReciverActive();
+			var isAdded = (droppedRecord != null) && ActiveItemReciver.CheckName(droppedRecord.Name) && ActiveItemReciver.IsReciverActive();
 
 			if (isAdded) {
-				get.Count--;
+				droppedRecord.Count--;
 				ActiveItemReciver.ItemMoved();
 				InventoryManager.CallInventoryTableChanged();
 				SpawnSlot(ActiveItemReciver);

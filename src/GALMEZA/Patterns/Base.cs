@@ -174,12 +174,12 @@ namespace GALMEZA.Patterns
 			else
 				Debug.Log(attribute.ToString());
 
-			MinMaxRange attribute2 = (MinMaxRange)Attribute.GetCustomAttribute(t, typeof(MinMaxRange));
+			MinMaxRange minMaxRange = (MinMaxRange)Attribute.GetCustomAttribute(t, typeof(MinMaxRange));
 			
-			if (attribute2 == null)
+			if (minMaxRange == null)
 				Debug.Log("The attribute was not found.");
 			else
-				Debug.Log(attribute2.ToString());
+				Debug.Log(minMaxRange.ToString());
 
 			return attribute;
 		}
@@ -396,20 +396,20 @@ namespace GALMEZA.Patterns
 		/// <summary>
 		/// Integer division truncates toward zero, so 17.Round(5) is 15 and (-17).Round(5) is -15.
 		/// </summary>
-		public static int Round(this int vector, int accuracy = 1)
+		public static int Round(this int value, int accuracy = 1)
 		{
-			vector /= accuracy;
-			return vector * accuracy;
+			value /= accuracy;
+			return value * accuracy;
 		}
 
 		/// <summary>
 		/// Mathf.Round sends halves to the even integer: 1.25 with 0.5 gives 2.5, which rounds to 2
 		/// and returns 1.0.
 		/// </summary>
-		public static float Round(this float vector, float accuracy = 1f)
+		public static float Round(this float value, float accuracy = 1f)
 		{
-			vector /= accuracy;
-			return Mathf.Round(vector) * accuracy;
+			value /= accuracy;
+			return Mathf.Round(value) * accuracy;
 		}
 
 		public static Vector3 Clamp(this Vector3 vector, Vector3 min, Vector3 max)

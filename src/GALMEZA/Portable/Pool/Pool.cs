@@ -64,25 +64,25 @@ namespace GALMEZA.Portable.Pool
             source = source.Where((x) => x != null).ToList();
             return source.FirstOrDefault((obj) => obj.name == prefab.name);
         }
-        public void Despawn(GameObject prefab)
+        public void Despawn(GameObject instance)
         {
-            if (prefab == null)
+            if (instance == null)
             {
                 Debug.LogError("Try To Despawn Null");
                 return;
             }
 
-            if (despawned.Contains(prefab))
+            if (despawned.Contains(instance))
             {
                 return;
             }
 
             // Deactivating and reparenting under the pool root hides the object and keeps it out
             // of later DespawnAll(parent) matches.
-            prefab.SetActive(false);
-            despawned.Add(prefab);
-            spawned.Remove(prefab);
-            prefab.transform.SetParent(root);
+            instance.SetActive(false);
+            despawned.Add(instance);
+            spawned.Remove(instance);
+            instance.transform.SetParent(root);
         }
 
         public void DespawnAll()

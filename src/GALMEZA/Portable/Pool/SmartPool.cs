@@ -189,9 +189,9 @@ namespace GALMEZA.Portable.Pool
         #endregion
 
         #region DESPAWN
-        public void Despawn(GameObject prefab)
+        public void Despawn(GameObject instance)
         {
-            if (prefab == null)
+            if (instance == null)
             {
                 Debug.LogError("TRY TO DESPAWN NULL");
                 return;
@@ -199,21 +199,21 @@ namespace GALMEZA.Portable.Pool
 
             // An object that matches no pool by name creates a new pool named after it and is
             // stored there as despawned.
-            var targetPool = FindTargetPool(prefab) ?? AddPool(prefab);
-            targetPool.Despawn(prefab);
+            var targetPool = FindTargetPool(instance) ?? AddPool(instance);
+            targetPool.Despawn(instance);
         }
 
-        public void Despawn(GameObject prefab, float time)
+        public void Despawn(GameObject instance, float time)
         {
             // Runs on this singleton, so the delayed return still happens after the caller is
             // destroyed.
-            StartCoroutine(DespCor(prefab, time));
+            StartCoroutine(DespCor(instance, time));
         }
 
-        private IEnumerator DespCor(GameObject prefab, float time)
+        private IEnumerator DespCor(GameObject instance, float time)
         {
             yield return new WaitForSeconds(time);
-            Despawn(prefab);
+            Despawn(instance);
         }
 
         public void DespawnAll()

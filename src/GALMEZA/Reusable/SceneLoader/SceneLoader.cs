@@ -180,7 +180,7 @@ namespace GALMEZA.Reusable.SceneLoader
 
             OnLoadingStatus?.Invoke(IsActive);
 
-            float min = 0;
+            float progress = 0;
             while (_scenesToLoad.Count > 0)
             {
                 for (int i = 0; i < _scenesToLoad.Count; i++)
@@ -221,7 +221,7 @@ namespace GALMEZA.Reusable.SceneLoader
                             // The reported progress is that of the last unfinished built-in
                             // operation in queue order. Bundle loads add nothing to it, and the
                             // value carries over to passes where no operation is running.
-                            min = _scenesToLoad[i].operation.progress;
+                            progress = _scenesToLoad[i].operation.progress;
                         }
                     }
                 }
@@ -240,7 +240,7 @@ namespace GALMEZA.Reusable.SceneLoader
 
                 _loaded.Clear();
 
-                OnLoadingProgress?.Invoke(min);
+                OnLoadingProgress?.Invoke(progress);
 
                 yield return null;
             }

@@ -20,12 +20,12 @@ namespace GALMEZA.Portable.UI.Modules
 
         public void OnDrop(PointerEventData eventData)
         {
-            var Icon = eventData.pointerDrag.GetComponent<SimpleUISlot>();
-            if (Icon)
+            var draggedSlot = eventData.pointerDrag.GetComponent<SimpleUISlot>();
+            if (draggedSlot)
             {
                 if (_slotHandler != null)
                 {
-                    _slotHandler.HandleDrop(Icon, Entity);
+                    _slotHandler.HandleDrop(draggedSlot, Entity);
                 }
                 else
                 {

@@ -36,12 +36,12 @@ namespace GALMEZA.Services.Push.Behaviors
             Singleton<GoogleCloudMessageService>.Instance.LoadLastMessage();
         }
 
-        private void OnPushRecieved(string arg1, Dictionary<string, object> arg2)
+        private void OnPushRecieved(string message, Dictionary<string, object> data)
         {
             // execute when the message gcm show
 
-            Debug.Log(GCM_DEBUG_TITLE + arg1);
-            foreach (KeyValuePair<string, object> item in arg2)
+            Debug.Log(GCM_DEBUG_TITLE + message);
+            foreach (KeyValuePair<string, object> item in data)
             {
                 Debug.Log(GCM_DEBUG_TITLE + "key:" + item.Key + " value:" + item.Value.ToString());       
             }
@@ -108,17 +108,17 @@ namespace GALMEZA.Services.Push.Behaviors
                 {
                     message = _pair.Value;
                 }
-                bool ignoreThis = true;
+                bool keepThis = true;
 
                 foreach (var ig in _ignore)
                 {
                     if (_pair.Key.Contains(ig))
                     {
-                        ignoreThis = false;
+                        keepThis = false;
                     }
                 }
 
-                if (ignoreThis)
+                if (keepThis)
                 {
                     data.Add(_pair.Key, _pair.Value);
                 }
