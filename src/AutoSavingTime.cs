@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class AutoSavingTime
 {
@@ -17,13 +18,13 @@ public class AutoSavingTime
         set
         {
             _startTime = value;
-            PlayerPrefs.SetString(SaveKey, value.ToString());
+            PlayerPrefs.SetString(SaveKey, value.ToString(CultureInfo.InvariantCulture));
         }
         get
         {
             if (_startTime == default(DateTime) && PlayerPrefs.HasKey(SaveKey))
             {
-                _startTime = DateTime.Parse(PlayerPrefs.GetString(SaveKey));
+                _startTime = DateTime.Parse(PlayerPrefs.GetString(SaveKey), CultureInfo.InvariantCulture);
             }
 
             return _startTime;

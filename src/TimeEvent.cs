@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class TimeEvent
@@ -34,10 +35,10 @@ public class TimeEvent
     {
         if (PlayerPrefs.HasKey(SaveKey))
         {
-            StartTime = DateTime.Parse(PlayerPrefs.GetString(SaveKey));
+            StartTime = DateTime.Parse(PlayerPrefs.GetString(SaveKey), CultureInfo.InvariantCulture);
             if (PlayerPrefs.HasKey(EndSaveKey))
             {
-                EndTime = DateTime.Parse(PlayerPrefs.GetString(EndSaveKey));
+                EndTime = DateTime.Parse(PlayerPrefs.GetString(EndSaveKey), CultureInfo.InvariantCulture);
             }
 
             return true;
@@ -52,8 +53,8 @@ public class TimeEvent
         {
             StartTime = TimeManager.CurrentDateTime.AddMinutes(Wait);
             EndTime = StartTime.AddMinutes(Duration);
-            PlayerPrefs.SetString(SaveKey, StartTime.ToString());
-            PlayerPrefs.SetString(EndSaveKey, EndTime.ToString());
+            PlayerPrefs.SetString(SaveKey, StartTime.ToString(CultureInfo.InvariantCulture));
+            PlayerPrefs.SetString(EndSaveKey, EndTime.ToString(CultureInfo.InvariantCulture));
         }
         else
         {
@@ -65,7 +66,7 @@ public class TimeEvent
     {
         TimeManager.OnTimeInited -= DelayedTimerInitialization;
         StartTime = TimeManager.CurrentDateTime.AddMinutes(Wait);
-        PlayerPrefs.SetString(SaveKey, StartTime.ToString());
+        PlayerPrefs.SetString(SaveKey, StartTime.ToString(CultureInfo.InvariantCulture));
     }
 
     public void Dispose()

@@ -47,16 +47,16 @@ public class TimeManager :  AutoSingletonMonoBehaviour<TimeManager>
     {
         if (!GALMEZA.Game.SaveLoadModule.SaveController.IsAnySaveExist() && !PlayerPrefs.HasKey(FIRST_LAUNCH_KEY))
         {
-            PlayerPrefs.SetString(FIRST_LAUNCH_KEY, CurrentDateTime.ToString());
+            PlayerPrefs.SetString(FIRST_LAUNCH_KEY, CurrentDateTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 
     public static DateTime GetFirstLaunchTime()
     {
         if (PlayerPrefs.HasKey(FIRST_LAUNCH_KEY))
-            return DateTime.Parse(PlayerPrefs.GetString(FIRST_LAUNCH_KEY));
+            return DateTime.Parse(PlayerPrefs.GetString(FIRST_LAUNCH_KEY), System.Globalization.CultureInfo.InvariantCulture);
 
-        PlayerPrefs.SetString(FIRST_LAUNCH_KEY, CurrentDateTime.ToString());
+        PlayerPrefs.SetString(FIRST_LAUNCH_KEY, CurrentDateTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
         Debug.LogError("!HasKey(FIRST_LAUNCH_KEY)");
         
         return CurrentDateTime;
@@ -134,14 +134,14 @@ public class TimeManager :  AutoSingletonMonoBehaviour<TimeManager>
     public void Serrialize()
     {
         Debug.Log("[TimeManager] -> Serrialize " + _currentDateTime);
-        SafePlayerPrefs.SetString(TIME_KEY, _currentDateTime.ToString());
+        SafePlayerPrefs.SetString(TIME_KEY, _currentDateTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public void SetDefault()
     {
         if (!IsInited)
         {
-            _currentDateTime = DateTime.Parse(SafePlayerPrefs.GetString(TIME_KEY, CurrentDateTime.ToString()));
+            _currentDateTime = DateTime.Parse(SafePlayerPrefs.GetString(TIME_KEY, CurrentDateTime.ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -212,8 +212,8 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
             yield return _initManifest;
         }
 
-        // With configuration 12, stored 11 and a loaded manifest, base packages are requested and
-        // 12 is stored at once, without waiting for the downloads. If the manifest failed, the
+        // With configuration 12, stored 11 and a loaded manifest, base packages are requested; 12 is
+        // stored once they are all downloaded (OnBundlesDownloaded). If the manifest failed, the
         // panel stays up with its error and the stored version is unchanged, so the next start
         // tries again.
         if(IsUpdateRequared)
@@ -221,7 +221,6 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
             if(ManifestInited)
             {
                 InitializeBaseBundles();
-                CachedVersion = _bundlesConfig.version;
             }
             else
             {

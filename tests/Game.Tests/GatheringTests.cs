@@ -131,6 +131,16 @@ public class GatheringTests
             if (supply != null)
                 Assert.Equal(2, Item(supply).Count);
         }
+
+        // a shot that hits nothing spends its bullet and wears the gun too
+        Equip(("Pistol", 1), ("Bullet", 1));
+        int bullets = Item("Bullet").Count, durability = Item("Pistol").Durability;
+        Stand(run, new Vector3(0, 0, -30), 0, 180);
+        Tap(run);
+        Swing(run);
+        run.Do("wait 2");
+        Assert.Equal(bullets - 1, Item("Bullet").Count);
+        Assert.Equal(durability - 1, Item("Pistol").Durability);
     }
 
     [Fact]
@@ -164,6 +174,13 @@ public class GatheringTests
         Tap(run);
         Assert.False(Attacking());
         Assert.Equal("No arrows equipped.", Text("Tip/Panel"));
+
+        // swimming draws stamina instead of refilling it
+        Image stamina = GameObject.Find("Stamina").transform.Find("Bar/Fill").GetComponent<Image>();
+        Stand(run, new Vector3(0, -12, 0));
+        float before = stamina.fillAmount;
+        run.Do("wait 2");
+        Assert.True(stamina.fillAmount < before);
     }
 
     [Fact]
@@ -313,6 +330,22 @@ public class GatheringTests
         Assert.InRange(Vector3.Distance(wall, World("WoodenWall").transform.position), 0f, 0.001f);
         Assert.Single(Singleton<MatrixManager>.Instance.MatrixList);
         Assert.Equal(World("WoodenFoundation"), World("WoodenWall").GetComponent<BuildObject>().Parent.gameObject);
+
+        // with its buildings broken, the next run builds none
+        Equip(("StoneAxe", 1));
+        Face(run, "WoodenWall");
+        for (int i = 0; i < 4; i++)
+        {
+            if (i == 2)
+                Stand(run, new Vector3(0, 0, -20), 40);
+            Tap(run);
+            Swing(run);
+        }
+        run.Do("tap Pause", "tap Exit");
+        Assert.True(run.WaitFor(() => !Player.Loaded("GameScene")));
+        InGame(run);
+        Assert.Null(World("WoodenFoundation"));
+        Assert.Null(World("WoodenWall"));
     }
 
     [Fact]

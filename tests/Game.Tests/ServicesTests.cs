@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GALMEZA.Game.DataBase;
@@ -8,6 +9,7 @@ using GALMEZA.Plugins.AndroidNative.Push;
 using GALMEZA.Plugins.AndroidNative.Push.Data;
 using GALMEZA.Plugins.Advertise.Common;
 using GALMEZA.Reusable.SceneLoader;
+using GALMEZA.Reusable.Scriptable.Powerups;
 using GALMEZA.Services.Billings;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -50,6 +52,11 @@ public class ServicesTests
     static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<Text>().text;
+    }
+
+    static float BonusLeft()
+    {
+        return ((ExperienceBonusEffect)GameEffectsManager.Instance.GetEffect(e => e is ExperienceBonusEffect)).LastExperience;
     }
 
     [Fact]
@@ -165,14 +172,28 @@ public class ServicesTests
         int levelUps = 0;
         Action<float> count = _ => levelUps++;
         GALMEZA.Game.Person.Level.PlayerLevelManager.OnLevelUp += count;
-        Player run = ToGame();
+        var exceptions = new List<string>();
+        Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (type == LogType.Exception)
+                exceptions.Add(text);
+        };
+        // the device's region is German while the first game starts and sets the next bonus's time
+        Player run = ToMenu();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        run.Do("tap Play");
+        Assert.True(run.WaitFor(() => Player.Loaded("GameScene")));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         for (int i = 0; i < 25; i++)
             GameplayTests.Drop(("Wood", 1));
         Assert.Equal("1 LVL", GameplayTests.Text("Level/Text"));
+        float pool = BonusLeft();
         run.Do("tap Pause", "tap Exit");
         Assert.True(run.WaitFor(() => Player.Loaded("MenuScene") && !Player.Loaded("GameScene")));
         run.Do("tap Play");
         Assert.True(run.WaitFor(() => Player.Loaded("GameScene")));
+        // what is left of the bonus comes back with the game
+        Assert.Equal(pool, BonusLeft());
         for (int i = 0; i < 3; i++)
             GameplayTests.Drop(("Wood", 1));
         // 25 and 3 drops with half again, and the first game's effect raises no second level-up
@@ -193,6 +214,8 @@ public class ServicesTests
         Assert.True(run.WaitFor(() => Player.Loaded("GameScene")));
         GameplayTests.Drop(("Wood", 1));
         Assert.Equal(45f, GALMEZA.Game.Person.Level.PlayerLevelManager.Instance.Experience);
+        // the bonus's time, written in the German form, is read after the region changed
+        Assert.Empty(exceptions);
     }
 
     [Fact]

@@ -81,4 +81,25 @@ public class StartTests
         run.Do("tap Read", "tap Close");
         Assert.True(run.WaitFor(() => Player.Loaded("MenuScene")));
     }
+
+    [Fact]
+    public void ABasePackageThatFailsToDownloadKeepsItsVersionUnstoredUntilARetryGetsIt()
+    {
+        string gamecore = Path.Combine(System.AppContext.BaseDirectory, "Data", "Bundles", "gamecore");
+        File.Move(gamecore, gamecore + ".away");
+        Player run;
+        try
+        {
+            run = new Player();
+            run.Do("tap Slot2", "tap Connect");
+            Assert.True(run.WaitFor(() => GameObject.Find("Retry") != null));
+            Assert.Equal(-1, PlayerPrefs.GetInt(BundlesLoader.DOWNLOADED_CONFIG_VERSION_KEY, -1));
+        }
+        finally
+        {
+            File.Move(gamecore + ".away", gamecore);
+        }
+        run.Do("tap Retry");
+        Assert.True(run.WaitFor(() => PlayerPrefs.GetInt(BundlesLoader.DOWNLOADED_CONFIG_VERSION_KEY, -1) == 1));
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using GALMEZA.Patterns;
@@ -202,14 +203,14 @@ namespace GALMEZA.Game.Interact.Farm
             {
                 if (_growTime == default(DateTime))
                 {
-                    _growTime = DateTime.Parse(SaveController.GetKey<string>(FARM_KEY + _instanceSave.HandlerId, SaveController.GlobalSaveId));
+                    _growTime = DateTime.Parse(SaveController.GetKey<string>(FARM_KEY + _instanceSave.HandlerId, SaveController.GlobalSaveId), CultureInfo.InvariantCulture);
                 }
                 return _growTime;
             }
             set
             {
                 _growTime = value;
-                SaveController.WriteKey(FARM_KEY + InstanceSave.HandlerId, value.ToString(), SaveController.GlobalSaveId);
+                SaveController.WriteKey(FARM_KEY + InstanceSave.HandlerId, value.ToString(CultureInfo.InvariantCulture), SaveController.GlobalSaveId);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GALMEZA.Game.SaveLoadModule;
 using UnityEngine;
 using GALMEZA.Services.Analytics;
@@ -234,7 +235,7 @@ namespace GALMEZA.Game.AI
             if (InstanceSave)
             {
                 var animalState = new SmartAISaveData(this);
-                animalState.RespawnTime = TimeManager.CurrentDateTime.AddSeconds(Balance.RespawnTime).ToString();
+                animalState.RespawnTime = TimeManager.CurrentDateTime.AddSeconds(Balance.RespawnTime).ToString(CultureInfo.InvariantCulture);
                 DataBaseManager.GameDataBase.AddRecord(animalState,
                     rec1 => rec1.HandlerId == animalState.HandlerId,
                     (record, record1) => record=record1);

@@ -9,6 +9,7 @@ using GALMEZA.Reusable;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Portable.Singletons;
 using System;
+using System.Globalization;
 
 namespace GALMEZA.Game.AI
 {
@@ -212,7 +213,7 @@ namespace GALMEZA.Game.AI
                     var animal = ActiveAIs.FirstOrDefault(x => x.InstanceSave.HandlerId == t.HandlerId);
                     if (animal && !string.IsNullOrEmpty(t.RespawnTime))
                     {
-                        var respawnTime = DateTime.Parse(t.RespawnTime);
+                        var respawnTime = DateTime.Parse(t.RespawnTime, CultureInfo.InvariantCulture);
                         if (DateTime.Compare(TimeManager.CurrentDateTime, respawnTime) <= 0)
                         {
                             Destroy(animal.gameObject);

@@ -1,10 +1,10 @@
 /*
  * Stores placed build grids and their pivots in the game database, and offers generic helpers that
  * write or read any type as an XML file. Save first checks that the MatrixData table has a
- * RootInstanceId column and calls FormatTable when it does not. It then hands each non-empty
- * collection to GameDataBase.Rewrite. MatrixData holds one placed object per row and MatrixPivot
- * one row per grid. Both keep vectors as strings and parse them lazily into cached Vector3 fields
- * when read.
+ * RootInstanceId column and calls FormatTable when it does not. It then hands the placed objects,
+ * even none, and a non-empty pivot array to GameDataBase.Rewrite. MatrixData holds one placed
+ * object per row and MatrixPivot one row per grid. Both keep vectors as strings and parse them
+ * lazily into cached Vector3 fields when read.
  */
 namespace GALMEZA.Game.Build
 {
@@ -57,15 +57,13 @@ namespace GALMEZA.Game.Build
             }
 
             // Both arguments must be non-null, since Count and Length are read directly. An empty
-            // collection is only logged, and no Rewrite call is made for it.
-            if (data.Count > 0)
-            {
-                GameDataBase.Rewrite<MatrixData>(data);
-            }
-            else
+            // MatrixData list is logged and still written, so pieces all removed stay removed; an
+            // empty pivot array is only logged, and no Rewrite call is made for it.
+            if (data.Count == 0)
             {
                 Debug.LogError("[SaveLoadMatrix] Try To save Empty MatrixData");
             }
+            GameDataBase.Rewrite<MatrixData>(data);
 
             if (pivots.Length > 0)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.UI;
@@ -87,7 +88,7 @@ namespace GALMEZA.Game.GameOver
             {
                 dieTime = TimeManager.CurrentDateTime.AddSeconds(120);
                 Services.Analytics.AnalyticsService.SendEvent("Game", GAME_OVER_KEY, "true");
-                SaveController.WriteKey(GAME_OVER_KEY, dieTime.ToString(), SaveController.GlobalSaveId);
+                SaveController.WriteKey(GAME_OVER_KEY, dieTime.ToString(CultureInfo.InvariantCulture), SaveController.GlobalSaveId);
             }
             SetPlayerDead(true);
             SingletonMonoBehaviour<SaveController>.Instance.SaveAll(SaveController.GlobalSaveId);
@@ -98,7 +99,7 @@ namespace GALMEZA.Game.GameOver
             if (IsExist(SaveController.GlobalSaveId))
             {
                 string dt = SaveController.GetKey<string>(GAME_OVER_KEY, SaveController.GlobalSaveId);
-                DateTime.TryParse(dt, out dieTime);
+                DateTime.TryParse(dt, CultureInfo.InvariantCulture, DateTimeStyles.None, out dieTime);
                 SetPlayerDead(true);
                 GameUIManager.Instance.SetActiveController(GameOverUIConroller);
             }

@@ -446,6 +446,8 @@ namespace GALMEZA.Game.HelperSystem
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.EquipFishingRod),
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.EquipBucket),
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.EquipMeleeWeapon),
+                new ActionBasic(RaiseOnCompleteAction, HelperMessageType.FishingTap),
+                new ActionBasic(RaiseOnCompleteAction, HelperMessageType.FishingSwipe),
 
                 // Craft loop
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.CraftStartCraft),

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using UnityEngine;
 using GALMEZA.Patterns;
@@ -215,14 +216,14 @@ namespace GALMEZA.Game.Interact
             {
                 if (_growTime == default(DateTime))
                 {
-                    _growTime = DateTime.Parse(SaveController.GetKey<string>(XMAS_KEY + _instanceSave.HandlerId, SaveController.GlobalSaveId));
+                    _growTime = DateTime.Parse(SaveController.GetKey<string>(XMAS_KEY + _instanceSave.HandlerId, SaveController.GlobalSaveId), CultureInfo.InvariantCulture);
                 }
                 return _growTime;
             }
             set
             {
                 _growTime = value;
-                SaveController.WriteKey<string>(XMAS_KEY + InstanceSave.HandlerId, value.ToString(), SaveController.GlobalSaveId);
+                SaveController.WriteKey<string>(XMAS_KEY + InstanceSave.HandlerId, value.ToString(CultureInfo.InvariantCulture), SaveController.GlobalSaveId);
             }
         }
 

@@ -36,7 +36,7 @@ namespace GALMEZA.Game.Person
 
         public bool IsStaminaDrowing()
         {
-            if (PersonInput.Instance._moveState == PersonInput.PersonMoveState.Swim)
+            if (PersonInput.Instance.ForceState == PersonInput.PersonMoveState.Swim)
                 return true;
             return false;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GALMEZA.Game.Environment;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
@@ -46,7 +47,7 @@ namespace GALMEZA.Game.SaveLoadModule
                 return;
             }
 
-           string respawnTime = TimeManager.CurrentDateTime.AddSeconds(RespawnTime).ToString();
+           string respawnTime = TimeManager.CurrentDateTime.AddSeconds(RespawnTime).ToString(CultureInfo.InvariantCulture);
             Debug.Log("[RespawnModule] -> Save " + gameObject.name + " | Id : " + _handlerId + " | RespawnTime : " + respawnTime);
             SaveController.WriteKey(Scene + _handlerId, respawnTime, saveId);
         }
@@ -75,7 +76,7 @@ namespace GALMEZA.Game.SaveLoadModule
                 return;
             }
 
-            DateTime respawnTime = DateTime.Parse(respawnTimeString);
+            DateTime respawnTime = DateTime.Parse(respawnTimeString, CultureInfo.InvariantCulture);
             if (DateTime.Compare(TimeManager.CurrentDateTime, respawnTime) <= 0)
             {
                 Destroy(gameObject);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using SQLite4Unity3d;
 
 namespace GALMEZA.Game.Shop
@@ -16,12 +17,12 @@ namespace GALMEZA.Game.Shop
             {
                 if (m_transactionTime == default && !string.IsNullOrEmpty(TransactionTimeString))
                 {
-                    m_transactionTime = DateTime.Parse(TransactionTimeString);
+                    m_transactionTime = DateTime.Parse(TransactionTimeString, CultureInfo.InvariantCulture);
                 }
 
                 return m_transactionTime;
             }
-            set { TransactionTimeString = value.ToString(); }
+            set { TransactionTimeString = value.ToString(CultureInfo.InvariantCulture); }
         }
 
         public string TransactionTimeString { get; private set; }

@@ -47,7 +47,7 @@ namespace GALMEZA.Game.AI.Animals
 
         public override void Execute()
         {
-            Entity.SelfTransform.forward = Vector3.Lerp(Entity.SelfTransform.forward, Vector3.ProjectOnPlane(Entity.SelfTransform.position - Entity.TargetObject.transform.position, Vector3.up).normalized, Time.deltaTime * RotationSpeed);
+            Entity.SelfTransform.forward = Vector3.Lerp(Entity.SelfTransform.forward, Vector3.ProjectOnPlane(Entity.TargetObject.transform.position - Entity.SelfTransform.position, Vector3.up).normalized, Time.deltaTime * RotationSpeed);
         }
 
         public override void Exit()

@@ -41,9 +41,6 @@ namespace GALMEZA.Game.Person.Attack
                     hit.point,
                     hit.collider
                     );
-                var supply = PlayerAttack.GetSupply(this.PlayerAttack.EquipedWeapon);
-                SingletonMonoBehaviour<PlayerEquipManager>.Instance.DiscardSupply(supply);
-                SingletonMonoBehaviour<PlayerEquipManager>.Instance.Disdurable(this.PlayerAttack.EquipedWeaponDurability, this.PlayerAttack.EquipedWeapon);
 
                 if (target.Effector)
                 {
@@ -55,6 +52,9 @@ namespace GALMEZA.Game.Person.Attack
                 else
                     Debug.LogWarning("NO TargetInfoUIController");
             }
+            var supply = PlayerAttack.GetSupply(this.PlayerAttack.EquipedWeapon);
+            SingletonMonoBehaviour<PlayerEquipManager>.Instance.DiscardSupply(supply);
+            SingletonMonoBehaviour<PlayerEquipManager>.Instance.Disdurable(this.PlayerAttack.EquipedWeaponDurability, this.PlayerAttack.EquipedWeapon);
         }
     }
 }

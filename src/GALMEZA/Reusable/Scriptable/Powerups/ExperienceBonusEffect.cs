@@ -43,21 +43,21 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
 
         public override void Save()
         {
-            SaveController.WriteKey(GetInstanceID().ToString(),LastExperience, SaveController.GlobalSaveId);
+            SaveController.WriteKey(SaveKey,LastExperience, SaveController.GlobalSaveId);
         }
 
         public override void Load()
         {
-            var hasKey = SaveController.HasKey(GetInstanceID().ToString(), SaveController.GlobalSaveId);
+            var hasKey = SaveController.HasKey(SaveKey, SaveController.GlobalSaveId);
             if (hasKey)
             {
-                LastExperience = SaveController.GetKey<float>(GetInstanceID().ToString(), SaveController.GlobalSaveId);
+                LastExperience = SaveController.GetKey<float>(SaveKey, SaveController.GlobalSaveId);
             }
         }
 
         public override void Delete()
         {
-            SaveController.DeleteKey(GetInstanceID().ToString(),SaveController.GlobalSaveId);
+            SaveController.DeleteKey(SaveKey,SaveController.GlobalSaveId);
         }
 
         public override void Exit()
